@@ -1,0 +1,8 @@
+namespace Com.Google.Android.Gms.Common.Api {
+    /// <summary>
+    /// R is constrained to Result, so onResult always receives an object with getStatus.
+    /// </summary>
+    public interface ResultCallback<R> where R : Result {
+        void onResult(R arg_Result_1);
+    }
+}

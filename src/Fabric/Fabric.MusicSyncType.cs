@@ -1,0 +1,8 @@
+namespace Fabric {
+    public enum MusicSyncType {
+        OnBeat = 0,
+        OnBar,
+        OnEnd,
+        OnExitCue
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Forwards raw touches to the roller, with no tap handling.
+/// </summary>
+public class RollerControl : Touchable {
+    public Roller roller;
+
+    public override void OnTouchDown() {
+        roller.Pressed(Input.mousePosition);
+    }
+
+    public override void OnTouchDrag() {
+        roller.Dragged(Input.mousePosition);
+    }
+
+    public override void OnTouchUp() {
+        roller.Released();
+    }
+}
