@@ -1,0 +1,297 @@
+// Stand-in for the Unity engine's built-in components and assets (renderers, materials, text meshes,
+// animations, audio, cameras, colliders, particles). They hold the values that the game sets and reads;
+// nothing is drawn or played.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Texture : Object { }
+
+    public sealed class Texture2D : Texture { }
+
+    public sealed class Cubemap : Texture { }
+
+    public sealed class Sprite : Object { }
+
+    public sealed class Shader : Object
+    {
+        public static Shader Find(string name)
+        {
+            return new Shader { name = name };
+        }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            properties = new Dictionary<string, object>(source.properties);
+        }
+
+        Material() { }
+
+        public Shader shader { get; set; }
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public bool HasProperty(string name) { return properties.ContainsKey(name); }
+        public void SetFloat(string name, float value) { properties[name] = value; }
+        public float GetFloat(string name) { return properties.TryGetValue(name, out object v) ? (float)v : 0f; }
+        public void SetColor(string name, Color value) { properties[name] = value; }
+        public Color GetColor(string name) { return properties.TryGetValue(name, out object v) ? (Color)v : Color.white; }
+        public void SetTexture(string name, Texture value) { properties[name] = value; }
+        public void SetVector(string name, Vector4 value) { properties[name] = value; }
+        public void SetMatrix(string name, Matrix4x4 value) { properties[name] = value; }
+    }
+
+    public sealed class Mesh : Object
+    {
+        public Bounds bounds { get; set; }
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        public Mesh sharedMesh { get; set; }
+    }
+
+    public class Renderer : Component
+    {
+        Material shared;
+        Material instance;
+
+        public bool enabled { get; set; } = true;
+
+        // Reading material gives the renderer its own copy, as in the engine.
+        public Material material
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = shared != null ? new Material(shared) : new Material((Shader)null);
+                    shared = instance;
+                }
+                return instance;
+            }
+            set { instance = shared = value; }
+        }
+
+        public Material sharedMaterial
+        {
+            get { return shared ?? material; }
+            set { shared = value; instance = null; }
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    public sealed class TextMesh : Component
+    {
+        public string text { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class Motion : Object { }
+
+    public sealed class AnimationClip : Motion { }
+
+    public sealed class AnimationState
+    {
+        public float time { get; set; }
+        public float normalizedTime { get; set; }
+        public float speed { get; set; } = 1f;
+    }
+
+    public sealed class Animation : Behaviour, IEnumerable
+    {
+        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+
+        public AnimationClip clip { get; set; }
+        public bool isPlaying { get; private set; }
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                if (!states.TryGetValue(name, out AnimationState state))
+                {
+                    states[name] = state = new AnimationState();
+                }
+                return state;
+            }
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            _ = this[newName];
+        }
+
+        public bool Play()
+        {
+            isPlaying = true;
+            return true;
+        }
+
+        public bool Play(string animation)
+        {
+            _ = this[animation];
+            isPlaying = true;
+            return true;
+        }
+
+        public void Sample() { }
+
+        public IEnumerator GetEnumerator()
+        {
+            return states.Values.GetEnumerator();
+        }
+    }
+
+    public class RuntimeAnimatorController : Object { }
+
+    public class Animator : Behaviour
+    {
+        public float speed { get; set; } = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        /// <summary>The state that Play last started, and the triggers set since.</summary>
+        public string currentState { get; private set; }
+        public readonly List<string> triggers = new List<string>();
+
+        public void Play(string stateName) { currentState = stateName; }
+        public void SetTrigger(string name) { triggers.Add(name); }
+    }
+
+    public sealed class AudioClip : Object { }
+
+    public class AudioBehaviour : Behaviour { }
+
+    public sealed class AudioListener : AudioBehaviour { }
+
+    public sealed class AudioSource : AudioBehaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool isPlaying { get; private set; }
+
+        public void Play() { isPlaying = true; }
+        public void PlayDelayed(float delay) { isPlaying = true; }
+        public void Pause() { isPlaying = false; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    public sealed class Camera : Behaviour
+    {
+        public float depth { get; set; }
+        public float fieldOfView { get; set; } = 60f;
+
+        /// <summary>The first active, enabled camera.</summary>
+        public static Camera main
+        {
+            get { return Object.FindObjectOfType<Camera>(); }
+        }
+
+        public void CopyFrom(Camera other)
+        {
+            depth = other.depth;
+            fieldOfView = other.fieldOfView;
+            transform.position = other.transform.position;
+            transform.rotation = other.transform.rotation;
+        }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+    }
+
+    public sealed class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public int particleCount { get; private set; }
+
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Emit(int count) { particleCount += count; }
+    }
+
+    public struct LayerMask
+    {
+        public int value;
+
+        public static implicit operator int(LayerMask mask) { return mask.value; }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public float distance { get; internal set; }
+    }
+
+    public class Physics
+    {
+        /// <summary>Casts against the enabled box colliders of active objects, as axis-aligned boxes.</summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = default(RaycastHit);
+            Vector3 dir = direction.normalized;
+            float best = maxDistance;
+            foreach (BoxCollider box in Engine.ActiveComponents<BoxCollider>())
+            {
+                if (!box.enabled)
+                {
+                    continue;
+                }
+                Vector3 c = box.transform.TransformPoint(box.center);
+                Vector3 s = Vector3.Scale(box.size, box.transform.lossyScale) * 0.5f;
+                float near = 0f, far = best;
+                if (Slab(origin.x, dir.x, c.x - Mathf.Abs(s.x), c.x + Mathf.Abs(s.x), ref near, ref far)
+                    && Slab(origin.y, dir.y, c.y - Mathf.Abs(s.y), c.y + Mathf.Abs(s.y), ref near, ref far)
+                    && Slab(origin.z, dir.z, c.z - Mathf.Abs(s.z), c.z + Mathf.Abs(s.z), ref near, ref far))
+                {
+                    best = near;
+                    hitInfo = new RaycastHit { collider = box, distance = near };
+                }
+            }
+            return hitInfo.collider != null;
+        }
+
+        static bool Slab(float o, float d, float min, float max, ref float near, ref float far)
+        {
+            if (Mathf.Abs(d) < 1E-06f)
+            {
+                return o >= min && o <= max;
+            }
+            float t1 = (min - o) / d, t2 = (max - o) / d;
+            near = Mathf.Max(near, Mathf.Min(t1, t2));
+            far = Mathf.Min(far, Mathf.Max(t1, t2));
+            return near <= far;
+        }
+    }
+}
