@@ -37,7 +37,7 @@ public class ImprovedAudioSource : MonoBehaviour
 			// and become the new base only if Init had not yet run.
 			baseVolume = source.volume;
 
-			if(type == AudioType.MUSIC)
+			if(type == AudioType.Music)
 			{
 
 				optionsVolume = Options.MusicVolume;
@@ -116,7 +116,7 @@ public class ImprovedAudioSource : MonoBehaviour
 
 	private void VolumeChanged()
 	{
-		optionsVolume = type == AudioType.MUSIC ? Options.MusicVolume : Options.SoundVolume;
+		optionsVolume = type == AudioType.Music ? Options.MusicVolume : Options.SoundVolume;
 		RefreshVolume();
 	}
 
@@ -131,7 +131,7 @@ public class ImprovedAudioSource : MonoBehaviour
 	/// </summary>
 	public void Cleanup()
 	{
-		if(type == AudioType.MUSIC)
+		if(type == AudioType.Music)
 		{
 			Options.MusicVolumeChangedEvent -= VolumeChanged;
 		}

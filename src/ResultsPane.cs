@@ -172,7 +172,7 @@ public class ResultsPane : Pane  {
 		this.Invoke(RefreshTopBarVals, ShowBottomBarDelay);
 
 		
-		if (race.RaceVariant == RaceVariant.Normal || race.RaceVariant == RaceVariant.Boss)
+		if (race.RaceVariant == RaceVariant.Influence || race.RaceVariant == RaceVariant.Boss)
 		{
 			ReportResultToAnalytics();
 		}
@@ -230,9 +230,9 @@ public class ResultsPane : Pane  {
 			if (race.HasPlayerWon())
 				MenuControl.instance.dailyPane.SetForAnimation();
 		}
-		else if (!shownRankingWindow && race.RaceVariant == RaceVariant.Normal && race.HasPlayerWon())
+		else if (!shownRankingWindow && race.RaceVariant == RaceVariant.Influence && race.HasPlayerWon())
 		{
-			// After a Normal win the ranking window shows once; closing it calls RollOutPopups
+			// After a ranking win the ranking window shows once; closing it calls RollOutPopups
 			// again, and the flag then sends that call on to the later branches.
 			var rankingWindow = MenuControl.instance.rankingWindow;
 			rankingWindow.SetForTier(race.raceData.Tier, true);
@@ -599,7 +599,7 @@ public class ResultsPane : Pane  {
 
 		string raceId = null;
 
-		if (raceData.Variant == RaceVariant.Normal)
+		if (raceData.Variant == RaceVariant.Influence)
 		{
 			ProgressableRaceData progData = raceData as ProgressableRaceData;
 			// step is zero-based, so it is shown one-based: tier 2 and step 0 give "ranking_2_1".

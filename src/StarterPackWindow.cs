@@ -22,7 +22,7 @@ public class StarterPackWindow : Window, IEscapeBackable
             if (currencyPack == null)
                 return;
 
-            icon.sprite = currencyPack.type == CurrencyType.CASH ? MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.CashBig) : MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.PremiumOrangeBig);
+            icon.sprite = currencyPack.type == CurrencyType.Cash ? MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.CashBig) : MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.PremiumOrangeBig);
             display.text = currencyPack.amount.ToString("n0", FormatHelper.numberFormatter);
             pic.sprite = MenuSprites.GetIAPSprite(currencyPack.picId);
         }
@@ -249,7 +249,7 @@ public class StarterPackWindow : Window, IEscapeBackable
                 {
                     small1Amount.text = packData.currency1.amount.ToString();
 
-                    if (packData.currency1.type == CurrencyType.CASH)
+                    if (packData.currency1.type == CurrencyType.Cash)
                     {
                         small1Pic.sprite = MenuSprites.GetSprite("Sprites/StarterPackCars/special_pack_cash");
                         small1Icon.sprite = MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.CashBig);
@@ -264,7 +264,7 @@ public class StarterPackWindow : Window, IEscapeBackable
                 {
                     small2Amount.text = packData.currency1.amount.ToString();
 
-                    if (packData.currency1.type == CurrencyType.CASH)
+                    if (packData.currency1.type == CurrencyType.Cash)
                     {
                         small2Pic.sprite = MenuSprites.GetSprite("Sprites/StarterPackCars/special_pack_cash");
                         small2Icon.sprite = MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.CashBig);
@@ -285,7 +285,7 @@ public class StarterPackWindow : Window, IEscapeBackable
                 {
                     small1Amount.text = packData.currency2.amount.ToString();
 
-                    if (packData.currency2.type == CurrencyType.CASH)
+                    if (packData.currency2.type == CurrencyType.Cash)
                     {
                         small1Icon.sprite = MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.CashBig);
                         small1Pic.sprite = MenuSprites.GetSprite("Sprites/StarterPackCars/special_pack_cash");
@@ -300,7 +300,7 @@ public class StarterPackWindow : Window, IEscapeBackable
                 {
                     small2Amount.text = packData.currency2.amount.ToString();
 
-                    if (packData.currency2.type == CurrencyType.CASH)
+                    if (packData.currency2.type == CurrencyType.Cash)
                     {
                         small2Icon.sprite = MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.CashBig);
                         small2Pic.sprite = MenuSprites.GetSprite("Sprites/StarterPackCars/special_pack_cash");
@@ -383,7 +383,7 @@ public class StarterPackWindow : Window, IEscapeBackable
                 {
                     medium1Amount.text = packData.currency1.amount.ToString();
 
-                    if (packData.currency1.type == CurrencyType.CASH)
+                    if (packData.currency1.type == CurrencyType.Cash)
                     {
                         medium1Icon.sprite = MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.CashBig);
                         medium1Pic.sprite = MenuSprites.GetSprite("Sprites/StarterPackCars/special_pack_cash");
@@ -398,7 +398,7 @@ public class StarterPackWindow : Window, IEscapeBackable
                 {
                     medium2Amount.text = packData.currency1.amount.ToString();
 
-                    if (packData.currency1.type == CurrencyType.CASH)
+                    if (packData.currency1.type == CurrencyType.Cash)
                     {
                         medium2Icon.sprite = MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.CashBig);
                         medium2Pic.sprite = MenuSprites.GetSprite("Sprites/StarterPackCars/special_pack_cash");
@@ -417,7 +417,7 @@ public class StarterPackWindow : Window, IEscapeBackable
                 {
                     medium1Amount.text = packData.currency2.amount.ToString();
 
-                    if (packData.currency2.type == CurrencyType.CASH)
+                    if (packData.currency2.type == CurrencyType.Cash)
                     {
                         medium1Icon.sprite = MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.CashBig);
                         medium1Pic.sprite = MenuSprites.GetSprite("Sprites/StarterPackCars/special_pack_cash");
@@ -432,7 +432,7 @@ public class StarterPackWindow : Window, IEscapeBackable
                 {
                     medium2Amount.text = packData.currency2.amount.ToString();
 
-                    if (packData.currency2.type == CurrencyType.CASH)
+                    if (packData.currency2.type == CurrencyType.Cash)
                     {
                         medium2Icon.sprite = MenuSprites.Instance.GetCurrencySprite(MenuSprites.CurrencySpriteType.CashBig);
                         medium2Pic.sprite = MenuSprites.GetSprite("Sprites/StarterPackCars/special_pack_cash");

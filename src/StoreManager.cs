@@ -249,7 +249,7 @@ public class StoreManager : MonoBehaviour
                 {
                     Reward reward1;
 
-                    if (pack.currency1.type == Currency.Type.Cash)
+                    if (pack.currency1.type == CurrencyType.Cash)
                     {
                         reward1 = new Reward(pack.currency1.amount, 0, 0);
                     }
@@ -266,7 +266,7 @@ public class StoreManager : MonoBehaviour
                 {
                     Reward reward2;
 
-                    if (pack.currency2.type == Currency.Type.Cash)
+                    if (pack.currency2.type == CurrencyType.Cash)
                     {
                         reward2 = new Reward(pack.currency2.amount, 0, 0);
                     }
