@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+
+public class BossCompletion
+{
+	public int currentStep { get; set; }
+	public bool isLast { get; set; }
+	public int totalSteps { get; set; }
+}

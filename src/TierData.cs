@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+
+public class TierData
+{
+	public BossRaceGroup bossRaceGroup { get; set; }
+	public InfluenceRaceGroup influenceRaceGroup { get; set; }
+	public ZoneRaceGroup zoneRaceGroup { get; set; }
+}

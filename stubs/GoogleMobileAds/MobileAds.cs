@@ -1,0 +1,339 @@
+// Stand-in for the Google Mobile Ads Unity plugin (GoogleMobileAds.Api, 3.x): ad requests that fill after a
+// frame unless AdsStandIn says no fill. Nothing is drawn; showing an ad raises its opening events at once and
+// its closing ones on a later frame.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GoogleMobileAds
+{
+    /// <summary>The plugin's hidden object that raises the ads' events on the game thread, in a later frame.</summary>
+    class MobileAdsEventExecutor : MonoBehaviour
+    {
+        static MobileAdsEventExecutor runner;
+        readonly List<Action> queue = new List<Action>();
+
+        public static void ExecuteInUpdate(Action action)
+        {
+            if (!runner)
+            {
+                var go = new GameObject("MobileAdsMainThreadExecuter");
+                DontDestroyOnLoad(go);
+                runner = go.AddComponent<MobileAdsEventExecutor>();
+            }
+            runner.queue.Add(action);
+        }
+
+        void Update()
+        {
+            for (int due = queue.Count; due > 0; due--)
+            {
+                Action action = queue[0];
+                queue.RemoveAt(0);
+                action();
+            }
+        }
+    }
+}
+
+namespace GoogleMobileAds.Api
+{
+    /// <summary>Control surface for the host and the tests: fill and the count of ads shown per kind. ADS_NO_FILL=1 sets NoFill.</summary>
+    public static class AdsStandIn
+    {
+        static AdsStandIn()
+        {
+            Reset();
+        }
+
+        public static bool NoFill { get; set; }
+        public static string InitializedAppId { get; internal set; }
+        public static int InterstitialsShown { get; internal set; }
+        public static int RewardedVideosShown { get; internal set; }
+        public static int BannersShown { get; internal set; }
+        public static int NativeImpressions { get; internal set; }
+
+        public static void Reset()
+        {
+            NoFill = Environment.GetEnvironmentVariable("ADS_NO_FILL") == "1";
+            InitializedAppId = null;
+            InterstitialsShown = RewardedVideosShown = BannersShown = NativeImpressions = 0;
+        }
+
+        /// <summary>Answers a request on the next frame: loaded, or failed with "No fill".</summary>
+        internal static void Fill(Action loaded, Action<AdFailedToLoadEventArgs> failed)
+        {
+            bool noFill = NoFill;
+            GoogleMobileAds.MobileAdsEventExecutor.ExecuteInUpdate(() =>
+            {
+                if (noFill)
+                {
+                    failed(new AdFailedToLoadEventArgs { Message = "No fill" });
+                }
+                else
+                {
+                    loaded();
+                }
+            });
+        }
+
+        internal static void Later(Action action)
+        {
+            GoogleMobileAds.MobileAdsEventExecutor.ExecuteInUpdate(action);
+        }
+    }
+
+    public class MobileAds
+    {
+        public static void Initialize(string appId)
+        {
+            AdsStandIn.InitializedAppId = appId;
+        }
+    }
+
+    public class AdRequest
+    {
+        AdRequest() { }
+
+        public class Builder
+        {
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
+        }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class InterstitialAd
+    {
+        bool loaded;
+        bool destroyed;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId) { }
+
+        public void LoadAd(AdRequest request)
+        {
+            AdsStandIn.Fill(() =>
+            {
+                if (!destroyed)
+                {
+                    loaded = true;
+                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                }
+            }, e => OnAdFailedToLoad?.Invoke(this, e));
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded && !destroyed;
+        }
+
+        public void Show()
+        {
+            if (!IsLoaded())
+            {
+                return;
+            }
+            loaded = false;
+            AdsStandIn.InterstitialsShown++;
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            AdsStandIn.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
+        }
+
+        public void Destroy()
+        {
+            destroyed = true;
+        }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        static RewardBasedVideoAd instance;
+        bool loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdStarted;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        RewardBasedVideoAd() { }
+
+        public static RewardBasedVideoAd Instance
+        {
+            get { return instance ?? (instance = new RewardBasedVideoAd()); }
+        }
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            AdsStandIn.Fill(() =>
+            {
+                loaded = true;
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            }, e => OnAdFailedToLoad?.Invoke(this, e));
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+            {
+                return;
+            }
+            loaded = false;
+            AdsStandIn.RewardedVideosShown++;
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            OnAdStarted?.Invoke(this, EventArgs.Empty);
+            AdsStandIn.Later(() =>
+            {
+                OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 });
+                OnAdClosed?.Invoke(this, EventArgs.Empty);
+            });
+        }
+    }
+
+    public enum AdPosition
+    {
+        Top,
+        Bottom
+    }
+
+    public class AdSize
+    {
+        public AdSize(int width, int height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+        public int Width { get; }
+        public int Height { get; }
+    }
+
+    public class BannerView
+    {
+        bool loaded;
+        bool hidden;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+
+        public void LoadAd(AdRequest request)
+        {
+            AdsStandIn.Fill(() =>
+            {
+                loaded = true;
+                if (!hidden)
+                {
+                    AdsStandIn.BannersShown++;
+                }
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            }, e => OnAdFailedToLoad?.Invoke(this, e));
+        }
+
+        public void Show()
+        {
+            if (hidden && loaded)
+            {
+                AdsStandIn.BannersShown++;
+            }
+            hidden = false;
+        }
+
+        public void Hide()
+        {
+            hidden = true;
+        }
+    }
+
+    public class CustomNativeEventArgs : EventArgs
+    {
+        public CustomNativeTemplateAd nativeAd { get; set; }
+    }
+
+    public class CustomNativeTemplateAd
+    {
+        readonly string templateId;
+        readonly Dictionary<string, Texture2D> textures = new Dictionary<string, Texture2D>();
+
+        internal CustomNativeTemplateAd(string templateId)
+        {
+            this.templateId = templateId;
+        }
+
+        public Texture2D GetTexture2D(string key)
+        {
+            if (!textures.TryGetValue(key, out Texture2D texture))
+            {
+                textures[key] = texture = new Texture2D { name = templateId + "/" + key };
+            }
+            return texture;
+        }
+
+        public void RecordImpression()
+        {
+            AdsStandIn.NativeImpressions++;
+        }
+    }
+
+    public class AdLoader
+    {
+        readonly string templateId;
+
+        public event EventHandler<CustomNativeEventArgs> OnCustomNativeTemplateAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        AdLoader(Builder builder)
+        {
+            templateId = builder.templateId;
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            AdsStandIn.Fill(() => OnCustomNativeTemplateAdLoaded?.Invoke(this,
+                new CustomNativeEventArgs { nativeAd = new CustomNativeTemplateAd(templateId) }),
+                e => OnAdFailedToLoad?.Invoke(this, e));
+        }
+
+        public class Builder
+        {
+            internal string templateId;
+
+            public Builder(string adUnitId) { }
+
+            public Builder ForCustomNativeAd(string templateId)
+            {
+                this.templateId = templateId;
+                return this;
+            }
+
+            public AdLoader Build()
+            {
+                return new AdLoader(this);
+            }
+        }
+    }
+}

@@ -1,0 +1,71 @@
+// Control surface of the Google Play Games stand-in for the host and the tests: who signs in, and what
+// the game reported. Environment: PLAY_GAMES_REFUSE=1 refuses sign-in; PLAY_GAMES_PLAYER names the player.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+namespace GooglePlayGames
+{
+    public static class PlayGamesStandIn
+    {
+        internal static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
+        internal static readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
+
+        static PlayGamesStandIn()
+        {
+            Reset();
+        }
+
+        /// <summary>The name that sign-in answers with; null when sign-in is refused.</summary>
+        public static string PlayerName { get; private set; }
+
+        /// <summary>The last score sent to each leaderboard id.</summary>
+        public static IReadOnlyDictionary<string, long> Scores
+        {
+            get { return scores; }
+        }
+
+        /// <summary>The highest progress reported for each achievement id (100 = unlocked).</summary>
+        public static IReadOnlyDictionary<string, double> Achievements
+        {
+            get { return achievements; }
+        }
+
+        public static int AchievementsUIShown { get; internal set; }
+        public static int LeaderboardUIShown { get; internal set; }
+
+        public static string SavedGamesFolder
+        {
+            get { return Path.Combine(Application.persistentDataPath, "PlayGamesSavedGames"); }
+        }
+
+        public static string SavedGamePath(string filename)
+        {
+            return Path.Combine(SavedGamesFolder, filename);
+        }
+
+        public static void SignInAs(string name)
+        {
+            PlayerName = name ?? throw new ArgumentNullException(nameof(name));
+        }
+
+        public static void RefuseSignIn()
+        {
+            PlayerName = null;
+        }
+
+        /// <summary>Signs the player out, forgets what was reported and takes the sign-in setting from the environment.</summary>
+        public static void Reset()
+        {
+            string name = Environment.GetEnvironmentVariable("PLAY_GAMES_PLAYER");
+            PlayerName = Environment.GetEnvironmentVariable("PLAY_GAMES_REFUSE") == "1" ? null
+                : string.IsNullOrEmpty(name) ? "Player" : name;
+            scores.Clear();
+            achievements.Clear();
+            AchievementsUIShown = 0;
+            LeaderboardUIShown = 0;
+            PlayGamesPlatform.SignOutForStandIn();
+        }
+    }
+}
