@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -200,10 +201,39 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
+    public struct Ray
+    {
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
+
+        public Vector3 origin { get; }
+        public Vector3 direction { get; }
+    }
+
     public sealed class Camera : Behaviour
     {
         public float depth { get; set; }
         public float fieldOfView { get; set; } = 60f;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            float aspect = (float)Screen.width / Screen.height;
+            float x = position.x / Screen.width * 2f - 1f;
+            float y = position.y / Screen.height * 2f - 1f;
+            Quaternion rot = transform.rotation;
+            if (orthographic)
+            {
+                Vector3 offset = rot * new Vector3(x * orthographicSize * aspect, y * orthographicSize, 0f);
+                return new Ray(transform.position + offset, rot * Vector3.forward);
+            }
+            float half = (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Ray(transform.position, rot * new Vector3(x * half * aspect, y * half, 1f));
+        }
 
         /// <summary>The first active, enabled camera.</summary>
         public static Camera main
@@ -223,6 +253,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
     }
 
     public sealed class BoxCollider : Collider
@@ -256,6 +287,58 @@ namespace UnityEngine
 
     public class Physics
     {
+        static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
+
+        internal static void Reset()
+        {
+            touching = new HashSet<(BoxCollider, BoxCollider)>();
+        }
+
+        static (Vector3 min, Vector3 max) WorldBox(BoxCollider box)
+        {
+            Vector3 c = box.transform.TransformPoint(box.center);
+            Vector3 s = Vector3.Scale(box.size, box.transform.lossyScale) * 0.5f;
+            s = new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+            return (c - s, c + s);
+        }
+
+        // The trigger messages: OnTriggerEnter/OnTriggerExit when a trigger box and another box start or stop overlapping.
+        internal static void Step()
+        {
+            var boxes = Engine.ActiveComponents<BoxCollider>().Where(b => b.enabled).ToList();
+            var now = new HashSet<(BoxCollider, BoxCollider)>();
+            for (int i = 0; i < boxes.Count; i++)
+            {
+                for (int j = i + 1; j < boxes.Count; j++)
+                {
+                    BoxCollider a = boxes[i], b = boxes[j];
+                    var (amin, amax) = WorldBox(a);
+                    var (bmin, bmax) = WorldBox(b);
+                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject
+                        && amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y && amin.z <= bmax.z && bmin.z <= amax.z)
+                    {
+                        now.Add((a, b));
+                        if (!touching.Contains((a, b)) && !touching.Contains((b, a)))
+                        {
+                            Engine.SendToObject(a.gameObject, "OnTriggerEnter", b);
+                            Engine.SendToObject(b.gameObject, "OnTriggerEnter", a);
+                        }
+                    }
+                }
+            }
+            foreach (var (a, b) in touching.Where(p => !now.Contains(p) && !now.Contains((p.Item2, p.Item1))).ToList())
+            {
+                Engine.SendToObject(a.gameObject, "OnTriggerExit", b);
+                Engine.SendToObject(b.gameObject, "OnTriggerExit", a);
+            }
+            touching = now;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, -1);
+        }
+
         /// <summary>Casts against the enabled box colliders of active objects, as axis-aligned boxes.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
@@ -268,12 +351,11 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Vector3 c = box.transform.TransformPoint(box.center);
-                Vector3 s = Vector3.Scale(box.size, box.transform.lossyScale) * 0.5f;
+                var (min, max) = WorldBox(box);
                 float near = 0f, far = best;
-                if (Slab(origin.x, dir.x, c.x - Mathf.Abs(s.x), c.x + Mathf.Abs(s.x), ref near, ref far)
-                    && Slab(origin.y, dir.y, c.y - Mathf.Abs(s.y), c.y + Mathf.Abs(s.y), ref near, ref far)
-                    && Slab(origin.z, dir.z, c.z - Mathf.Abs(s.z), c.z + Mathf.Abs(s.z), ref near, ref far))
+                if (Slab(origin.x, dir.x, min.x, max.x, ref near, ref far)
+                    && Slab(origin.y, dir.y, min.y, max.y, ref near, ref far)
+                    && Slab(origin.z, dir.z, min.z, max.z, ref near, ref far))
                 {
                     best = near;
                     hitInfo = new RaycastHit { collider = box, distance = near };

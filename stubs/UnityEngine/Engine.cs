@@ -51,7 +51,9 @@ namespace UnityEngine
             errors.Clear();
             OpenedUrls.Clear();
             pendingScene = null;
+            mouseTarget = null;
             inFrame = false;
+            Physics.Reset();
             ActiveSceneName = "";
             SceneManager.ClearHandlers();
             Time.Reset();
@@ -93,6 +95,8 @@ namespace UnityEngine
                         CallMessage(mb, "Update");
                     }
                 }
+                Physics.Step();
+                MouseMessages();
                 RunInvocations();
                 RunRoutines();
                 foreach (MonoBehaviour mb in behaviours.ToList())
@@ -101,6 +105,10 @@ namespace UnityEngine
                     {
                         CallMessage(mb, "LateUpdate");
                     }
+                }
+                foreach (Camera cam in ActiveComponents<Camera>().Where(c => c.enabled).ToList())
+                {
+                    SendToObject(cam.gameObject, "OnPreRender");
                 }
                 EndOfFrame();
             }
@@ -152,6 +160,44 @@ namespace UnityEngine
         {
             Broadcast("OnApplicationQuit");
             PlayerPrefs.Save();
+        }
+
+        static GameObject mouseTarget;
+
+        // As the engine does for colliders under the pointer: OnMouseDown, OnMouseDrag each frame held, OnMouseUp.
+        static void MouseMessages()
+        {
+            if (Input.GetMouseButtonDown(0))
+            {
+                Camera cam = Camera.main;
+                mouseTarget = cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, float.PositiveInfinity)
+                    ? hit.collider.gameObject : null;
+                SendToObject(mouseTarget, "OnMouseDown");
+            }
+            else if (Input.GetMouseButton(0))
+            {
+                SendToObject(mouseTarget, "OnMouseDrag");
+            }
+            else if (Input.GetMouseButtonUp(0))
+            {
+                SendToObject(mouseTarget, "OnMouseUp");
+                mouseTarget = null;
+            }
+        }
+
+        internal static void SendToObject(GameObject go, string message, params object[] args)
+        {
+            if (go == null || !go.activeInHierarchy)
+            {
+                return;
+            }
+            foreach (Component c in go.components.ToList())
+            {
+                if (c is MonoBehaviour mb && mb.isActiveAndEnabled)
+                {
+                    CallMessage(mb, message, args);
+                }
+            }
         }
 
         static void Broadcast(string message, params object[] args)

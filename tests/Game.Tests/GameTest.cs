@@ -22,8 +22,8 @@ public abstract class GameTest : IDisposable
     {
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
-        Engine.Reset();
         ResetStatics();
+        Engine.Reset();
     }
 
     public void Dispose()
@@ -43,7 +43,7 @@ public abstract class GameTest : IDisposable
             foreach (Type type in new[] { typeof(Device).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes())
                 .SelectMany(t => t.BaseType != null && t.BaseType.IsConstructedGenericType ? new[] { t, t.BaseType } : new[] { t }).Distinct())
             {
-                if (type.IsGenericTypeDefinition || type.Namespace == "UnityEngine" || type.Namespace == "UnityEngine.SceneManagement")
+                if (type.IsGenericTypeDefinition)
                 {
                     continue;
                 }
