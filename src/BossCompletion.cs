@@ -1,14 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
-
+/// <summary>
+/// How far the player is with the current boss of a tier: races won against it out of its races,
+/// and whether it is the tier's last boss.
+/// </summary>
 public class BossCompletion
 {
-	public int currentStep { get; set; }
-	public bool isLast { get; set; }
-	public int totalSteps { get; set; }
+	public int currentStep;
+
+	public int totalSteps;
+
+	public bool isLast;
 }

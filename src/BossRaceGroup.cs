@@ -1,21 +1,71 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// The bosses of a tier, each with its picture, its car and its races; races lists the races of
+/// all bosses in the order they are run.
+/// </summary>
 public class BossRaceGroup
 {
-	public int CurrentBoss { get; set; }
+	[XmlAttribute("mapPicId")]
+	public string MapPicId;
+
+	[XmlAttribute("mapNameId")]
+	public string MapNameId;
+
+	[XmlAttribute]
+	public string[] bossPicIds;
+
+	[XmlAttribute]
+	public string[] bossCarIds;
+
+	[XmlElement("race")]
+	public BossRaceData[] races;
+
+	/// <summary>
+	/// The number of boss races won in this tier: the player's progress, from the start (0) until
+	/// RaceManager keeps it.
+	/// </summary>
+	[XmlIgnore]
 	public int CurrentTotalStep { get; set; }
-	public string MapNameId { get; set; }
-	public string MapPicId { get; set; }
-	public string[] bossPicIds { get; set; }
-	public string mapPicId { get; set; }
-	public BossRaceData[] races { get; set; }
-	public string CarIdFromBoss(int bossIndex) { throw new System.NotImplementedException(); }
-	public BossCompletion GetCurrentBossCompletion() { throw new System.NotImplementedException(); }
-	public BossRaceData GetCurrentRace() { throw new System.NotImplementedException(); }
+
+	/// <summary>
+	/// The boss being raced; the number of bosses once all are beaten.
+	/// </summary>
+	public int CurrentBoss {
+		get {
+			BossRaceData race = GetCurrentRace();
+			return race != null ? race.boss : bossPicIds.Length;
+		}
+	}
+
+	public string CarIdFromBoss(int bossIndex)
+	{
+		return bossCarIds[bossIndex];
+	}
+
+	/// <summary>
+	/// Null once every boss is beaten.
+	/// </summary>
+	public BossRaceData GetCurrentRace()
+	{
+		return CurrentTotalStep < races.Length ? races[CurrentTotalStep] : null;
+	}
+
+	public BossCompletion GetCurrentBossCompletion()
+	{
+		BossRaceData race = GetCurrentRace();
+		int boss = race != null ? race.boss : bossPicIds.Length - 1;
+		int total = 0;
+		foreach (BossRaceData r in races)
+		{
+			if (r.boss == boss)
+				total++;
+		}
+
+		return new BossCompletion {
+			currentStep = race != null ? race.step : total,
+			totalSteps = total,
+			isLast = boss == bossPicIds.Length - 1
+		};
+	}
 }

@@ -1,12 +1,20 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
+using System.Xml.Serialization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// A paint colour, kept as "#rrggbb" text.
+/// </summary>
+[Serializable]
 public class CarColorPreset
 {
-	public Color bodyColor { get; set; }
+	[XmlAttribute]
+	public int id;
+
+	[XmlAttribute]
+	public string color;
+
+	public Color bodyColor {
+		get { return GameData.ParseColor(color); }
+	}
 }

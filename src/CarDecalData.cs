@@ -1,14 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// A decal as one car offers it: its price and the cash bonus it adds to won races.
+/// </summary>
 public class CarDecalData
 {
-	public int cashBonus { get; set; }
-	public string decalId { get; set; }
-	public Price price { get; set; }
+	[XmlAttribute("id")]
+	public string decalId;
+
+	[XmlAttribute]
+	public int cashBonus;
+
+	public Price price;
 }

@@ -1,12 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// A set of body parts that comes with one of a car's decals; a race won with it pays winReward
+/// instead of the decal's cash bonus.
+/// </summary>
 public class CarPartGroupData
 {
-	public Reward winReward { get; set; }
+	[XmlAttribute]
+	public string decalId;
+
+	[XmlElement("win")]
+	public Reward winReward;
 }

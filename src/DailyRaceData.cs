@@ -1,15 +1,24 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// The race of one day of the daily chase; the player drives the opponent's car, shown with the
+/// override model and name.
+/// </summary>
 public class DailyRaceData : RaceData
 {
-	public string carModelOverride { get; set; }
-	public string carNameOverride { get; set; }
-	public int criminalPicIndex { get; set; }
-	public int day { get; set; }
+	[XmlAttribute]
+	public int day;
+
+	[XmlAttribute]
+	public int criminalPicIndex;
+
+	[XmlAttribute]
+	public string carModelOverride;
+
+	[XmlAttribute]
+	public string carNameOverride;
+
+	public override RaceVariant Variant {
+		get { return RaceVariant.Daily; }
+	}
 }

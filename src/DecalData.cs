@@ -1,17 +1,34 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
+using System.Xml.Serialization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// A decal texture and where it sits on the body (the paint shader's _Vector). Decal "1" is the
+/// plain body, with no texture.
+/// </summary>
 public class DecalData
 {
-	public string textureName { get; set; }
-	public float w { get; set; }
-	public float x { get; set; }
-	public float y { get; set; }
-	public float z { get; set; }
-	public Texture2D GetTexture() { throw new System.NotImplementedException(); }
+	const string TexturePath = "Decals/";
+
+	[XmlAttribute]
+	public string id;
+
+	[XmlAttribute]
+	public string textureName;
+
+	[XmlAttribute]
+	public float x;
+
+	[XmlAttribute]
+	public float y;
+
+	[XmlAttribute]
+	public float z;
+
+	[XmlAttribute]
+	public float w;
+
+	public Texture2D GetTexture()
+	{
+		return Resources.Load<Texture2D>(TexturePath + textureName);
+	}
 }

@@ -1,22 +1,41 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// The gears of an engine, first gear first. In each gear the RPM thresholds rise from min through
+/// early, good, perfect and over to max, and the speeds rise from gear to gear.
+/// </summary>
 public class EngineProfile
 {
+	[XmlAttribute]
+	public string id;
+
+	[XmlElement("gear")]
+	public GearData[] gears;
+
 	public class GearData
 	{
-		public int EarlyRPM { get; set; }
-		public int GoodRPM { get; set; }
-		public int OverRPM { get; set; }
-		public int PerfectRPM { get; set; }
-		public int maxRPM { get; set; }
-		public float maxSpeed { get; set; }
-		public int minRPM { get; set; }
-		public float minSpeed { get; set; }
+		[XmlAttribute]
+		public int minRPM;
+
+		[XmlAttribute("earlyRPM")]
+		public int EarlyRPM;
+
+		[XmlAttribute("goodRPM")]
+		public int GoodRPM;
+
+		[XmlAttribute("perfectRPM")]
+		public int PerfectRPM;
+
+		[XmlAttribute("overRPM")]
+		public int OverRPM;
+
+		[XmlAttribute]
+		public int maxRPM;
+
+		[XmlAttribute]
+		public float minSpeed;
+
+		[XmlAttribute]
+		public float maxSpeed;
 	}
 }

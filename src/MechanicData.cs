@@ -1,13 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// The mechanic: the power boost of a helped race, the premium cost of a full fuel refill, and the
+/// help packages offered.
+/// </summary>
 public class MechanicData
 {
-	public int fullRefillCost { get; set; }
-	public float helpPowerMultiplier { get; set; }
+	[XmlAttribute]
+	public float helpPowerMultiplier;
+
+	[XmlAttribute]
+	public int fullRefillCost;
+
+	[XmlElement("help")]
+	public MechanicHelpData[] help;
 }

@@ -1,13 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// A mechanic's help package: boosted races for a premium cost.
+/// </summary>
 public class MechanicHelpData
 {
-	public int premiumCost { get; set; }
-	public int raceCount { get; set; }
+	[XmlAttribute]
+	public int raceCount;
+
+	[XmlAttribute]
+	public int premiumCost;
 }

@@ -1,22 +1,62 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// A race's opponent. The Refresh methods draw what the data leaves open at random: a name from
+/// GameData's opponent names, a decal from the car's decals, a colour from the car's presets.
+/// </summary>
+[Serializable]
 public class Opponent
 {
-	public string Name { get; set; }
-	public CarParams carParams { get; set; }
-	public CarColorPreset currentColor { get; set; }
-	public string currentDecal { get; set; }
-	public int rating { get; set; }
-	public int GetCarTier() { throw new System.NotImplementedException(); }
+	[XmlAttribute]
+	public string name;
+
+	[XmlAttribute]
+	public int rating;
+
+	[XmlElement("car")]
+	public CarParams carParams;
+
+	string drawnName;
+
+	[XmlIgnore]
+	public CarColorPreset currentColor;
+
+	[XmlIgnore]
+	public string currentDecal;
+
+	/// <summary>
+	/// The data's name, or the one drawn by RefreshName when the data gives none.
+	/// </summary>
+	public string Name {
+		get { return string.IsNullOrEmpty(name) ? drawnName : name; }
+	}
+
+	public int GetCarTier()
+	{
+		return GetCar().tier;
+	}
+
 	public float GetPowerMultiplier() { throw new System.NotImplementedException(); }
 	public StatGroup GetStats() { throw new System.NotImplementedException(); }
-	public void RefreshColor() { throw new System.NotImplementedException(); }
-	public void RefreshDecal() { throw new System.NotImplementedException(); }
-	public void RefreshName() { throw new System.NotImplementedException(); }
+
+	public void RefreshColor()
+	{
+		currentColor = carParams.IsColorRandom() ? GameData.instance.GetColor(GetCar().colorIds.GetRandom()) : carParams.GetColor();
+	}
+
+	public void RefreshDecal()
+	{
+		currentDecal = string.IsNullOrEmpty(carParams.decalId) ? GetCar().decals.GetRandom().decalId : carParams.decalId;
+	}
+
+	public void RefreshName()
+	{
+		drawnName = GameData.instance.opponentNames.GetRandom();
+	}
+
+	CarData GetCar()
+	{
+		return GameData.instance.GetCar(carParams.id);
+	}
 }

@@ -1,13 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// One player level: the XP needed to leave it and whether leaving it refills the fuel.
+/// </summary>
 public class PlayerLevelData
 {
-	public bool refillFuel { get; set; }
-	public int xpToNextLevel { get; set; }
+	[XmlAttribute]
+	public int xpToNextLevel;
+
+	[XmlAttribute]
+	public bool refillFuel;
 }

@@ -25,13 +25,13 @@ public struct Price {
     [XmlAttribute("cash")]
     public int Cash {
         get { return (int)cash; }
-        private set { cash = value; }
+        set { cash = value; }
     }
 
     [XmlAttribute("premium")]
     public int PremiumCurrency {
         get { return (int)premiumCurrency; }
-        private set { premiumCurrency = value; }
+        set { premiumCurrency = value; }
     }
 
     // MARKER: Business Logic

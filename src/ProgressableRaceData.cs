@@ -1,12 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// A race that is one step of a group's ladder; step is its zero-based place there.
+/// </summary>
 public class ProgressableRaceData : RaceData
 {
-	public int step { get; set; }
+	[XmlIgnore]
+	public int step;
 }

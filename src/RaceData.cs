@@ -1,26 +1,63 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// One race of the game data. Races listed in a tier take that tier's number; the subclasses for
+/// street, boss and daily races fix their variant, the others read it from the data (ranking by
+/// default).
+/// </summary>
 public class RaceData
 {
-	public RaceData() { }
-	public string DescriptionId { get; set; }
-	public string NameId { get; set; }
-	public int Tier { get; set; }
-	public virtual RaceVariant Variant { get; set; }
-	public RaceDistance distance { get; set; }
-	public int fuelCost { get; set; }
-	public int idealShiftCashBonus { get; set; }
-	public int idealStartCashBonus { get; set; }
-	public Reward loseReward { get; set; }
-	public int? mapTierOverride { get; set; }
-	public Opponent opponent { get; set; }
-	public int targetTime { get; set; }
-	public Reward winReward { get; set; }
-	public Opponent GetOpponent() { throw new System.NotImplementedException(); }
+	[XmlAttribute("nameId")]
+	public string NameId;
+
+	[XmlAttribute("descriptionId")]
+	public string DescriptionId;
+
+	[XmlAttribute("tier")]
+	public int Tier;
+
+	[XmlAttribute("variant")]
+	public RaceVariant variant;
+
+	[XmlAttribute]
+	public RaceDistance distance;
+
+	[XmlAttribute]
+	public int fuelCost;
+
+	/// <summary>
+	/// The time in milliseconds that the race is tuned for; difficulty compares sim times with it.
+	/// </summary>
+	[XmlAttribute]
+	public int targetTime;
+
+	[XmlAttribute]
+	public int idealShiftCashBonus;
+
+	[XmlAttribute]
+	public int idealStartCashBonus;
+
+	public int? mapTierOverride;
+
+	[XmlElement("win")]
+	public Reward winReward;
+
+	[XmlElement("lose")]
+	public Reward loseReward;
+
+	/// <summary>
+	/// Null for a solo race.
+	/// </summary>
+	public Opponent opponent;
+
+	public RaceData() {}
+
+	public virtual RaceVariant Variant {
+		get { return variant; }
+	}
+
+	public Opponent GetOpponent()
+	{
+		return opponent;
+	}
 }

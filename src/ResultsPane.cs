@@ -359,7 +359,7 @@ public class ResultsPane : Pane  {
 				{
 					var ddata = RaceManager.Instance.GetTierData(race.raceData.Tier);
 					var grp = ddata.bossRaceGroup;
-					bossPic = grp.mapPicId;
+					bossPic = grp.MapPicId;
 				}
 				opponentDisplay.SetBoss(MenuSprites.Instance.GetMapSprite(bossPic));
 			}
@@ -659,7 +659,7 @@ public class ResultsPane : Pane  {
 			{"current_gold", PlayerData.PremiumCurrency},
 			{"total_silver", ProfileData.TotalCash},
 			{"total_gold", ProfileData.TotalPremium},
-			{"car_power", par.Stats.power},
+			{"car_power", par.Stats.Power},
 			{"early_count", race.playerResult.earlyShifts},
 			{"perfect_count", race.playerResult.perfectShifts},
 			{"late_count", race.playerResult.lateShifts},

@@ -1,19 +1,134 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
+using LitJson;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
-public class SaveManager : MonoBehaviour
+/// <summary>
+/// The game's saved strings, kept in one JSON object of strings that DistributedPrefs stores under
+/// "Main" (PlayerPrefs, and the cloud snapshot with Google Drive on). Each write stamps the player's
+/// race count as "totalraces" and in PlayerPrefs "TMP_PROGRESS", which DistributedPrefs compares
+/// with a loaded snapshot.
+/// </summary>
+public class SaveManager
 {
-	public static SaveManager Instance { get; set; }
-	public bool SuppressSaves { get; set; }
+	private const string SaveKey = "Main";
+	private const string ProgressKey = "totalraces";
+	private const string ProgressPrefsKey = "TMP_PROGRESS";
+
+	public static SaveManager Instance { get; private set; }
+
+	/// <summary>
+	/// Set until GameServices requests the upload, so the write is sent to the cloud even from the
+	/// loader.
+	/// </summary>
 	public static bool isForcedDelayedSave { get; set; }
-	public static void Create() { throw new System.NotImplementedException(); }
-	public void ForceDelayedSave() { throw new System.NotImplementedException(); }
-	public string GetString(string prefsKey) { throw new System.NotImplementedException(); }
-	public void Load() { throw new System.NotImplementedException(); }
-	public void SetString(string key, string value) { throw new System.NotImplementedException(); }
+
+	private Dictionary<string, string> data = new Dictionary<string, string>();
+	private bool suppressSaves;
+	private bool savePending;
+	private bool loading;
+	private bool writeAfterLoad;
+
+	/// <summary>
+	/// While set, writes stay in memory; clearing it writes what was held back.
+	/// </summary>
+	public bool SuppressSaves
+	{
+		get { return suppressSaves; }
+		set
+		{
+			suppressSaves = value;
+			if (!suppressSaves && savePending)
+				Write();
+		}
+	}
+
+	public static void Create()
+	{
+		Instance = new SaveManager();
+		Instance.Load();
+	}
+
+	/// <summary>
+	/// Re-reads the object through DistributedPrefs, which may hand back a newer cloud snapshot. An
+	/// unreadable save starts empty.
+	/// </summary>
+	public void Load()
+	{
+		string json;
+		loading = true;
+		try
+		{
+			json = DistributedPrefs.GetString(SaveKey);
+		}
+		finally
+		{
+			loading = false;
+		}
+
+		data = new Dictionary<string, string>();
+		if (!string.IsNullOrEmpty(json))
+		{
+			try
+			{
+				data = JsonMapper.ToObject<Dictionary<string, string>>(json);
+			}
+			catch (JsonException e)
+			{
+				Debug.LogError("[SaveManager] Unreadable save: " + e.Message);
+			}
+		}
+
+		if (writeAfterLoad)
+		{
+			writeAfterLoad = false;
+			Write();
+		}
+	}
+
+	public string GetString(string prefsKey)
+	{
+		string value;
+		return data.TryGetValue(prefsKey, out value) ? value : string.Empty;
+	}
+
+	public void SetString(string key, string value)
+	{
+		data[key] = value;
+		if (suppressSaves)
+			savePending = true;
+		else
+			Write();
+	}
+
+	/// <summary>
+	/// Writes, suppressed or not, and marks the write for upload from the loader. DistributedPrefs
+	/// calls it from inside Load when the local save is ahead of the cloud one; the write then waits
+	/// until Load has read the local save back.
+	/// </summary>
+	public void ForceDelayedSave()
+	{
+		isForcedDelayedSave = true;
+		if (loading)
+			writeAfterLoad = true;
+		else
+			Write();
+	}
+
+	/// <summary>
+	/// ProfileData adds a quarter mile per quarter race and half a mile per half race, so races are
+	/// counted in quarter miles: a half-mile race counts as two.
+	/// </summary>
+	private static int RaceCount()
+	{
+		return Mathf.RoundToInt(ProfileData.TotalDistance * 4);
+	}
+
+	private void Write()
+	{
+		savePending = false;
+		data[ProgressKey] = RaceCount().ToString();
+		PlayerPrefs.SetString(ProgressPrefsKey, data[ProgressKey]);
+		DistributedPrefs.SetString(SaveKey, JsonMapper.ToJson(data));
+		DistributedPrefs.Save();
+	}
 }

@@ -1,14 +1,27 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
+using System.Text.RegularExpressions;
 using TMPro;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using UnityEngine;
 
+/// <summary>
+/// Sets text on a TextMesh Pro label, turning tags such as [gold] into the label's inline sprites
+/// of that name.
+/// </summary>
+[RequireComponent(typeof(TextMeshPro))]
 public class SpritableTextMeshPro : MonoBehaviour
 {
-	public TextMeshPro tmPro { get; set; }
-	public void SetText(string text) { throw new System.NotImplementedException(); }
+	[SerializeField]
+	TextMeshPro label;
+
+	public TextMeshPro tmPro {
+		get {
+			if (label == null)
+				label = GetComponent<TextMeshPro>();
+			return label;
+		}
+	}
+
+	public void SetText(string text)
+	{
+		tmPro.text = Regex.Replace(text, @"\[(\w+)\]", "<sprite name=\"$1\">");
+	}
 }

@@ -1,27 +1,63 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// A starter pack offer: a car, unlimited fuel and up to two currency amounts, sold at a discount.
+/// </summary>
 public class StarterPackData
 {
-	public string carId { get; set; }
-	public StarterPackData.CurrencyPack currency1 { get; set; }
-	public StarterPackData.CurrencyPack currency2 { get; set; }
-	public float discountPercent { get; set; }
-	public string id { get; set; }
-	public float referenceCost { get; set; }
-	public bool HasCar() { throw new System.NotImplementedException(); }
-	public bool HasCurrency1() { throw new System.NotImplementedException(); }
-	public bool HasCurrency2() { throw new System.NotImplementedException(); }
-	public bool HasUnlimitedFuel() { throw new System.NotImplementedException(); }
+	[XmlAttribute]
+	public string id;
+
+	[XmlAttribute]
+	public string carId;
+
+	[XmlAttribute]
+	public bool unlimitedFuel;
+
+	[XmlAttribute]
+	public float discountPercent;
+
+	[XmlAttribute]
+	public float referenceCost;
+
+	public CurrencyPack currency1;
+
+	public CurrencyPack currency2;
+
+	public bool HasCar()
+	{
+		return !string.IsNullOrEmpty(carId);
+	}
+
+	public bool HasUnlimitedFuel()
+	{
+		return unlimitedFuel;
+	}
+
+	public bool HasCurrency1()
+	{
+		return HasAmount(currency1);
+	}
+
+	public bool HasCurrency2()
+	{
+		return HasAmount(currency2);
+	}
+
+	static bool HasAmount(CurrencyPack pack)
+	{
+		return pack != null && pack.amount > 0;
+	}
+
 	public class CurrencyPack
 	{
-		public int amount { get; set; }
-		public string picId { get; set; }
-		public CurrencyType type { get; set; }
+		[XmlAttribute]
+		public CurrencyType type;
+
+		[XmlAttribute]
+		public int amount;
+
+		[XmlAttribute]
+		public string picId;
 	}
 }

@@ -1,13 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// A car's performance stats.
+/// </summary>
 public class StatGroup
 {
-	public float Power { get; set; }
-	public float power { get; set; }
+	[XmlAttribute("power")]
+	public float Power;
 }

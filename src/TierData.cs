@@ -1,14 +1,47 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// One of the five tiers: its street, ranking and boss races and the time margins that rate a
+/// car's difficulty there.
+/// </summary>
 public class TierData
 {
-	public BossRaceGroup bossRaceGroup { get; set; }
-	public InfluenceRaceGroup influenceRaceGroup { get; set; }
-	public ZoneRaceGroup zoneRaceGroup { get; set; }
+	/// <summary>
+	/// Margins in milliseconds of a car's sim time over a race's target time (negative: faster):
+	/// up to easyTime a race is easy, up to challengingTime challenging, up to hardTime difficult,
+	/// beyond it impossible.
+	/// </summary>
+	public DifficultyThresholdGroup difficulty;
+
+	[XmlElement("zone")]
+	public ZoneRaceGroup zoneRaceGroup;
+
+	[XmlElement("ranking")]
+	public InfluenceRaceGroup influenceRaceGroup;
+
+	[XmlElement("bosses")]
+	public BossRaceGroup bossRaceGroup;
+
+	/// <summary>
+	/// Gives every race of the tier its tier number and its step in its group.
+	/// </summary>
+	public void SetTier(int tier)
+	{
+		foreach (RaceData race in zoneRaceGroup.races)
+			race.Tier = tier;
+
+		for (int i = 0; i < influenceRaceGroup.races.Length; i++)
+		{
+			ProgressableRaceData race = (ProgressableRaceData)influenceRaceGroup.races[i];
+			race.Tier = tier;
+			race.step = i;
+		}
+
+		int[] bossSteps = new int[bossRaceGroup.bossPicIds.Length];
+		foreach (BossRaceData race in bossRaceGroup.races)
+		{
+			race.Tier = tier;
+			race.step = bossSteps[race.boss]++;
+		}
+	}
 }

@@ -1,14 +1,44 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// A car's level in each upgrade type, 0 (stock) to 5.
+/// </summary>
+[Serializable]
 public struct UpgradeLevels
 {
-	public int engine { get; set; }
-	public int nitro { get; set; }
-	public int this[UpgradeType type] { get { throw new System.NotImplementedException(); } }
+	[XmlAttribute]
+	public int engine;
+
+	[XmlAttribute]
+	public int turbo;
+
+	[XmlAttribute]
+	public int intake;
+
+	[XmlAttribute]
+	public int nitro;
+
+	[XmlAttribute]
+	public int body;
+
+	[XmlAttribute]
+	public int tires;
+
+	[XmlAttribute]
+	public int gearbox;
+
+	public int this[UpgradeType type] {
+		get {
+			switch (type) {
+			case UpgradeType.Engine: return engine;
+			case UpgradeType.Turbo: return turbo;
+			case UpgradeType.Intake: return intake;
+			case UpgradeType.Nitro: return nitro;
+			case UpgradeType.Body: return body;
+			case UpgradeType.Tires: return tires;
+			default: return gearbox;
+			}
+		}
+	}
 }

@@ -1,12 +1,16 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using System.Xml.Serialization;
 
+/// <summary>
+/// The street races of a tier.
+/// </summary>
 public class ZoneRaceGroup
 {
-	public RaceData GetRace(ZoneRaceData.Rank rank) { throw new System.NotImplementedException(); }
+	[XmlElement("race")]
+	public ZoneRaceData[] races;
+
+	public RaceData GetRace(ZoneRaceData.Rank rank)
+	{
+		return Array.Find(races, race => race.rank == rank);
+	}
 }

@@ -425,7 +425,7 @@ namespace UnityEngine
 
         internal static object CallMessage(MonoBehaviour mb, string name, params object[] args)
         {
-            MethodInfo method = FindMethod(mb.GetType(), name);
+            MethodInfo method = FindMethod(mb.GetType(), name, args.Length);
             if (method == null)
             {
                 return null;
@@ -442,16 +442,19 @@ namespace UnityEngine
             }
         }
 
-        static MethodInfo FindMethod(Type type, string name)
+        // The method of that name taking the message's argument, else the one taking none.
+        static MethodInfo FindMethod(Type type, string name, int argCount)
         {
-            if (!methods.TryGetValue((type, name), out MethodInfo found))
+            if (!methods.TryGetValue((type, name + argCount), out MethodInfo found))
             {
                 for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 {
-                    found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
+                    var candidates = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(m => m.Name == name).ToList();
+                    found = candidates.FirstOrDefault(m => m.GetParameters().Length == argCount)
+                        ?? candidates.FirstOrDefault(m => m.GetParameters().Length == 0);
                 }
-                methods[(type, name)] = found;
+                methods[(type, name + argCount)] = found;
             }
             return found;
         }

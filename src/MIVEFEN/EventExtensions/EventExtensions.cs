@@ -1,16 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
-
 namespace MIVEFEN.EventExtensions
 {
 	public static class EventExtensions
 	{
-		public static void Fire(EventExtensions.EventDelegate e) { throw new System.NotImplementedException(); }
 		public delegate void EventDelegate();
+
+		/// <summary>
+		/// Raises the event if anything listens to it.
+		/// </summary>
+		public static void Fire(EventDelegate e)
+		{
+			if (e != null)
+				e();
+		}
 	}
 }

@@ -1,0 +1,61 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The start: does the engine's part for the first scene, Loader. It makes the scene active, creates its
+/// root object with the Loader, ProgressBar and TextMesh as the scene holds them, and runs frames until the
+/// Menu scene is active and the Loader has destroyed itself, printing each loading tip as it appears.
+/// </summary>
+public static class Program
+{
+    public static int Main()
+    {
+        try
+        {
+            Boot(Console.WriteLine);
+            Console.WriteLine("cash " + PlayerData.Cash + ", gold " + PlayerData.PremiumCurrency + ", fuel " + PlayerData.Fuel
+                + " of " + PlayerData.MaxFuel + ", level " + PlayerData.Level + ", session " + GameSessionInfo.sessionNumber);
+            Engine.SendApplicationQuit();
+            return 0;
+        }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine("The game did not start: " + e);
+            return 1;
+        }
+    }
+
+    /// <summary>Runs the Loader scene until the menu, telling each new tip to onTip.</summary>
+    public static void Boot(Action<string> onTip)
+    {
+        Engine.Reset();
+        SceneManager.LoadScene("Loader");
+        var root = new GameObject("Loader");
+        root.SetActive(false);
+        var label = new GameObject("WaitLabel").AddComponent<TextMesh>();
+        var bar = new GameObject("ProgressBar").AddComponent<ProgressBar>();
+        label.transform.parent = root.transform;
+        bar.transform.parent = root.transform;
+        Loader loader = root.AddComponent<Loader>();
+        loader.waitLabel = label;
+        loader.bar = bar;
+        root.SetActive(true);
+
+        string shown = null;
+        for (int frame = 0; frame < 3000; frame++)
+        {
+            Engine.RunFrame(1f / 30f);
+            if (label.text != shown)
+            {
+                shown = label.text;
+                onTip(shown);
+            }
+            if (loader == null && SceneManager.GetActiveScene().name == "Menu")
+            {
+                return;
+            }
+        }
+        throw new TimeoutException("the menu was not reached in 100 seconds of frames");
+    }
+}
