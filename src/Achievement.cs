@@ -1,15 +1,20 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
-
+/// <summary>
+/// One achievement: id is its AchievID's number as text, which GameServices maps to the services'
+/// id. GameServices sets reportedToServices when the services confirm the report.
+/// </summary>
 public class Achievement
 {
-	public string id { get; set; }
-	public bool reportedToServices { get; set; }
-	public bool unlocked { get; set; }
-	public void TryReportToGameServices() { throw new System.NotImplementedException(); }
+	public string id;
+
+	public bool unlocked;
+
+	public bool reportedToServices;
+
+	/// <summary>
+	/// Does nothing while signed out; GameServices.TryReportSavedAchieves retries after sign-in.
+	/// </summary>
+	public void TryReportToGameServices()
+	{
+		GameServices.ReportAchiev((AchievID)int.Parse(id));
+	}
 }

@@ -1,19 +1,75 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
 using MIVEFEN.Ads;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// The game's ads: its placements, no interstitials for a premium player, and the fuel refill that a
+/// watched rewarded video pays.
+/// </summary>
 public class AdManager : AdManagerBase<AdManager>
 {
-	public bool CameBackFromGame() { throw new System.NotImplementedException(); }
-	public void Init() { throw new System.NotImplementedException(); }
-	public static bool IsConnected() { throw new System.NotImplementedException(); }
-	public static bool IsEntryInterstitialReady() { throw new System.NotImplementedException(); }
-	public static bool IsRewardedVideoReady() { throw new System.NotImplementedException(); }
-	public static void ShowEntryInterstitial() { throw new System.NotImplementedException(); }
-	public static void ShowRewardedVideo() { throw new System.NotImplementedException(); }
+	// Google's sample ad unit ids, which serve test ads.
+	const string AppId = "ca-app-pub-3940256099942544~3347511713";
+	const string EntryInterstitialId = "ca-app-pub-3940256099942544/1033173712";
+	const string IngameInterstitialId = "ca-app-pub-3940256099942544/8691691433";
+	const string RewardedVideoId = "ca-app-pub-3940256099942544/5224354917";
+	const string NativeAdId = "/21775744923/example/native";
+
+	bool rewardPending;
+
+	public void Init()
+	{
+		RewardedVideoClosedEvent += RewardedVideoFinished;
+		Init(AppId, EntryInterstitialId, IngameInterstitialId, RewardedVideoId, NativeAdId);
+	}
+
+	public override bool AdsEnabled
+	{
+		get { return !PlayerData.IsPremium(); }
+	}
+
+	public static bool IsConnected()
+	{
+		return Device.IsConnected();
+	}
+
+	public static bool IsEntryInterstitialReady()
+	{
+		return Instance.AdsEnabled && Instance.IsEntryInterstitialCached();
+	}
+
+	public static void ShowEntryInterstitial()
+	{
+		if (Instance.AdsEnabled)
+		{
+			Instance.TryShowEntryInterstitial();
+		}
+	}
+
+	public static bool IsRewardedVideoReady()
+	{
+		return Instance.IsRewardedVideoCached();
+	}
+
+	public static void ShowRewardedVideo()
+	{
+		Instance.rewardPending = Instance.TryShowRewardedVideo();
+	}
+
+	/// <summary>
+	/// Shows the in-game interstitial after a race; true when one is shown, and InterstitialClosedEvent
+	/// then follows.
+	/// </summary>
+	public bool CameBackFromGame()
+	{
+		return AdsEnabled && TryShowGameInterstitial();
+	}
+
+	// The base raises this for the reward and again for the close, so the refill is paid once per video shown.
+	void RewardedVideoFinished(bool rewardEarned)
+	{
+		if (rewardEarned && rewardPending)
+		{
+			rewardPending = false;
+			PlayerData.RefillFuel();
+		}
+	}
 }

@@ -21,12 +21,17 @@ public class BossRaceGroup
 	[XmlElement("race")]
 	public BossRaceData[] races;
 
+	[XmlIgnore]
+	public int Tier;
+
 	/// <summary>
-	/// The number of boss races won in this tier: the player's progress, from the start (0) until
-	/// RaceManager keeps it.
+	/// The number of boss races the player has won in this tier, which is the index of the next one.
 	/// </summary>
 	[XmlIgnore]
-	public int CurrentTotalStep { get; set; }
+	public int CurrentTotalStep {
+		get { return RaceManager.Instance.GetStep(RaceVariant.Boss, Tier); }
+		set { RaceManager.Instance.SetStep(RaceVariant.Boss, Tier, value); }
+	}
 
 	/// <summary>
 	/// The boss being raced; the number of bosses once all are beaten.

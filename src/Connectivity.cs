@@ -1,12 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
+using MIVEFEN.Connectivity.Internal;
 
+/// <summary>
+/// Starts the persistent network watcher, which raises ConnectivityBase.onNetworkStateChangeEvent.
+/// </summary>
 public static class Connectivity
 {
-	public static void Init() { throw new System.NotImplementedException(); }
+	public static void Init()
+	{
+		CreationHelper.SpawnScriptInstance<ConnectivityBase>(PersistentAnchor.Get());
+	}
 }

@@ -11,12 +11,15 @@ public class InfluenceRaceGroup
 	[XmlElement("race", typeof(ProgressableRaceData))]
 	public RaceData[] races;
 
-	/// <summary>
-	/// The number of ladder races won: the player's progress, from the start (0) until RaceManager
-	/// keeps it.
-	/// </summary>
 	[XmlIgnore]
-	public int CurrentStep { get; set; }
+	public int Tier;
+
+	/// <summary>
+	/// The number of ladder races the player has won, which is the index of the next one.
+	/// </summary>
+	public int CurrentStep {
+		get { return RaceManager.Instance.GetStep(RaceVariant.Influence, Tier); }
+	}
 
 	public int MaxStep {
 		get { return races.Length; }

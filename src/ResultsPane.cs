@@ -137,6 +137,7 @@ public class ResultsPane : Pane  {
 
 		PlayerData.AddReward(totalReward);
 		GameSessionInfo.RaceCompleted(race.raceData, race.HasPlayerWon());
+		RaceManager.Instance.RaceCompleted(race.raceData, race.HasPlayerWon());
 		ProfileData.AddShifts(race.playerResult.earlyShifts, race.playerResult.perfectShifts, race.playerResult.lateShifts);
 		if (race.isPlayerBoosted)
 			ProfileData.AddPowerBoost();

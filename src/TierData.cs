@@ -23,10 +23,11 @@ public class TierData
 	public BossRaceGroup bossRaceGroup;
 
 	/// <summary>
-	/// Gives every race of the tier its tier number and its step in its group.
+	/// Gives the groups and every race of the tier its tier number, and each race its step in its group.
 	/// </summary>
 	public void SetTier(int tier)
 	{
+		zoneRaceGroup.Tier = influenceRaceGroup.Tier = bossRaceGroup.Tier = tier;
 		foreach (RaceData race in zoneRaceGroup.races)
 			race.Tier = tier;
 

@@ -1,8 +1,10 @@
 // Stand-in for Google Play Games for Unity (GPGS 0.9.x): PlayGamesPlatform signs the player in, reports
-// scores and achievements and holds the saved-game client. Sign-in answers from PlayGamesStandIn's setting;
-// answers come on a later frame through PlayGamesHelperObject, as the plugin's callbacks do.
+// scores and achievements and holds the saved-game client. Sign-in answers from PlayGamesStandIn's setting
+// after a round trip to the account service (half a second of real time); other answers come on a later
+// frame through PlayGamesHelperObject, as the plugin's callbacks do.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
@@ -17,6 +19,8 @@ namespace GooglePlayGames
             public bool authenticated { get; set; }
             public string userName { get; set; } = "";
         }
+
+        const float SignInSeconds = 0.5f;
 
         static PlayGamesClientConfiguration configuration;
         static PlayGamesPlatform instance;
@@ -77,7 +81,7 @@ namespace GooglePlayGames
                     user.userName = player;
                 }
                 callback?.Invoke(user.authenticated, user.authenticated ? "" : "Authentication failed");
-            });
+            }, SignInSeconds);
         }
 
         public void SignOut()
@@ -122,9 +126,9 @@ namespace GooglePlayGames
     class PlayGamesHelperObject : MonoBehaviour
     {
         static PlayGamesHelperObject runner;
-        readonly List<Action> queue = new List<Action>();
+        readonly List<(float due, Action action)> queue = new List<(float, Action)>();
 
-        public static void RunOnGameThread(Action action)
+        public static void RunOnGameThread(Action action, float delaySeconds = 0f)
         {
             if (!runner)
             {
@@ -132,16 +136,15 @@ namespace GooglePlayGames
                 DontDestroyOnLoad(go);
                 runner = go.AddComponent<PlayGamesHelperObject>();
             }
-            runner.queue.Add(action);
+            runner.queue.Add((Time.unscaledTime + delaySeconds, action));
         }
 
         void Update()
         {
-            for (int due = queue.Count; due > 0; due--)
+            foreach (var item in queue.Where(item => item.due <= Time.unscaledTime).ToList())
             {
-                Action action = queue[0];
-                queue.RemoveAt(0);
-                action();
+                queue.Remove(item);
+                item.action();
             }
         }
     }

@@ -45,6 +45,30 @@ namespace GooglePlayGames
             return Path.Combine(SavedGamesFolder, filename);
         }
 
+        internal static string ConflictPath(string filename)
+        {
+            return Path.Combine(SavedGamesFolder, "conflicts", filename);
+        }
+
+        /// <summary>
+        /// Another device commits data to a saved game at committedAt. A commit made offline reaches the server
+        /// later, on top of an older version: if the server holds a version, the commit is kept beside it as a
+        /// conflict that the next open reports. Otherwise the commit replaces the server's version.
+        /// </summary>
+        public static void CommitFromOtherDevice(string filename, byte[] data, DateTime committedAt, bool madeOffline = false)
+        {
+            string path = madeOffline && File.Exists(SavedGamePath(filename)) ? ConflictPath(filename) : SavedGamePath(filename);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, data);
+            File.SetLastWriteTime(path, committedAt);
+        }
+
+        /// <summary>True while a conflicting version of the saved game waits to be resolved.</summary>
+        public static bool HasConflict(string filename)
+        {
+            return File.Exists(ConflictPath(filename));
+        }
+
         public static void SignInAs(string name)
         {
             PlayerName = name ?? throw new ArgumentNullException(nameof(name));

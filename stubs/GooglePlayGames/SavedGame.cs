@@ -1,7 +1,8 @@
 // Stand-in for Google Play Games for Unity (GooglePlayGames.BasicApi.SavedGame): saved games kept as files
 // in the folder "PlayGamesSavedGames" under persistentDataPath, one file per saved game. Open creates a
-// missing one; with a single device there is never a conflict to resolve. Answers come on a later frame and
-// need a signed-in player.
+// missing one. A commit that another device made offline reaches the server on top of an older version and is
+// kept beside it under "conflicts" (PlayGamesStandIn.CommitFromOtherDevice); the next open reports the two
+// versions and goes on with the one chosen. Answers come on a later frame and need a signed-in player.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,12 +57,49 @@ namespace GooglePlayGames.BasicApi.SavedGame
         public string Filename { get; }
         public DateTime LastModifiedTimestamp { get; }
         public readonly bool IsOpen;
+        public readonly bool IsUnmerged;
 
-        public SavedGameMetadata(string filename, bool open)
+        public SavedGameMetadata(string filename, bool open, bool unmerged = false)
         {
             Filename = filename;
-            LastModifiedTimestamp = File.GetLastWriteTime(PlayGamesStandIn.SavedGamePath(filename));
             IsOpen = open;
+            IsUnmerged = unmerged;
+            LastModifiedTimestamp = File.GetLastWriteTime(FilePath);
+        }
+
+        public string FilePath
+        {
+            get { return IsUnmerged ? PlayGamesStandIn.ConflictPath(Filename) : PlayGamesStandIn.SavedGamePath(Filename); }
+        }
+    }
+
+    class ConflictResolver : IConflictResolver
+    {
+        readonly string filename;
+        readonly Action<SavedGameRequestStatus, ISavedGameMetadata> completed;
+
+        public ConflictResolver(string filename, Action<SavedGameRequestStatus, ISavedGameMetadata> completed)
+        {
+            this.filename = filename;
+            this.completed = completed;
+        }
+
+        public void ChooseMetadata(ISavedGameMetadata chosenMetadata)
+        {
+            string conflict = PlayGamesStandIn.ConflictPath(filename);
+            if (!File.Exists(conflict))
+            {
+                return;
+            }
+            if (chosenMetadata is SavedGameMetadata m && m.IsUnmerged)
+            {
+                File.Move(conflict, PlayGamesStandIn.SavedGamePath(filename), true);
+            }
+            else
+            {
+                File.Delete(conflict);
+            }
+            PlayGamesHelperObject.RunOnGameThread(() => completed(SavedGameRequestStatus.Success, new SavedGameMetadata(filename, true)));
         }
     }
 
@@ -98,16 +136,21 @@ namespace GooglePlayGames.BasicApi.SavedGame
         public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
             Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            Open(filename, callback);
+            // The game records no played time, so under UseLongestPlaytime the versions tie and, as in the
+            // plug-in, the original is kept.
+            Open(filename, callback, (resolver, original, unmerged) => resolver.ChooseMetadata(original));
         }
 
         public void OpenWithManualConflictResolution(string filename, DataSource source, bool prefetchDataOnConflict,
             ConflictCallback conflictCallback, Action<SavedGameRequestStatus, ISavedGameMetadata> completedCallback)
         {
-            Open(filename, completedCallback);
+            Open(filename, completedCallback, (resolver, original, unmerged) => conflictCallback(resolver,
+                original, prefetchDataOnConflict ? File.ReadAllBytes(original.FilePath) : null,
+                unmerged, prefetchDataOnConflict ? File.ReadAllBytes(unmerged.FilePath) : null));
         }
 
-        void Open(string filename, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        void Open(string filename, Action<SavedGameRequestStatus, ISavedGameMetadata> callback,
+            Action<IConflictResolver, SavedGameMetadata, SavedGameMetadata> onConflict)
         {
             if (!signedIn())
             {
@@ -124,6 +167,13 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(path));
                     File.WriteAllBytes(path, new byte[0]);
+                }
+                if (File.Exists(PlayGamesStandIn.ConflictPath(filename)))
+                {
+                    var original = new SavedGameMetadata(filename, false);
+                    var unmerged = new SavedGameMetadata(filename, false, true);
+                    PlayGamesHelperObject.RunOnGameThread(() => onConflict(new ConflictResolver(filename, callback), original, unmerged));
+                    return;
                 }
                 Answer(callback, SavedGameRequestStatus.Success, (ISavedGameMetadata)new SavedGameMetadata(filename, true));
             }

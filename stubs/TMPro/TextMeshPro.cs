@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace TMPro
 {
+    [RequireComponent(typeof(MeshRenderer))]
     public class TMP_Text : MonoBehaviour
     {
         string content = "";

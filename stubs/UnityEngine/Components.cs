@@ -106,6 +106,7 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
+    [RequireComponent(typeof(MeshRenderer))]
     public sealed class TextMesh : Component
     {
         public string text { get; set; }

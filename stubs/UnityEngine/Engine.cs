@@ -817,10 +817,12 @@ namespace UnityEngine
         /// <summary>
         /// The blank stand-in for a prefab that is not shipped: an asset object carrying the component, whose
         /// serialized fields that reference objects hold blank placeholders of their types (a few for an array).
+        /// Its objects are blank imported models: each carries an Animator, as a model imported with animations does.
         /// </summary>
         internal static GameObject PlaceholderPrefab(string path, Type componentType)
         {
             var go = new GameObject(System.IO.Path.GetFileName(path), true);
+            go.AddComponent<Animator>();
             if (componentType != null && componentType != typeof(Transform))
             {
                 Component c = go.AddComponent(componentType);
@@ -860,6 +862,7 @@ namespace UnityEngine
             {
                 var child = new GameObject(name);
                 child.transform.SetParentSilently(holder.transform);
+                child.AddComponent<Animator>();
                 if (type == typeof(GameObject))
                 {
                     return child;

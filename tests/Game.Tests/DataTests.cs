@@ -102,6 +102,8 @@ public class DataTests : GameTest
     public void BossGroupCompletionFollowsProgress()
     {
         GameData.Init();
+        SaveManager.Create();
+        RaceManager.Create();
         BossRaceGroup group = GameData.instance.tiers[0].bossRaceGroup;
 
         Assert.Equal(0, group.CurrentBoss);

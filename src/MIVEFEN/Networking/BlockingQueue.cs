@@ -1,16 +1,28 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
 namespace MIVEFEN.Networking
 {
+	/// <summary>
+	/// Thread-safe queue: every access takes the queue's lock.
+	/// </summary>
 	public class BlockingQueue<T> : IBlockingQueue<T>
 	{
-		public BlockingQueue() { }
-		public T DequeueNonBlocking() { throw new System.NotImplementedException(); }
+		private readonly Queue<T> items = new Queue<T>();
+
+		public void Enqueue(T item)
+		{
+			lock (items)
+			{
+				items.Enqueue(item);
+			}
+		}
+
+		public T DequeueNonBlocking()
+		{
+			lock (items)
+			{
+				return items.Count > 0 ? items.Dequeue() : default(T);
+			}
+		}
 	}
 }

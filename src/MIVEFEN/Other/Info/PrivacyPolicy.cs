@@ -1,13 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
 namespace MIVEFEN.Other.Info
 {
+	/// <summary>
+	/// The privacy policy panel that the Loader scene may hold; the Loader only activates it.
+	/// </summary>
 	public class PrivacyPolicy : MonoBehaviour
 	{
 	}
