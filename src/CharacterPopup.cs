@@ -1,12 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// A popup presented by one of the game's characters (seller, agent, mechanic).
+/// </summary>
 public class CharacterPopup : Popup
 {
-	public void SetPic(string picId) { throw new System.NotImplementedException(); }
+	public SpriteRenderer pic;
+
+	public void SetPic(string picId)
+	{
+		pic.sprite = MenuSprites.GetBigCharacterSprite(picId);
+	}
 }

@@ -1,14 +1,52 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// The back key: a listener kept under the persistent anchor reads Escape each frame and calls
+/// EscapeButtonAction on the backable registered most recently. Registering again moves a
+/// backable to the top; destroyed ones are passed over.
+/// </summary>
 public static class EscapeButtonHandler
 {
-	public static void Deregister(IEscapeBackable backable) { throw new System.NotImplementedException(); }
-	public static void Init() { throw new System.NotImplementedException(); }
-	public static void Register(IEscapeBackable backable) { throw new System.NotImplementedException(); }
+	private static readonly List<IEscapeBackable> backables = new List<IEscapeBackable>();
+	private static Listener listener;
+
+	private class Listener : MonoBehaviour
+	{
+		void Update()
+		{
+			if(Input.GetKeyDown(KeyCode.Escape))
+			{
+				Back();
+			}
+		}
+	}
+
+	public static void Init()
+	{
+		if(listener == null)
+		{
+			listener = PersistentAnchor.Get().gameObject.AddComponent<Listener>();
+		}
+	}
+
+	public static void Register(IEscapeBackable backable)
+	{
+		backables.Remove(backable);
+		backables.Add(backable);
+	}
+
+	public static void Deregister(IEscapeBackable backable)
+	{
+		backables.Remove(backable);
+	}
+
+	private static void Back()
+	{
+		backables.RemoveAll(b => b is Object o && o == null);
+		if(backables.Count > 0)
+		{
+			backables[backables.Count - 1].EscapeButtonAction();
+		}
+	}
 }

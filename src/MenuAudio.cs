@@ -1,16 +1,48 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// The menu's sound effects, each an ImprovedAudioSource, so they follow the sound volume in
+/// Options.
+/// </summary>
 public class MenuAudio : MonoBehaviour
 {
-	public static MenuAudio instance { get; set; }
-	public void PlayButtonSound() { throw new System.NotImplementedException(); }
-	public void PlayGratification() { throw new System.NotImplementedException(); }
-	public void PlaySwish() { throw new System.NotImplementedException(); }
-	public void PlayWoosh2() { throw new System.NotImplementedException(); }
+	public static MenuAudio instance;
+
+	public ImprovedAudioSource buttonSound;
+	public ImprovedAudioSource gratification;
+	public ImprovedAudioSource swish;
+	public ImprovedAudioSource woosh2;
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if(instance == this)
+		{
+			instance = null;
+		}
+	}
+
+	public void PlayButtonSound()
+	{
+		buttonSound.Play();
+	}
+
+	public void PlayGratification()
+	{
+		gratification.Play();
+	}
+
+	public void PlaySwish()
+	{
+		swish.Play();
+	}
+
+	public void PlayWoosh2()
+	{
+		woosh2.Play();
+	}
 }

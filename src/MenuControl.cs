@@ -1,32 +1,337 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
-public class MenuControl : MonoBehaviour
+/// <summary>
+/// The menu scene's controller: its panes (one field per pane, as the scene holds them) shown one
+/// at a time with a history for going back, its windows, the input flags that MenuButton and the
+/// popups read, the level-up popups and the start of a race. Back on the menu after a race it
+/// opens the results.
+/// </summary>
+public class MenuControl : MonoBehaviour, IEscapeBackable
 {
-	public static bool InputEnabled { get; set; }
-	public static bool InputSuppressed { get; set; }
-	public static bool InputSuppressedByLoader { get; set; }
-	public DailyPane dailyPane { get; set; }
-	public DealerPane dealerPane { get; set; }
-	public PaneType forceNextPane { get; set; }
-	public static MenuControl instance { get; set; }
-	public NotificationsPromptWindow notifPromptWindow { get; set; }
-	public RankingWindow rankingWindow { get; set; }
-	public RaterWindow raterWindow { get; set; }
-	public void AwardPendingLevels() { throw new System.NotImplementedException(); }
-	public void GoBack() { throw new System.NotImplementedException(); }
-	public void GoBackTo(PaneType pane) { throw new System.NotImplementedException(); }
-	public void GoRace() { throw new System.NotImplementedException(); }
-	public void GoRace(RaceData raceData) { throw new System.NotImplementedException(); }
-	public void RemovePane(PaneType type) { throw new System.NotImplementedException(); }
-	public void ShowCustomize() { throw new System.NotImplementedException(); }
-	public void ShowPane(PaneType pane, bool arg1) { throw new System.NotImplementedException(); }
-	public void ShowPendingBossCar() { throw new System.NotImplementedException(); }
-	public void ShowUpgrades() { throw new System.NotImplementedException(); }
-	public void ShowUpgrades(string carId, UpgradeType upgradeType, int upgradeLevel) { throw new System.NotImplementedException(); }
+	public static MenuControl instance;
+
+	public static bool InputSuppressed;
+	public static bool InputSuppressedByLoader;
+
+	public static bool InputEnabled
+	{
+		get { return !InputSuppressed && !InputSuppressedByLoader; }
+	}
+
+	private const float TransitionTime = 0.3f;
+
+	public Pane mainPane;
+	public Pane profilePane;
+	public DealerPane dealerPane;
+	public UpgradePane upgradePane;
+	public Pane customizePane;
+	public Pane garagePane;
+	public ShopPane shopPane;
+	public Pane mechanicPane;
+	public ResultsPane resultsPane;
+	public DailyPane dailyPane;
+	public Pane bossCarPane;
+
+	public NotificationsPromptWindow notifPromptWindow;
+	public RankingWindow rankingWindow;
+	public RaterWindow raterWindow;
+	public QuickUpgradesWindow quickUpgradesWindow;
+
+	/// <summary>
+	/// Where the next GoBack leads instead of the previous pane; used once.
+	/// </summary>
+	public PaneType? forceNextPane;
+
+	private Dictionary<PaneType, Pane> panes;
+	private readonly List<Pane> history = new List<Pane>();
+	private Pane shown;
+	private RaceData pendingRace;
+
+	void Awake()
+	{
+		instance = this;
+		EscapeButtonHandler.Register(this);
+	}
+
+	void Start()
+	{
+		panes = new Dictionary<PaneType, Pane>();
+		AddPane(PaneType.Main, mainPane);
+		AddPane(PaneType.Profile, profilePane);
+		AddPane(PaneType.CarShop, dealerPane);
+		AddPane(PaneType.Upgrades, upgradePane);
+		AddPane(PaneType.Customize, customizePane);
+		AddPane(PaneType.Garage, garagePane);
+		AddPane(PaneType.Shop, shopPane);
+		AddPane(PaneType.Mechanic, mechanicPane);
+		AddPane(PaneType.Results, resultsPane);
+		AddPane(PaneType.Daily, dailyPane);
+		AddPane(PaneType.BossCar, bossCarPane);
+
+		foreach(Window window in new Window[] { notifPromptWindow, rankingWindow, raterWindow, quickUpgradesWindow })
+		{
+			if(window != null)
+			{
+				window.gameObject.SetActive(false);
+			}
+		}
+
+		history.Add(mainPane);
+		if(Race.current != null)
+		{
+			if(Race.current.quitToShop)
+			{
+				forceNextPane = PaneType.Shop;
+			}
+			history.Add(resultsPane);
+		}
+		Display(history[history.Count - 1]);
+	}
+
+	void AddPane(PaneType type, Pane pane)
+	{
+		if(pane != null)
+		{
+			pane.type = type;
+			panes[type] = pane;
+			pane.Init();
+			pane.gameObject.SetActive(false);
+		}
+	}
+
+	/// <summary>
+	/// Input held off by a transition or a pane is given back, so the next scene starts with it.
+	/// </summary>
+	void OnDestroy()
+	{
+		InputSuppressed = false;
+		EscapeButtonHandler.Deregister(this);
+		if(panes != null)
+		{
+			foreach(Pane pane in panes.Values)
+			{
+				pane.WillDestroy();
+			}
+		}
+		if(instance == this)
+		{
+			instance = null;
+		}
+	}
+
+	public void EscapeButtonAction()
+	{
+		GoBack();
+	}
+
+	/// <summary>
+	/// A pane that refuses to hide is asked to prepare instead, and the change waits for the next
+	/// request unless force is set.
+	/// </summary>
+	public void ShowPane(PaneType type, bool force)
+	{
+		Pane pane = panes[type];
+		if(pane == shown)
+		{
+			pane.Refresh();
+			return;
+		}
+
+		if(!CanLeave() && !force)
+		{
+			return;
+		}
+
+		history.Remove(pane);
+		history.Add(pane);
+		Display(pane);
+	}
+
+	public void GoBack()
+	{
+		if(!CanLeave())
+		{
+			return;
+		}
+
+		if(forceNextPane.HasValue)
+		{
+			PaneType next = forceNextPane.Value;
+			forceNextPane = null;
+			GoBackTo(next);
+		}
+		else if(history.Count > 1)
+		{
+			history.RemoveAt(history.Count - 1);
+			Display(history[history.Count - 1]);
+		}
+	}
+
+	/// <summary>
+	/// Goes back through the history to the pane, or, when it is not there, shows it over the main
+	/// pane.
+	/// </summary>
+	public void GoBackTo(PaneType type)
+	{
+		if(!CanLeave())
+		{
+			return;
+		}
+
+		Pane pane = panes[type];
+		int index = history.IndexOf(pane);
+		int keep = index >= 0 ? index + 1 : 1;
+		history.RemoveRange(keep, history.Count - keep);
+		if(index < 0)
+		{
+			history.Add(pane);
+		}
+		Display(pane);
+	}
+
+	/// <summary>
+	/// Takes the pane out of the history, so going back skips it.
+	/// </summary>
+	public void RemovePane(PaneType type)
+	{
+		history.Remove(panes[type]);
+	}
+
+	public void ShowCustomize()
+	{
+		ShowPane(PaneType.Customize, false);
+	}
+
+	public void ShowUpgrades()
+	{
+		ShowPane(PaneType.Upgrades, false);
+	}
+
+	/// <summary>
+	/// Opens the upgrades pane on the car of a delivered upgrade; the pane shows that car's upgrades
+	/// as they now stand, the delivered one among them.
+	/// </summary>
+	public void ShowUpgrades(string carId, UpgradeType upgradeType, int upgradeLevel)
+	{
+		CarManager.Instance.CurrentPlayerCarId = carId;
+		ShowPane(PaneType.Upgrades, true);
+	}
+
+	public void ShowPendingBossCar()
+	{
+		ShowPane(PaneType.BossCar, false);
+	}
+
+	public void ShowShop(CurrencyType currencyType)
+	{
+		shopPane.ForceWindow(currencyType);
+		ShowPane(PaneType.Shop, true);
+	}
+
+	bool CanLeave()
+	{
+		if(shown.CanHide())
+		{
+			return true;
+		}
+
+		shown.PrepareToHide();
+		return false;
+	}
+
+	/// <summary>
+	/// Input stays off while the new pane comes in; the pane may suppress it again when it has
+	/// finished showing.
+	/// </summary>
+	void Display(Pane pane)
+	{
+		if(IsInvoking("TransitionDone"))
+		{
+			CancelInvoke("TransitionDone");
+			TransitionDone();
+		}
+
+		if(shown != null)
+		{
+			shown.Hide();
+		}
+
+		shown = pane;
+		InputSuppressed = true;
+		pane.Show();
+		Invoke("TransitionDone", TransitionTime);
+	}
+
+	void TransitionDone()
+	{
+		InputSuppressed = false;
+		shown.FinishShow();
+	}
+
+	/// <summary>
+	/// Awards one pending level and shows it; closing the popup awards and shows the next.
+	/// </summary>
+	public void AwardPendingLevels()
+	{
+		if(PlayerData.IsLevelPending())
+		{
+			PlayerLevelData levelData = PlayerData.AwardLevel();
+			Popup popup = PopupManager.GetCleanPopup();
+			popup.Init(AwardPendingLevels);
+			popup.SetLabel("popup_level_up_label");
+			popup.SetBody(levelData.refillFuel ? "popup_level_up_refill" : "popup_level_up", PlayerData.Level.ToString());
+			popup.SetButtons(new PopupButtonParams(PopupButton.Variant.Green, AwardPendingLevels, true, "popup_ok"));
+		}
+	}
+
+	/// <summary>
+	/// Goes on with the race that waits in the quick upgrades window.
+	/// </summary>
+	public void GoRace()
+	{
+		GoRace(pendingRace);
+	}
+
+	/// <summary>
+	/// A modified race allows cars up to its opponent's rating: a car over it first goes to the
+	/// quick upgrades window, whose race button comes back here. Otherwise the race's fuel is spent
+	/// and the race loads; without enough fuel nothing starts.
+	/// </summary>
+	public void GoRace(RaceData raceData)
+	{
+		if(raceData.Variant == RaceVariant.Modified && CarManager.Instance.CurrentPlayerCar.GetParams().Rating > raceData.opponent.rating)
+		{
+			pendingRace = raceData;
+			quickUpgradesWindow.SetReqRating(raceData.opponent.rating);
+			quickUpgradesWindow.SetTargetTime(raceData.targetTime, raceData.Tier);
+			quickUpgradesWindow.Show();
+			return;
+		}
+
+		if(!PlayerData.TrySpendingFuel(raceData.fuelCost))
+		{
+			Popup popup = PopupManager.GetCleanPopup();
+			popup.Init();
+			popup.SetLabel("popup_no_fuel_label");
+			popup.SetBody("popup_no_fuel");
+			popup.SetButtons(new PopupButtonParams(PopupButton.Variant.Green, null, true, "popup_ok"));
+			return;
+		}
+
+		ProfileData.FuelUsed(raceData.fuelCost);
+		if(raceData.Variant == RaceVariant.Daily)
+		{
+			Race.SetNewDailyRace(raceData);
+		}
+		else
+		{
+			Race.SetNew(raceData, CarManager.Instance.CurrentPlayerCar.GetParams());
+		}
+
+		// The mechanic's boost goes with the race while races are left; ResultsPane counts it.
+		Race.current.isPlayerBoosted = PlayerData.MechanicRaces > 0;
+		PlayerData.SpendMechanicRace();
+		RaceLoader.LoadMap();
+	}
 }

@@ -1,21 +1,68 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// One screen of the menu. MenuControl runs the lifecycle: Init once, then for each showing
+/// WillShow (which refreshes), StartShow and, once the transition is over, ShowFinished; hiding
+/// asks CanHide (or PrepareToHide when refused) and then WillHide. WillDestroy runs when the menu
+/// goes away.
+/// </summary>
 public class Pane : MonoBehaviour
 {
-	public PaneType type { get; set; }
-	public virtual bool CanHide() { throw new System.NotImplementedException(); }
-	public virtual void Init() { throw new System.NotImplementedException(); }
-	public virtual void PrepareToHide() { throw new System.NotImplementedException(); }
-	public virtual void Refresh() { throw new System.NotImplementedException(); }
-	protected virtual void ShowFinished() { throw new System.NotImplementedException(); }
-	protected virtual void StartShow() { throw new System.NotImplementedException(); }
-	public virtual void WillDestroy() { throw new System.NotImplementedException(); }
-	protected virtual void WillHide() { throw new System.NotImplementedException(); }
-	protected virtual void WillShow() { throw new System.NotImplementedException(); }
+	public PaneType type;
+
+	public virtual void Init()
+	{
+	}
+
+	public virtual void Refresh()
+	{
+	}
+
+	public virtual bool CanHide()
+	{
+		return true;
+	}
+
+	public virtual void PrepareToHide()
+	{
+	}
+
+	public virtual void WillDestroy()
+	{
+	}
+
+	protected virtual void WillShow()
+	{
+		Refresh();
+	}
+
+	protected virtual void StartShow()
+	{
+	}
+
+	protected virtual void ShowFinished()
+	{
+	}
+
+	protected virtual void WillHide()
+	{
+	}
+
+	public void Show()
+	{
+		gameObject.SetActive(true);
+		WillShow();
+		StartShow();
+	}
+
+	public void FinishShow()
+	{
+		ShowFinished();
+	}
+
+	public void Hide()
+	{
+		WillHide();
+		gameObject.SetActive(false);
+	}
 }

@@ -1,12 +1,21 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// One button of a popup: its look, the action it runs (none is allowed), whether pressing it
+/// closes the popup, and its label's string id.
+/// </summary>
 public class PopupButtonParams
 {
-	public PopupButtonParams(PopupButton.Variant variant, Action action, bool arg2, string labelId) { }
+	public readonly PopupButton.Variant variant;
+	public readonly Action action;
+	public readonly bool closesPopup;
+	public readonly string labelId;
+
+	public PopupButtonParams(PopupButton.Variant variant, Action action, bool closesPopup, string labelId)
+	{
+		this.variant = variant;
+		this.action = action;
+		this.closesPopup = closesPopup;
+		this.labelId = labelId;
+	}
 }

@@ -1,13 +1,31 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// A bar sprite scaled along x to the progress, a fraction of its original width.
+/// </summary>
 public class ProgressBar : MonoBehaviour
 {
-	public void Init() { throw new System.NotImplementedException(); }
-	public void Set(float progress) { throw new System.NotImplementedException(); }
+	private bool initialized;
+	private Vector3 fullScale;
+
+	/// <summary>
+	/// Captures the full width once, so Set scales from it rather than compounding.
+	/// </summary>
+	public void Init()
+	{
+		if(!initialized)
+		{
+			fullScale = transform.localScale;
+			initialized = true;
+		}
+	}
+
+	public void Set(float progress)
+	{
+		Init();
+
+		Vector3 scale = fullScale;
+		scale.x = fullScale.x * Mathf.Clamp01(progress);
+		transform.localScale = scale;
+	}
 }

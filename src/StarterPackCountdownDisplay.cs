@@ -1,12 +1,24 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// The time left on the current starter pack, refreshed every second while shown.
+/// </summary>
 public class StarterPackCountdownDisplay : MonoBehaviour
 {
-	public void RefreshTime() { throw new System.NotImplementedException(); }
+	public TextMesh timeDisplay;
+
+	void OnEnable()
+	{
+		this.ReinvokeRepeating(RefreshTime, 1f, 1f);
+	}
+
+	void OnDisable()
+	{
+		this.CancelInvoke(RefreshTime);
+	}
+
+	public void RefreshTime()
+	{
+		timeDisplay.text = FormatHelper.FormatSeconds(Mathf.Max(0, PromotionManager.Instance.SecondsUntilCurrentPackEnd));
+	}
 }

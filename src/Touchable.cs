@@ -1,14 +1,35 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// Turns the pointer's press, hold and release over this object's collider into touch callbacks.
+/// The release goes to the object that was pressed, even when the pointer has left it.
+/// </summary>
 public class Touchable : MonoBehaviour
 {
-	public virtual void OnTouchDown() { throw new System.NotImplementedException(); }
-	public virtual void OnTouchDrag() { throw new System.NotImplementedException(); }
-	public virtual void OnTouchUp() { throw new System.NotImplementedException(); }
+	void OnMouseDown()
+	{
+		OnTouchDown();
+	}
+
+	void OnMouseDrag()
+	{
+		OnTouchDrag();
+	}
+
+	void OnMouseUp()
+	{
+		OnTouchUp();
+	}
+
+	public virtual void OnTouchDown()
+	{
+	}
+
+	public virtual void OnTouchDrag()
+	{
+	}
+
+	public virtual void OnTouchUp()
+	{
+	}
 }

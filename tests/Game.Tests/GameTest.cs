@@ -63,6 +63,10 @@ public abstract class GameTest : IDisposable
             {
                 pair.Key.SetValue(null, Copy(pair.Value));
             }
+            else if (pair.Key.GetValue(null) is Array array)
+            {
+                Array.Copy((Array)pair.Value, array, array.Length);
+            }
             else if (pair.Key.GetValue(null) is IList list)
             {
                 list.Clear();
