@@ -42,20 +42,18 @@ public static class Program
         loader.bar = bar;
         root.SetActive(true);
 
-        string shown = null;
-        for (int frame = 0; frame < 3000; frame++)
+        Action<TextMesh, string> tipShown = (mesh, text) => { if ((object)mesh == label) onTip(text); };
+        Engine.TextSet += tipShown;
+        try
         {
-            Engine.RunFrame(1f / 30f);
-            if (label.text != shown)
+            if (!Engine.RunUntil(() => loader == null && SceneManager.GetActiveScene().name == "Menu", 1f / 30f, 3000))
             {
-                shown = label.text;
-                onTip(shown);
-            }
-            if (loader == null && SceneManager.GetActiveScene().name == "Menu")
-            {
-                return;
+                throw new TimeoutException("the menu was not reached in 100 seconds of frames");
             }
         }
-        throw new TimeoutException("the menu was not reached in 100 seconds of frames");
+        finally
+        {
+            Engine.TextSet -= tipShown;
+        }
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// A car as it races: which car, its colour preset (a negative id picks one of the car's presets
-/// at random), its decal with the decal colour, and its upgrade levels.
+/// at random), its decal with the decal colour, and its upgrade levels, which give its stats.
 /// </summary>
 [Serializable]
 public class CarParams
@@ -24,8 +24,16 @@ public class CarParams
 	[XmlElement("upgrades")]
 	public UpgradeLevels upgradeLevels;
 
-	public int Rating { get; set; }
-	public StatGroup Stats { get; set; }
+	/// <summary>
+	/// The car's power with its upgrades, rounded.
+	/// </summary>
+	public int Rating {
+		get { return Mathf.RoundToInt(Stats.Power); }
+	}
+
+	public StatGroup Stats {
+		get { return GetStats(upgradeLevels); }
+	}
 
 	public CarDecalData GetCarDecal()
 	{
@@ -50,7 +58,21 @@ public class CarParams
 		return GameData.instance.GetDecalColor(decalColorId);
 	}
 
-	public int GetSimTime(bool withUpgrades = true, bool isPlayerBoosted = false) { throw new System.NotImplementedException(); }
+	/// <summary>
+	/// The car's quarter-mile time in milliseconds, stock or with its upgrades, boosted by the
+	/// mechanic or not.
+	/// </summary>
+	public int GetSimTime(bool withUpgrades = true, bool isPlayerBoosted = false)
+	{
+		UpgradeLevels levels = withUpgrades ? upgradeLevels : default(UpgradeLevels);
+		return Car.SimulateTime(GetStats(levels), GameData.instance.GetCar(id).GetEngineProfile(levels.engine),
+			isPlayerBoosted ? GameData.instance.mechanic.helpPowerMultiplier : 1f, levels.nitro, RaceDistance.Quarter);
+	}
+
+	StatGroup GetStats(UpgradeLevels levels)
+	{
+		return new StatGroup { Power = GameData.instance.upgrades.GetPower(GameData.instance.GetCar(id), levels) };
+	}
 
 	public bool IsColorRandom()
 	{

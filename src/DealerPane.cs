@@ -1,13 +1,137 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
+using System.Linq;
+using Nightingale.Utilities;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// The dealer: the cars with a price of the unlocked tiers, one at a time in the showcase with its
+/// name, tier and stock stats, and its price, the countdown of its delivery or the owned mark.
+/// Buying pays the car and asks in the DeliveryWindow whether to wait for it or to skip the wait.
+/// </summary>
 public class DealerPane : Pane
 {
-	public void SetForBestPromoForce() { throw new System.NotImplementedException(); }
-	public void SetForSpecialPromo() { throw new System.NotImplementedException(); }
+	public CarShowcase showcase;
+	public TextMesh nameDisplay;
+	public StringLabel tierDisplay;
+	public StatDisplayGroup statGroup;
+	public PriceButton buyButton;
+	public DeliveryButtonGroup deliveryGroup;
+	public GameObject ownedGroup;
+	public GameObject specialPromoGroup;
+	public DeliveryWindow deliveryWindow;
+
+	string carId;
+
+	List<CarData> Cars {
+		get { return GameData.instance.cars.Where(car => car.price.HasAnyPrice() && car.tier <= RaceManager.Instance.ClampedUnlockedTier).ToList(); }
+	}
+
+	CarData Shown {
+		get { return Cars.Find(car => car.id == carId) ?? Cars[0]; }
+	}
+
+	public override void Init()
+	{
+		deliveryWindow.Init();
+	}
+
+	protected override void WillShow()
+	{
+		showcase.SetForDealer();
+		showcase.SetActive(true);
+		base.WillShow();
+	}
+
+	protected override void WillHide()
+	{
+		showcase.SetActive(false);
+		specialPromoGroup.SetActive(false);
+	}
+
+	public override void Refresh()
+	{
+		CarData data = Shown;
+		carId = data.id;
+		PlayerCar owned = CarManager.Instance.GetPlayerCar(carId);
+		bool onItsWay = owned != null && owned.deliveryEnd.HasValue;
+
+		showcase.ShowCar(carId);
+		nameDisplay.text = data.displayName;
+		tierDisplay.RefreshWithParams(data.tier.ToString());
+		CarParams stock = new CarParams { id = carId };
+		statGroup.SetBoundsForTier(data.tier);
+		statGroup.Set(stock.Stats);
+		statGroup.SetRating(stock.Rating);
+
+		buyButton.SetActive(owned == null);
+		if (owned == null)
+			buyButton.Set(data.price);
+		ownedGroup.SetActive(owned != null && !onItsWay);
+		deliveryGroup.SetActive(onItsWay);
+		if (onItsWay) {
+			int seconds = CarManager.SecondsLeft(owned.deliveryEnd);
+			deliveryGroup.SetDelivery(GameData.instance.upgrades.GetSkipPrice(seconds), seconds);
+		}
+	}
+
+	void Update()
+	{
+		PlayerCar owned = CarManager.Instance.GetPlayerCar(carId);
+		if (deliveryGroup.gameObject.activeSelf && (owned == null || !owned.deliveryEnd.HasValue))
+			Refresh();
+	}
+
+	/// <summary>
+	/// Shows the best car the dealer has for the player, if there is one.
+	/// </summary>
+	public void SetForBestPromoForce()
+	{
+		CarData best = PromotionManager.Instance.GetBestNormalPromoCar();
+		if (best != null)
+			carId = best.id;
+		Refresh();
+	}
+
+	public void SetForSpecialPromo()
+	{
+		SetForBestPromoForce();
+		specialPromoGroup.SetActive(true);
+	}
+
+	void NextCarAction()
+	{
+		MoveBy(1);
+	}
+
+	void PrevCarAction()
+	{
+		MoveBy(-1);
+	}
+
+	void MoveBy(int step)
+	{
+		List<CarData> cars = Cars;
+		carId = cars[(cars.IndexOf(Shown) + step + cars.Count) % cars.Count].id;
+		specialPromoGroup.SetActive(false);
+		Refresh();
+	}
+
+	void BuyAction()
+	{
+		Price price = Shown.price;
+		if (!PlayerData.CanSpendResources(price)) {
+			PopupManager.CreateInsufficientFundsPopup((int)PlayerData.Cash < price.Cash ? CurrencyType.Cash : CurrencyType.Premium);
+			return;
+		}
+
+		CarManager.Instance.BuyCar(carId, false);
+		TutorialManager.Instance.TutorialEventCompleted(TutorialEvent.CarBought);
+		CarManager.Instance.ShowDeliveryConfirmation(CarManager.Instance.GetPlayerCar(carId), null);
+		Refresh();
+	}
+
+	void SkipDeliveryAction()
+	{
+		CarManager.Instance.ShowDeliveryConfirmation(CarManager.Instance.GetPlayerCar(carId), null);
+	}
 }

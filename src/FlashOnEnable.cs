@@ -1,12 +1,19 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// Flashes the race HUD's overlay for time seconds each time its object is enabled, as the end camera
+/// that RaceCamera spawns cuts in.
+/// </summary>
 public class FlashOnEnable : MonoBehaviour
 {
-	public float time { get; set; }
+	public float time;
+
+	void OnEnable()
+	{
+		RaceUI ui = FindObjectOfType<RaceUI>();
+		if (ui)
+		{
+			ui.Flash(time);
+		}
+	}
 }

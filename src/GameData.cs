@@ -23,6 +23,8 @@ public class GameData
 
 	public MechanicData mechanic;
 
+	public UpgradeData upgrades;
+
 	public TutorialData tutorialData;
 
 	[XmlElement("shop")]

@@ -1,12 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
-
+/// <summary>
+/// Race helpers.
+/// </summary>
 public static class GameUtils
 {
-	public static float GetPowerMultiplier(int rating, int targetRating) { throw new System.NotImplementedException(); }
+	/// <summary>
+	/// The factor on a car's power that makes a car of one rating race like one of the target rating.
+	/// Ratings follow power, so a 100 car raced as a 120 gets 1.2; a car without a rating keeps its power.
+	/// </summary>
+	public static float GetPowerMultiplier(int rating, int targetRating)
+	{
+		return rating > 0 ? (float)targetRating / rating : 1f;
+	}
 }

@@ -1,13 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// An object with a collider that takes part in multi-touch input: MTouchSCamController calls
+/// OnTouchDown when a finger lands on it and OnTouchUp when that finger lifts. Both do nothing here.
+/// </summary>
 public class MultiTouchable : MonoBehaviour
 {
-	public virtual void OnTouchDown(Vector2 touchPosition) { throw new System.NotImplementedException(); }
-	public virtual void OnTouchUp(Vector2 position) { throw new System.NotImplementedException(); }
+	public virtual void OnTouchDown(Vector2 touchPosition)
+	{
+	}
+
+	public virtual void OnTouchUp(Vector2 position)
+	{
+	}
 }

@@ -1,5 +1,4 @@
 // Namespaces that first-commit files import and take nothing from.
-namespace Nightingale.Utilities { }
 namespace Nightingale.Extensions { }
 namespace Gameplay.MachineData { }
 namespace MIVEFEN.UI { }

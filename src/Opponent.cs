@@ -37,8 +37,18 @@ public class Opponent
 		return GetCar().tier;
 	}
 
-	public float GetPowerMultiplier() { throw new System.NotImplementedException(); }
-	public StatGroup GetStats() { throw new System.NotImplementedException(); }
+	/// <summary>
+	/// Scales the car's power from its own rating to the opponent's.
+	/// </summary>
+	public float GetPowerMultiplier()
+	{
+		return GameUtils.GetPowerMultiplier(carParams.Rating, rating);
+	}
+
+	public StatGroup GetStats()
+	{
+		return carParams.Stats;
+	}
 
 	public void RefreshColor()
 	{

@@ -1,12 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
-
-public class ParticleLifeTimeWheel : MonoBehaviour
+/// <summary>
+/// A wheel's dust, one per wheel slot of the CarModel, under the same distance rule as the main dust.
+/// </summary>
+public class ParticleLifeTimeWheel : ParticleLifeTime
 {
-	public float toEndDistance { get; set; }
 }

@@ -1,13 +1,49 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// The start lights: the steps but the last are shown in turn over the countdown's duration (never
+/// under MinDuration, which RaceUI counts on), then the last (the go light) shows as the callback
+/// starts the race, and goes out one step later. Runs in scaled time, so a pause holds it.
+/// </summary>
 public class RaceCountdown : MonoBehaviour
 {
-	public bool IsPlaying() { throw new System.NotImplementedException(); }
-	public void Play(Action onFinished) { throw new System.NotImplementedException(); }
+	const float MinDuration = 2.5f;
+
+	public SpriteRenderer display;
+	public Sprite[] steps;
+	public float duration = 3f;
+	public ImprovedAudioSource beep;
+
+	bool playing;
+
+	public bool IsPlaying()
+	{
+		return playing;
+	}
+
+	public void Play(Action onFinished)
+	{
+		playing = true;
+		StartCoroutine(Count(onFinished));
+	}
+
+	IEnumerator Count(Action onFinished)
+	{
+		float step = Mathf.Max(duration, MinDuration) / Mathf.Max(steps.Length - 1, 1);
+		display.gameObject.SetActive(true);
+		for (int i = 0; i < steps.Length; i++)
+		{
+			display.sprite = steps[i];
+			beep.Play();
+			if (i == steps.Length - 1)
+			{
+				playing = false;
+				onFinished();
+			}
+			yield return new WaitForSeconds(step);
+		}
+		display.gameObject.SetActive(false);
+	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -59,6 +60,10 @@ public class RaceManager
 
 	public int TotalModifiedRacesCompleted {
 		get { return completed[(int)RaceVariant.Modified]; }
+	}
+
+	public int TotalRacesCompleted {
+		get { return completed.Sum(); }
 	}
 
 	public TierData GetTierData(int tier)

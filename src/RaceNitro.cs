@@ -1,14 +1,38 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// The nitro gauge: its bar shrinks with the nitro the car has left, and its flame shows while the
+/// nitro burns. Hidden for a car without nitro.
+/// </summary>
 public class RaceNitro : MonoBehaviour
 {
-	public void NitroStarted() { throw new System.NotImplementedException(); }
-	public void NitroStopped() { throw new System.NotImplementedException(); }
-	public void SetCar(Car car) { throw new System.NotImplementedException(); }
+	public Transform bar;
+	public GameObject flame;
+
+	Car car;
+	float fullTime;
+
+	public void SetCar(Car car)
+	{
+		this.car = car;
+		fullTime = car.NitroCurrentTime;
+		gameObject.SetActive(car.HasNitro);
+	}
+
+	public void NitroStarted()
+	{
+		flame.SetActive(true);
+	}
+
+	public void NitroStopped()
+	{
+		flame.SetActive(false);
+	}
+
+	void Update()
+	{
+		Vector3 scale = bar.localScale;
+		scale.x = car.NitroCurrentTime / fullTime;
+		bar.localScale = scale;
+	}
 }

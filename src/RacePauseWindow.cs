@@ -1,13 +1,28 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// The pause window, opened by RaceUI as it pauses the race; the race resumes once it closes. A daily
+/// race is run once, so its window has no restart button.
+/// </summary>
 public class RacePauseWindow : Window
 {
-	public void SetForDaily() { throw new System.NotImplementedException(); }
-	public bool TryClose() { throw new System.NotImplementedException(); }
+	public GameObject restartButton;
+
+	public void SetForDaily()
+	{
+		restartButton.SetActive(false);
+	}
+
+	/// <summary>
+	/// Closes the window; false when it is not open, so there is nothing to resume from.
+	/// </summary>
+	public bool TryClose()
+	{
+		if (!IsActive())
+		{
+			return false;
+		}
+		Hide();
+		return true;
+	}
 }

@@ -1,24 +1,21 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// The in-race tutorial's prompts and popup, which RaceUI shows and hides as the tutorial goes.
+/// </summary>
 public class RaceTutorialElements : MonoBehaviour
 {
-	public GameObject gearShiftReminder { get; set; }
-	public GameObject keepGreen { get; set; }
-	public GameObject nitro { get; set; }
-	public GameObject perfectEssential { get; set; }
-	public GameObject rev { get; set; }
-	public GameObject shift { get; set; }
-	public GameObject shortTooFast { get; set; }
-	public GameObject shortTooLate { get; set; }
-	public GameObject tooFast { get; set; }
-	public GameObject tooFastTap { get; set; }
-	public MenuButton tutorialPopupButton { get; set; }
-	public StringLabel tutorialPopupText { get; set; }
-	public GameObject tutorialRestartPopup { get; set; }
+	public GameObject rev;
+	public GameObject keepGreen;
+	public GameObject perfectEssential;
+	public GameObject shift;
+	public GameObject shortTooFast;
+	public GameObject shortTooLate;
+	public GameObject tooFast;
+	public GameObject tooFastTap;
+	public GameObject gearShiftReminder;
+	public GameObject nitro;
+	public GameObject tutorialRestartPopup;
+	public StringLabel tutorialPopupText;
+	public MenuButton tutorialPopupButton;
 }

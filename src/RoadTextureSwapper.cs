@@ -1,13 +1,22 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// Swaps the road's texture for its motion-blurred version, for the rest of the race, once RaceControl
+/// finds the player fast enough.
+/// </summary>
 public class RoadTextureSwapper : MonoBehaviour
 {
-	public bool swapped { get; set; }
-	public void SwapTexture() { throw new System.NotImplementedException(); }
+	public Renderer[] roads;
+	public Texture blurredTexture;
+
+	public bool swapped { get; private set; }
+
+	public void SwapTexture()
+	{
+		foreach (Renderer road in roads)
+		{
+			road.material.SetTexture("_MainTex", blurredTexture);
+		}
+		swapped = true;
+	}
 }

@@ -115,18 +115,19 @@ public class SaveManager
 	}
 
 	/// <summary>
-	/// ProfileData adds a quarter mile per quarter race and half a mile per half race, so races are
-	/// counted in quarter miles: a half-mile race counts as two.
+	/// RaceManager's count of races; before it exists, the count last stamped.
 	/// </summary>
-	private static int RaceCount()
+	private string RaceCount()
 	{
-		return Mathf.RoundToInt(ProfileData.TotalDistance * 4);
+		string count;
+		return RaceManager.Instance != null ? RaceManager.Instance.TotalRacesCompleted.ToString()
+			: data.TryGetValue(ProgressKey, out count) ? count : "0";
 	}
 
 	private void Write()
 	{
 		savePending = false;
-		data[ProgressKey] = RaceCount().ToString();
+		data[ProgressKey] = RaceCount();
 		PlayerPrefs.SetString(ProgressPrefsKey, data[ProgressKey]);
 		DistributedPrefs.SetString(SaveKey, JsonMapper.ToJson(data));
 		DistributedPrefs.Save();

@@ -1,14 +1,36 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
+/// <summary>
+/// A car's power as a bar, scaled along x to full width at the strongest fully upgraded car of a
+/// tier, and its rating.
+/// </summary>
 public class StatDisplayGroup : MonoBehaviour
 {
-	public void Set(StatGroup stats) { throw new System.NotImplementedException(); }
-	public void SetBoundsForTier(int tier) { throw new System.NotImplementedException(); }
-	public void SetRating(int rating) { throw new System.NotImplementedException(); }
+	public Transform powerBar;
+	public TextMesh ratingDisplay;
+
+	float maxPower = 1;
+
+	public void SetBoundsForTier(int tier)
+	{
+		UpgradeLevels full = new UpgradeLevels();
+		foreach (UpgradeType type in PlayerCar.UpgradeTypes)
+			full[type] = UpgradeData.MaxLevel;
+
+		maxPower = 1;
+		foreach (CarData car in GameData.instance.cars) {
+			if (car.tier == tier)
+				maxPower = Mathf.Max(maxPower, GameData.instance.upgrades.GetPower(car, full));
+		}
+	}
+
+	public void Set(StatGroup stats)
+	{
+		powerBar.localScale = new Vector3(Mathf.Clamp01(stats.Power / maxPower), 1, 1);
+	}
+
+	public void SetRating(int rating)
+	{
+		ratingDisplay.text = rating.ToString();
+	}
 }

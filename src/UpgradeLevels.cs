@@ -40,5 +40,16 @@ public struct UpgradeLevels
 			default: return gearbox;
 			}
 		}
+		set {
+			switch (type) {
+			case UpgradeType.Engine: engine = value; break;
+			case UpgradeType.Turbo: turbo = value; break;
+			case UpgradeType.Intake: intake = value; break;
+			case UpgradeType.Nitro: nitro = value; break;
+			case UpgradeType.Body: body = value; break;
+			case UpgradeType.Tires: tires = value; break;
+			default: gearbox = value; break;
+			}
+		}
 	}
 }

@@ -109,7 +109,18 @@ namespace UnityEngine
     [RequireComponent(typeof(MeshRenderer))]
     public sealed class TextMesh : Component
     {
-        public string text { get; set; }
+        string content;
+
+        public string text
+        {
+            get { return content; }
+            set
+            {
+                content = value;
+                Engine.TextShown(this, value);
+            }
+        }
+
         public Color color { get; set; } = Color.white;
     }
 

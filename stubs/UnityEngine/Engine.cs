@@ -28,6 +28,14 @@ namespace UnityEngine
 
         internal static string ActiveSceneName = "";
 
+        /// <summary>Raised as a text mesh is given a text, for the host to show what would be drawn.</summary>
+        public static event Action<TextMesh, string> TextSet;
+
+        internal static void TextShown(TextMesh mesh, string text)
+        {
+            TextSet?.Invoke(mesh, text);
+        }
+
         /// <summary>Addresses given to Application.OpenURL, in order.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
 
@@ -500,7 +508,8 @@ namespace UnityEngine
                 {
                     invocations.Remove(inv);
                 }
-                if (!inv.target.destroyed && inv.target.gameObject.activeInHierarchy)
+                // As in the engine, an invoke runs on an inactive object too; only destroying it cancels it.
+                if (!inv.target.destroyed)
                 {
                     CallMessage(inv.target, inv.method);
                 }
@@ -673,29 +682,36 @@ namespace UnityEngine
             }
         }
 
-        // Like the engine's serializer: serialized fields of a [Serializable] class, array or list type start filled.
+        // Like the engine's serializer: serialized fields of a [Serializable] class, array or list type start
+        // filled, and so do the fields of those objects.
         internal static void InitSerializedFields(Component c)
         {
-            if (!(c is MonoBehaviour))
+            if (c is MonoBehaviour)
             {
-                return;
+                InitSerializedFields(c, 0);
             }
-            foreach (FieldInfo f in SerializedFields(c.GetType()))
+        }
+
+        static void InitSerializedFields(object target, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
-                if (f.GetValue(c) != null)
+                Type ft = f.FieldType;
+                if (f.GetValue(target) != null || depth > 4)
                 {
                     continue;
                 }
-                Type ft = f.FieldType;
                 if (ft.IsArray)
                 {
-                    f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                 }
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)
                     || ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft != typeof(string)
                         && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
                 {
-                    f.SetValue(c, Activator.CreateInstance(ft));
+                    object value = Activator.CreateInstance(ft);
+                    f.SetValue(target, value);
+                    InitSerializedFields(value, depth + 1);
                 }
             }
         }
@@ -816,27 +832,38 @@ namespace UnityEngine
 
         /// <summary>
         /// The blank stand-in for a prefab that is not shipped: an asset object carrying the component, whose
-        /// serialized fields that reference objects hold blank placeholders of their types (a few for an array).
-        /// Its objects are blank imported models: each carries an Animator, as a model imported with animations does.
+        /// serialized fields that reference objects hold blank placeholders of their types (a few for an array),
+        /// or the object above them that has that type. Its objects are blank imported models: each carries a
+        /// MeshFilter with a blank mesh, a MeshRenderer (unless it holds another renderer) and an Animator.
         /// </summary>
         internal static GameObject PlaceholderPrefab(string path, Type componentType)
         {
             var go = new GameObject(System.IO.Path.GetFileName(path), true);
-            go.AddComponent<Animator>();
+            BlankModel(go, componentType);
             if (componentType != null && componentType != typeof(Transform))
             {
-                Component c = go.AddComponent(componentType);
-                FillReferences(c, 0);
+                FillReferences(go.AddComponent(componentType), new List<Component>());
             }
             return go;
         }
 
-        static void FillReferences(Component c, int depth)
+        static void BlankModel(GameObject go, Type componentType)
         {
-            if (!(c is MonoBehaviour) || depth > 2)
+            go.AddComponent<Animator>();
+            if (componentType == null || !typeof(Renderer).IsAssignableFrom(componentType))
+            {
+                go.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+                go.AddComponent<MeshRenderer>();
+            }
+        }
+
+        static void FillReferences(Component c, List<Component> holders)
+        {
+            if (!(c is MonoBehaviour) || holders.Count > 3)
             {
                 return;
             }
+            holders.Add(c);
             foreach (FieldInfo f in SerializedFields(c.GetType()))
             {
                 Type ft = f.FieldType;
@@ -845,38 +872,35 @@ namespace UnityEngine
                     Array array = Array.CreateInstance(ft.GetElementType(), 3);
                     for (int i = 0; i < array.Length; i++)
                     {
-                        array.SetValue(Placeholder(ft.GetElementType(), c, f.Name + i, depth), i);
+                        array.SetValue(Placeholder(ft.GetElementType(), c, f.Name + i, holders), i);
                     }
                     f.SetValue(c, array);
                 }
                 else if (typeof(Object).IsAssignableFrom(ft) && f.GetValue(c) == null)
                 {
-                    f.SetValue(c, Placeholder(ft, c, f.Name, depth));
+                    f.SetValue(c, holders.LastOrDefault(ft.IsInstanceOfType) ?? Placeholder(ft, c, f.Name, holders));
                 }
             }
+            holders.Remove(c);
         }
 
-        static Object Placeholder(Type type, Component holder, string name, int depth)
+        static Object Placeholder(Type type, Component holder, string name, List<Component> holders)
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var child = new GameObject(name);
                 child.transform.SetParentSilently(holder.transform);
-                child.AddComponent<Animator>();
-                if (type == typeof(GameObject))
+                BlankModel(child, type);
+                if (type == typeof(GameObject) || type == typeof(Transform))
                 {
-                    return child;
-                }
-                if (type == typeof(Transform))
-                {
-                    return child.transform;
+                    return type == typeof(GameObject) ? (Object)child : child.transform;
                 }
                 if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour))
                 {
                     return null;
                 }
-                Component c = child.AddComponent(type);
-                FillReferences(c, depth + 1);
+                Component c = child.GetComponent(type) ?? child.AddComponent(type);
+                FillReferences(c, holders);
                 return c;
             }
             return Resources.Blank(type, name);

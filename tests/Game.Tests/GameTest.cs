@@ -22,6 +22,12 @@ public abstract class GameTest : IDisposable
     {
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
+        Restart();
+    }
+
+    /// <summary>As a new run of the program: start-up statics and a fresh engine, over the same saves.</summary>
+    protected static void Restart()
+    {
         ResetStatics();
         Engine.Reset();
     }
@@ -86,17 +92,42 @@ public abstract class GameTest : IDisposable
         }
     }
 
-    static object Copy(object value)
+    static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+    // A copy deep enough that what a test changes inside a static's object never reaches the next test.
+    static object Copy(object value, int depth = 0)
     {
+        if (value == null || depth > 4 || value is string || value is Delegate || value is Type || value is UnityEngine.Object
+            || value.GetType().IsPrimitive || value.GetType().IsEnum)
+        {
+            return value;
+        }
         if (value is Array array)
         {
-            return array.Clone();
+            Array copy = (Array)array.Clone();
+            for (int i = 0; i < copy.Length; i++)
+            {
+                copy.SetValue(Copy(array.GetValue(i), depth + 1), i);
+            }
+            return copy;
         }
-        if (value != null && value.GetType().IsGenericType && value.GetType().Namespace == "System.Collections.Generic")
+        if (value.GetType().IsGenericType && value.GetType().Namespace == "System.Collections.Generic")
         {
             return Activator.CreateInstance(value.GetType(), value);
         }
-        return value;
+        if (value.GetType().Namespace?.StartsWith("System") == true)
+        {
+            return value;
+        }
+        object clone = memberwiseClone.Invoke(value, null);
+        for (Type t = value.GetType(); t != null; t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                f.SetValue(clone, Copy(f.GetValue(value), depth + 1));
+            }
+        }
+        return clone;
     }
 
     protected static void RunFrames(int count, float deltaTime = 1f / 30f)

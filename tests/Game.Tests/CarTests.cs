@@ -1,0 +1,217 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class CarTests : GameTest
+{
+	static CarManager Cars {
+		get { return CarManager.Instance; }
+	}
+
+	static void Boot()
+	{
+		SceneManager.LoadScene("Menu");
+		Global.Init();
+		Global.LateInit();
+	}
+
+	static T Spawn<T>(string path) where T : Component
+	{
+		return Object.Instantiate(Resources.Load<T>(path));
+	}
+
+	static void Unlock(PlayerCar car, int level)
+	{
+		foreach (UpgradeType type in PlayerCar.UpgradeTypes)
+		{
+			car.upgradeStatuses[type].UnlockedLevel = level;
+			car.SetUsedUpgradeStage(type, level);
+		}
+	}
+
+	[Fact]
+	public void CarUpgradesAndBestTimesSurviveASaveAndReload()
+	{
+		Boot();
+		PlayerData.AddCash(1000);
+		Cars.BuyCar("1", true);
+		PlayerCar car = Cars.CurrentPlayerCar;
+		Assert.True(car.TryBuyUpgrade(UpgradeType.Engine));
+		RunFrames(1);
+		Assert.True(car.TryBuyUpgrade(UpgradeType.Engine));
+		RunFrames(1);
+		car.currentColorId = 2;
+		Assert.True(ProfileData.RaceCompleted(RaceDistance.Quarter, 15000, 1, "1"));
+		int rating = car.GetParams().Rating;
+
+		Global.ForceReload(true);
+
+		PlayerCar loaded = Cars.CurrentPlayerCar;
+		Assert.NotSame(car, loaded);
+		Assert.Equal("1", Cars.CurrentPlayerCarId);
+		CarUpgradeStatus engine = loaded.upgradeStatuses[UpgradeType.Engine];
+		Assert.Equal(1, engine.UnlockedLevel);
+		Assert.Equal(1, engine.UsedLevel);
+		Assert.True(engine.deliveryEnd > DateTime.UtcNow.AddSeconds(50));
+		Assert.Equal(2, loaded.currentColorId);
+		Assert.Equal(rating, loaded.GetParams().Rating);
+		Assert.True(rating > new CarParams { id = "1" }.Rating);
+		Assert.False(loaded.TrySettingBestTime(RaceDistance.Quarter, 15100));
+		Assert.True(loaded.TrySettingBestTime(RaceDistance.Half, 30000));
+		Assert.Equal(1000 - 200 - 400, (int)PlayerData.Cash);
+	}
+
+	[Fact]
+	public void QuickUpgradesChangeTheParamsUntilRestored()
+	{
+		Boot();
+		Cars.BuyCar("1", true);
+		PlayerCar car = Cars.CurrentPlayerCar;
+		Unlock(car, 3);
+		int rating = car.GetParams().Rating;
+		var window = Spawn<QuickUpgradesWindow>("Prefabs/QuickUpgradesWindow");
+		window.slots = new Transform[7];
+		window.dots = new Transform[7];
+		for (int i = 0; i < 7; i++)
+		{
+			window.slots[i] = new GameObject("Slot").transform;
+			window.dots[i] = new GameObject("Dot").transform;
+		}
+		window.SetReqRating(rating - 10);
+		window.SetTargetTime(15000, 1);
+		window.Show();
+
+		window.items[UpgradeType.Engine][0].Invoke("ClickAction", 0f);
+		window.items[UpgradeType.Turbo][5].Invoke("ClickAction", 0f);
+		RunFrames(1);
+		CarParams changed = car.GetParams();
+		Assert.Equal(0, changed.upgradeLevels.engine);
+		Assert.Equal(3, changed.upgradeLevels.turbo);
+		Assert.True(changed.Rating < rating);
+		Assert.True(Cars.preRacePlayerUpgrades.HasValue);
+
+		window.Hide();
+		Assert.Equal(3, car.GetParams().upgradeLevels.engine);
+		Assert.Equal(rating, car.GetParams().Rating);
+		Assert.False(Cars.preRacePlayerUpgrades.HasValue);
+	}
+
+	[Fact]
+	public void SkippingADeliverySpendsPremiumOrOpensTheFundsPopup()
+	{
+		Boot();
+		var window = Spawn<DeliveryWindow>("Prefabs/DeliveryWindow");
+		window.Init();
+		PlayerData.AddCash(18000);
+		Cars.BuyCar("11", false);
+		PlayerCar car = Cars.GetPlayerCar("11");
+		Assert.Null(Cars.CurrentPlayerCar);
+		Cars.ShowDeliveryConfirmation(car, null);
+		Assert.True(window.IsActive());
+
+		window.SkipAction();
+		Assert.Equal(5 - 3, (int)PlayerData.PremiumCurrency);
+		RunFrames(1);
+		Assert.Null(car.deliveryEnd);
+		Assert.Equal("11", Cars.CurrentPlayerCarId);
+		Assert.True(window.IsActive());
+
+		window.Hide();
+		Unlock(car, 1);
+		PlayerData.AddCash(10000);
+		Assert.True(car.TryBuyUpgrade(UpgradeType.Nitro));
+		Cars.ShowDeliveryConfirmation(car, UpgradeType.Nitro);
+		PlayerData.DebugSet(0, 0);
+		window.SkipAction();
+		Assert.False(window.IsActive());
+		Assert.NotNull(Object.FindObjectOfType<CharacterPopup>());
+		RunFrames(1);
+		Assert.Equal(0, (int)PlayerData.PremiumCurrency);
+		Assert.Equal(1, car.upgradeStatuses[UpgradeType.Nitro].UnlockedLevel);
+		Assert.NotNull(car.upgradeStatuses[UpgradeType.Nitro].deliveryEnd);
+	}
+
+	[Fact]
+	public void BossCarPurchaseGivesTheCarOnce()
+	{
+		Boot();
+		StoreManager.AwardItem("bosscar_1");
+		StoreManager.AwardItem("bosscar_1");
+
+		Assert.Equal("66", Cars.CurrentPlayerCarId);
+		Assert.Null(Cars.CurrentPlayerCar.deliveryEnd);
+		Cars.Save();
+		Assert.Equal(2, SaveManager.Instance.GetString("Cars").Split(';').Length / 2);
+	}
+
+	[Fact]
+	public void BoughtCarsArePaidAndDeliveredOnlyWhenAffordableAndNew()
+	{
+		Boot();
+		Cars.BuyCar("2", false);
+		Assert.Null(Cars.GetPlayerCar("2"));
+
+		PlayerData.AddCash(8000);
+		Cars.BuyCar("1", false);
+		Cars.BuyCar("1", false);
+		Assert.Equal(6000, (int)PlayerData.Cash);
+		Assert.Equal("1", Cars.CurrentPlayerCarId);
+
+		Cars.BuyCar("2", false);
+		Cars.CurrentPlayerCarId = "12";
+		Assert.Equal("1", Cars.CurrentPlayerCarId);
+		Assert.Equal(0, (int)PlayerData.Cash);
+		Assert.Equal(8000, ProfileData.TotalCarCash);
+	}
+
+	[Fact]
+	public void DeliveredUpgradesAreFittedUnlessSuppressed()
+	{
+		Boot();
+		Cars.BuyCar("1", true);
+		PlayerCar car = Cars.CurrentPlayerCar;
+		PlayerData.AddCash(100000);
+		Assert.True(car.TryBuyUpgrade(UpgradeType.Tires));
+		Assert.False(car.TryBuyUpgrade(UpgradeType.Tires));
+		RunFrames(1);
+		Assert.Equal(1, car.upgradeStatuses[UpgradeType.Tires].UsedLevel);
+
+		Cars.suppressAutomaticFitting = true;
+		Assert.True(car.TryBuyUpgrade(UpgradeType.Tires));
+		car.upgradeStatuses[UpgradeType.Tires].deliveryEnd = DateTime.UtcNow;
+		RunFrames(1);
+		Assert.Equal(2, car.upgradeStatuses[UpgradeType.Tires].UnlockedLevel);
+		Assert.Equal(1, car.upgradeStatuses[UpgradeType.Tires].UsedLevel);
+
+		car.SetUsedUpgradeStage(UpgradeType.Tires, 5);
+		Assert.Equal(2, car.upgradeStatuses[UpgradeType.Tires].UsedLevel);
+		Assert.False(car.IsUpgradedToMax());
+		Unlock(car, UpgradeData.MaxLevel);
+		Assert.True(car.IsUpgradedToMax());
+		Assert.Null(car.GetUpgradePrice(UpgradeType.Engine));
+		Assert.False(car.TryBuyUpgrade(UpgradeType.Engine));
+	}
+
+	[Fact]
+	public void ColorPickerFocusesAndHighlightsTheSelectedColor()
+	{
+		Boot();
+		var picker = Spawn<ColorPicker>("Prefabs/ColorPicker");
+		picker.SetActive(true);
+		picker.Init();
+		picker.LoadColors(new[] { Color.red, Color.white, Color.black }, 2);
+		RunFrames(20);
+
+		Transform list = picker.scrollList.transform;
+		Assert.Equal(3, list.childCount);
+		Assert.Equal(-200f, list.localPosition.x, 3);
+		Assert.Equal(1.2f, list.GetChild(2).localScale.x, 3);
+		Assert.Equal(1f, list.GetChild(0).localScale.x, 3);
+
+		picker.LoadColors(new[] { Color.white }, 0);
+		RunFrames(20);
+		Assert.Equal(0f, list.localPosition.x, 3);
+	}
+}

@@ -1,0 +1,369 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class RaceTests : GameTest
+{
+	const float Frame = 1f / 60f;
+	const int ThrottleFinger = 0, ShiftFinger = 1, NitroFinger = 2;
+
+	RaceControl control;
+	RaceUI ui;
+
+	// A half-mile street race of tier 1 against a 130 rated car, in the player's 140 power car with nitro.
+	static void NewRace()
+	{
+		Global.Init();
+		Global.LateInit();
+		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
+		RaceData raceData = RaceManager.Instance.GetTierData(1).zoneRaceGroup.GetRace(ZoneRaceData.Rank.Rookie);
+		Race.SetNew(raceData, new CarParams { id = "2", colorId = 1, decalId = "1", decalColorId = 1, upgradeLevels = new UpgradeLevels { nitro = 2 } });
+	}
+
+	// A blank prefab part (its fields hold blank placeholders) under parent.
+	static T Part<T>(Transform parent) where T : Component
+	{
+		return (T)Object.Instantiate(Resources.Load<T>("Prefabs/" + typeof(T).Name), parent);
+	}
+
+	static void Button(MultiTouchable button, float x, MonoBehaviour target = null, string method = null)
+	{
+		button.transform.localPosition = new Vector3(x, -3f, 0f);
+		button.gameObject.AddComponent<BoxCollider>();
+		if (button is MultiTouchButton touchButton)
+		{
+			touchButton.control = target;
+			touchButton.methodToCall = method;
+		}
+	}
+
+	static T Add<T>(Transform parent) where T : Component
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.transform.SetParent(parent, false);
+		return go.AddComponent<T>();
+	}
+
+	// The level scene as it holds the race: the controller, both cars and the HUD with its touch
+	// camera and buttons, and if asked the race cameras; it starts when the scene's root wakes.
+	void LoadLevel(bool withCameras = false)
+	{
+		var level = new GameObject("Level");
+		level.SetActive(false);
+		control = level.AddComponent<RaceControl>();
+		control.quarterVariant = new RaceControl.TrackVariant { worldCoordStart = 0f, worldCoordEnd = 400f, distance = 0.25f };
+		control.halfVariant = new RaceControl.TrackVariant { worldCoordStart = 0f, worldCoordEnd = 800f, distance = 0.5f };
+		control.player = new RaceControl.Racer { car = Part<Car>(level.transform) };
+		control.opponent = new RaceControl.Racer { car = Part<Car>(level.transform) };
+
+		ui = Part<RaceUI>(level.transform);
+		ui.control.gameObject.SetActive(false);
+		ui.control = control;
+		control.ui = ui;
+		ui.input.cam.orthographic = true;
+		ui.input.cam.transform.position = new Vector3(0f, 0f, -10f);
+		ui.gearUp.pressedSprites = ui.gearUp.releasedSprites = ui.gearUp.glowSprites = new Sprite[4];
+		ui.pauseWindow.SetActive(false);
+		Button(ui.throttle, -6f);
+		Button(ui.gearUp, 6f, ui, "GearUpAction");
+		Button(ui.nitroButton, 3f, ui, "NitroAction");
+		ui.finishDisplay.banner.SetActive(false);
+		ui.overlay.SetActive(false);
+		if (withCameras)
+			AddCameras(level.transform);
+		level.SetActive(true);
+	}
+
+	// Two intro cameras (the second, with negative depth, ends the intro) and the chase camera.
+	void AddCameras(Transform level)
+	{
+		RaceCameraControl cameras = control.cameraControl = Add<RaceCameraControl>(level);
+		cameras.control = control;
+		cameras.introCameras = new[] { IntroCamera(level, 0f, 0f), IntroCamera(level, 0.3f, -1f) };
+		cameras.mainCamChaseCurve = cameras.mainCamChaseRotationCurve = cameras.mainCamEaseCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+		cameras.endCameraSoloDistance = 30f;
+		RaceCamera chase = cameras.standardCamera = Add<RaceCamera>(level);
+		chase.control = control;
+		chase.anim = chase.gameObject.AddComponent<Animation>();
+		chase.clipName = "chase";
+		chase.player = chase.followPoint = control.player.car.transform;
+		chase.opponent = control.opponent.car.transform;
+		chase.cam = Add<Camera>(chase.transform);
+		chase.cam.gameObject.AddComponent<AudioListener>();
+		chase.fov = chase.cam.fieldOfView;
+		chase.shiftFOV = new RaceCamera.ShiftFOVData { strength = 6f, time = 0.1f, backTime = 0.3f };
+		chase.nitroShake = Add<SteadyCam>(chase.transform);
+		chase.nitroShake.enabled = false;
+		chase.nitroShakeTime = 1f;
+	}
+
+	static RaceCameraControl.CameraWithTime IntroCamera(Transform level, float time, float depth)
+	{
+		Camera cam = Add<Camera>(level);
+		cam.depth = depth;
+		cam.gameObject.AddComponent<Animator>();
+		return new RaceCameraControl.CameraWithTime { camera = cam, time = time };
+	}
+
+	static void Touch(int finger, MultiTouchable button, bool down)
+	{
+		Vector3 p = button.transform.position;
+		float halfWidth = 5f * Screen.width / Screen.height;
+		Engine.SetFinger(finger, new Vector2((p.x / halfWidth + 1f) / 2f * Screen.width, (p.y / 5f + 1f) / 2f * Screen.height), down);
+	}
+
+	void Tap(int finger, MultiTouchable button)
+	{
+		Touch(finger, button, true);
+		Engine.RunFrame(Frame);
+		Touch(finger, button, false);
+	}
+
+	// The clock's arrow and perfect point as angles on the dial; the arrow turns clockwise (its angle
+	// falls) as the revs rise.
+	float ArrowAngle()
+	{
+		return Mathf.Repeat(ui.clock.arrow.localEulerAngles.z + 180f, 360f) - 180f;
+	}
+
+	float PerfectAngle()
+	{
+		Vector3 point = ui.clock.perfectPoint.localPosition;
+		return (float)Math.Atan2(-point.x, point.y) * Mathf.Rad2Deg;
+	}
+
+	void StartLevel(bool withCameras = false)
+	{
+		LoadLevel(withCameras);
+		Assert.True(Engine.RunUntil(() => ui.input.IsActive(), Frame, 120));
+		RunFrames(1, Frame);
+	}
+
+	// Holds the throttle with the revs kept at the perfect point until the countdown lets the car go.
+	void Launch()
+	{
+		for (int frame = 0; control.state != RaceControl.State.Started; frame++)
+		{
+			Assert.True(frame < 600);
+			Touch(ThrottleFinger, ui.throttle, ArrowAngle() > PerfectAngle());
+			Engine.RunFrame(Frame);
+		}
+		Touch(ThrottleFinger, ui.throttle, false);
+	}
+
+	// Shifts as the arrow reaches the perfect point, fires the nitro in third gear, until the finish.
+	void RunRace(Action eachFrame = null)
+	{
+		Car car = control.player.car;
+		float lastAngle = ArrowAngle();
+		for (int frame = 0; control.state != RaceControl.State.Finished; frame++)
+		{
+			Assert.True(frame < 3000);
+			Engine.RunFrame(Frame);
+			float angle = ArrowAngle();
+			if (lastAngle > PerfectAngle() && angle <= PerfectAngle() && car.GearNum < car.MaxGear)
+			{
+				Tap(ShiftFinger, ui.gearUp);
+				if (car.GearNum == 3)
+					Tap(NitroFinger, ui.nitroButton);
+			}
+			lastAngle = ArrowAngle();
+			eachFrame?.Invoke();
+		}
+	}
+
+	[Fact]
+	public void RaceRunsFromThrottleThroughShiftsAndNitroToTheFinish()
+	{
+		NewRace();
+		StartLevel();
+		Car car = control.player.car;
+		Assert.Equal(RaceControl.State.NotStarted, control.state);
+
+		Launch();
+		Assert.Equal(Car.ShiftType.Perfect, car.GetStartShiftType());
+
+		RunRace();
+
+		Race race = Race.current;
+		Race.Result player = race.playerResult, opponent = race.opponentResult;
+		Assert.True(player.perfectStart);
+		Assert.True(player.perfectShifts >= 3);
+		Assert.Equal(0, player.earlyShifts + player.lateShifts);
+		Assert.InRange(player.timeMillis, 20000, 26000);
+		Assert.True(player.finishSpeed > 100f);
+		Assert.True(player.timeTo60Millis < player.timeTo100Millis && player.timeTo100Millis < player.timeMillis);
+		Assert.True(car.NitroCurrentTime < 2.5f);
+		Assert.True(opponent.timeMillis > 0 && opponent.finishSpeed > 0f && opponent.timeTo60Millis != null);
+		Assert.Equal(player.timeMillis < opponent.timeMillis, race.HasPlayerWon());
+		Assert.True(race.HasPlayerWon());
+
+		// The win overlay takes the player back to the menu.
+		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", Frame, 600));
+	}
+
+	// A car of the level on its own, driven by hand through its rules: revved to a perfect start,
+	// shifted whenever its revs are of the given type, until it has covered the distance.
+	static int DriveQuarterMile(Car car, Car.ShiftType shiftAt)
+	{
+		car.SetThrottle(true);
+		while (car.CurrentPotentialShiftType != Car.ShiftType.Perfect)
+			car.Tick(Frame, 0f);
+		car.RaceStarted();
+		float time = 0f, miles = 0f;
+		for (; miles < 0.25f; time += Frame)
+		{
+			car.Tick(Frame, time);
+			miles += car.Speed / 3600f * Frame;
+			if (car.CurrentPotentialShiftType == shiftAt)
+				car.ShiftUp();
+		}
+		return (int)(time * 1000f);
+	}
+
+	static Car NewCar(StatGroup stats, EngineProfile engine)
+	{
+		Car car = Part<Car>(new GameObject("Level").transform);
+		car.Setup(stats, "Car_02", 1f);
+		car.SetupEngine(engine);
+		car.SetupModel(1, 1);
+		car.SetupAudio(0);
+		return car;
+	}
+
+	[Fact]
+	public void PerfectShiftsBeatEarlyAndLateOnesAndNoShiftGoesPastTopGear()
+	{
+		NewRace();
+		var stats = new StatGroup { Power = 140f };
+		EngineProfile engine = GameData.instance.GetCar("2").GetEngineProfile(0);
+		Car perfect = NewCar(stats, engine), early = NewCar(stats, engine), late = NewCar(stats, engine);
+
+		int perfectTime = DriveQuarterMile(perfect, Car.ShiftType.Perfect);
+		Assert.True(perfectTime < DriveQuarterMile(early, Car.ShiftType.Early2));
+		Assert.True(perfectTime < DriveQuarterMile(late, Car.ShiftType.Late));
+		Assert.True(perfect.HadPerfectRun());
+		Assert.Equal(perfect.GearNum - 1, perfect.GetPerfectShiftCount());
+		Assert.Equal(early.GearNum - 1, early.GetEarlyShiftCount());
+		Assert.Equal(late.GearNum - 1, late.GetLateShiftCount());
+
+		// The simulated time runs the same rules.
+		Assert.InRange(Car.SimulateTime(stats, engine, 1f, 0, RaceDistance.Quarter), perfectTime - 300, perfectTime + 300);
+
+		// No shift in neutral, during a shift or from top gear.
+		Car fresh = NewCar(stats, engine);
+		Assert.False(fresh.ShiftUp());
+		fresh.RaceStarted();
+		fresh.Tick(Frame, 0f);
+		Assert.True(fresh.ShiftUp() && fresh.IsShifting);
+		Assert.False(fresh.ShiftUp());
+		Assert.Equal(perfect.MaxGear, perfect.GearNum);
+		Assert.False(perfect.ShiftUp());
+	}
+
+	[Fact]
+	public void EqualTimesGoToTheHigherFinishSpeed()
+	{
+		NewRace();
+		StartLevel();
+		control.player.time = control.opponent.time = 20000;
+		control.player.finishSpeed = 110f;
+		control.opponent.finishSpeed = 111f;
+		control.RaceFinished();
+
+		Assert.Equal(20001, Race.current.playerResult.timeMillis);
+		Assert.Equal(20000, Race.current.opponentResult.timeMillis);
+		Assert.False(Race.current.HasPlayerWon());
+	}
+
+	[Fact]
+	public void PauseFreezesTheRaceUntilResumed()
+	{
+		NewRace();
+		StartLevel();
+		Launch();
+		RunFrames(30, Frame);
+		Engine.SendApplicationPause(false);
+		int time = control.GetPlayerRaceTime();
+		float speed = control.player.car.Speed, distance = control.opponent.distance;
+		RunFrames(60, Frame);
+
+		Assert.True(control.isPaused && ui.pauseWindow.IsActive());
+		Assert.Equal(time, control.GetPlayerRaceTime());
+		Assert.Equal(speed, control.player.car.Speed);
+		Assert.Equal(distance, control.opponent.distance);
+
+		ui.ResumeAction();
+		RunFrames(30, Frame);
+		Assert.False(control.isPaused || ui.pauseWindow.IsActive());
+		Assert.True(control.GetPlayerRaceTime() > time + 400 && control.opponent.distance > distance);
+	}
+
+	[Fact]
+	public void RestartChargesFuelAgainAndLoadsTheLevelThroughTheLoader()
+	{
+		NewRace();
+		StartLevel();
+		Launch();
+		Race first = Race.current;
+		int fuel = PlayerData.Fuel;
+
+		ui.Restart();
+		Assert.Equal(fuel - first.raceData.fuelCost, (int)PlayerData.Fuel);
+		Assert.True(first.forfeited);
+		Assert.NotSame(first, Race.current);
+		Assert.False(Race.current.forfeited);
+
+		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "level_01", Frame, 120));
+		Assert.True(RaceLoader.instance && !control);
+		LoadLevel();
+		Assert.True(Engine.RunUntil(() => RaceLoader.instance.isLoaded, Frame, 120));
+		Assert.False(ui.input.IsActive());
+		ui.EscapeButtonAction();
+		RunFrames(1, Frame);
+		Assert.True(ui.input.IsActive() && !RaceLoader.instance);
+	}
+
+	[Fact]
+	public void ForfeitIsALossAndReturnsToTheMenu()
+	{
+		NewRace();
+		StartLevel();
+		Launch();
+		RunFrames(60, Frame);
+		ui.QuitAction();
+
+		Assert.True(Race.current.forfeited);
+		Assert.False(Race.current.HasPlayerWon());
+		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", Frame, 600));
+	}
+
+	[Fact]
+	public void CamerasRunTheIntroThenChaseTheCarAndCutToTheEnd()
+	{
+		NewRace();
+		StartLevel(true);
+		RaceCameraControl cameras = control.cameraControl;
+		RaceCamera chase = cameras.standardCamera;
+		Assert.True(Engine.RunUntil(() => control.CanPause(), Frame, 60));
+		Assert.False(cameras.introCameras[0].camera.gameObject.activeSelf);
+		Assert.True(cameras.introCameras[1].camera.gameObject.activeSelf && !chase.IsActive());
+
+		Launch();
+		bool chased = false, shook = false, flashed = false;
+		float widest = 0f;
+		RunRace(() => {
+			chased |= chase.IsActive() && !cameras.GetComponent<CameraLerper>();
+			shook |= chase.nitroShake.enabled;
+			flashed |= ui.overlay.activeSelf;
+			widest = Mathf.Max(widest, chase.cam.fieldOfView);
+		});
+		Assert.True(chased && shook && widest > chase.fov);
+		Assert.False(cameras.introCameras[1].camera.gameObject.activeSelf || chase.IsActive());
+		FlashOnEnable endCamera = Object.FindObjectOfType<FlashOnEnable>();
+		Assert.True(endCamera && endCamera.GetComponent<Camera>().enabled);
+		Assert.True(flashed && ui.finishDisplay.banner.activeSelf);
+	}
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void BootShowsSixTipsAndReachesTheMenuWithSavesAndInputBack()
+    {
+        var tips = new List<string>();
+        Program.Boot(tips.Add);
+
+        Assert.Equal(6, tips.Count);
+        Assert.Equal(6, new HashSet<string>(tips).Count);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Null(Loader.instance);
+        Assert.False(SaveManager.Instance.SuppressSaves);
+        Assert.False(MenuControl.InputSuppressedByLoader);
+        Assert.Equal(1, GameSessionInfo.sessionNumber);
+        Assert.Equal(10, (int)PlayerData.Fuel);
+
+        Restart();
+        Program.Boot(tips.Add);
+        Assert.Equal(2, GameSessionInfo.sessionNumber);
+    }
+}
