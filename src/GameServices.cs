@@ -653,9 +653,9 @@ public static class GameServices {
                     // Nothing is uploaded until the tutorial is finished; the forced flag stays
                     // set until then.
                     if (TutorialManager.Instance.IsDone()) {
-                        // Stores the upload time as UTC text; written even if the upload later
-                        // fails.
-                        PlayerPrefs.SetString("GPSSNAP_DATE", DateTime.Now.ToUniversalTime().ToString());
+                        // Stores the upload time in epoch seconds, as DistributedPrefs reads it;
+                        // written even if the upload later fails.
+                        PlayerPrefs.SetString("GPSSNAP_DATE", Prime31.DateTimeExtensions.toEpochTime(DateTime.Now).ToString());
                         PlayerPrefs.Save();
                         gpgs.SavedGame.OpenWithAutomaticConflictResolution(
                             MainSaveName,

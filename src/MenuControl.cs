@@ -37,6 +37,7 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 	public RankingWindow rankingWindow;
 	public RaterWindow raterWindow;
 	public QuickUpgradesWindow quickUpgradesWindow;
+	public InitialNameWindow initialNameWindow;
 
 	/// <summary>
 	/// Where the next GoBack leads instead of the previous pane; used once.
@@ -47,6 +48,7 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 	private readonly List<Pane> history = new List<Pane>();
 	private Pane shown;
 	private RaceData pendingRace;
+	private bool raceLoading;
 
 	void Awake()
 	{
@@ -69,7 +71,7 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 		AddPane(PaneType.Daily, dailyPane);
 		AddPane(PaneType.BossCar, bossCarPane);
 
-		foreach(Window window in new Window[] { notifPromptWindow, rankingWindow, raterWindow, quickUpgradesWindow })
+		foreach(Window window in new Window[] { notifPromptWindow, rankingWindow, raterWindow, quickUpgradesWindow, initialNameWindow })
 		{
 			if(window != null)
 			{
@@ -87,6 +89,23 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 			history.Add(resultsPane);
 		}
 		Display(history[history.Count - 1]);
+
+		if(TutorialManager.Instance.Step < TutorialStep.Start)
+		{
+			initialNameWindow.Show();
+		}
+	}
+
+	/// <summary>
+	/// The tutorial's races start from the main pane, one after the other, once the name is chosen.
+	/// </summary>
+	void Update()
+	{
+		RaceData due = TutorialManager.Instance.GetDueRace();
+		if(due != null && shown == mainPane && !raceLoading)
+		{
+			GoRace(due);
+		}
 	}
 
 	void AddPane(PaneType type, Pane pane)
@@ -114,10 +133,6 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 				pane.WillDestroy();
 			}
 		}
-		if(instance == this)
-		{
-			instance = null;
-		}
 	}
 
 	public void EscapeButtonAction()
@@ -132,6 +147,10 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 	public void ShowPane(PaneType type, bool force)
 	{
 		Pane pane = panes[type];
+		if(type == PaneType.Mechanic)
+		{
+			TutorialManager.Instance.TutorialEventCompleted(TutorialEvent.MechanicVisited);
+		}
 		if(pane == shown)
 		{
 			pane.Refresh();
@@ -218,8 +237,12 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 		ShowPane(PaneType.Upgrades, true);
 	}
 
+	/// <summary>
+	/// Shows the boss car offer, which clears it.
+	/// </summary>
 	public void ShowPendingBossCar()
 	{
+		PromotionManager.Instance.PendingBossCarTier = null;
 		ShowPane(PaneType.BossCar, false);
 	}
 
@@ -326,12 +349,13 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 		}
 		else
 		{
-			Race.SetNew(raceData, CarManager.Instance.CurrentPlayerCar.GetParams());
+			Race.SetNew(raceData, raceData.Variant == RaceVariant.Tutorial ? raceData.playerCar : CarManager.Instance.CurrentPlayerCar.GetParams());
 		}
 
 		// The mechanic's boost goes with the race while races are left; ResultsPane counts it.
 		Race.current.isPlayerBoosted = PlayerData.MechanicRaces > 0;
 		PlayerData.SpendMechanicRace();
+		raceLoading = true;
 		RaceLoader.LoadMap();
 	}
 }

@@ -31,6 +31,12 @@ public class RaceData
 	[XmlAttribute]
 	public int targetTime;
 
+	/// <summary>
+	/// The car that a tutorial race gives the player, who may own none yet.
+	/// </summary>
+	[XmlElement("playerCar")]
+	public CarParams playerCar;
+
 	[XmlAttribute]
 	public int idealShiftCashBonus;
 

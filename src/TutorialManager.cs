@@ -91,6 +91,15 @@ public class TutorialManager
 		return !string.IsNullOrEmpty(actionName) && ActionSteps.TryGetValue(actionName, out allowedFrom) && step < allowedFrom;
 	}
 
+	/// <summary>
+	/// The tutorial race that the step waits for: the solo race, then the first opponent race.
+	/// </summary>
+	public RaceData GetDueRace()
+	{
+		RaceData[] races = GameData.instance.tutorialRaces;
+		return step == TutorialStep.SoloRace ? races[0] : step == TutorialStep.InitialOpponentRace ? races[1] : null;
+	}
+
 	public void TutorialEventCompleted(TutorialEvent tutorialEvent)
 	{
 		foreach (var move in Moves)

@@ -127,13 +127,14 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void InitialNameWindowSavesTheTypedNameOrPlayer()
+	public void NewPlayerNamesThemselvesThenTheSoloRaceStarts()
 	{
 		Boot();
 		RunFrames(30);
-		var window = Spawn<InitialNameWindow>("Prefabs/InitialNameWindow");
-		window.Show();
+		var menu = Spawn<MenuControl>("Prefabs/Menu");
 		RunFrames(1);
+		InitialNameWindow window = menu.initialNameWindow;
+		Assert.True(window.IsActive());
 
 		window.Invoke("NameAction", 0f);
 		RunFrames(1);
@@ -148,6 +149,9 @@ public class MenuTests : GameTest
 		RunFrames(1);
 		Assert.Equal("Ann", PlayerData.Name);
 		Assert.False(window.IsActive());
+		RunFrames(1);
+		Assert.Same(GameData.instance.tutorialRaces[0], Race.current.raceData);
+		Assert.NotNull(RaceLoader.instance);
 
 		window.Show();
 		window.nameField.text = "";
@@ -209,6 +213,7 @@ public class MenuTests : GameTest
 	public void PendingLevelsAreAwardedOneLevelPerPopup()
 	{
 		Boot();
+		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
 		int level = (int)PlayerData.Level;
 		PlayerData.AddExp(PlayerData.NextLevelXP() + GameData.instance.GetLevelData(level + 1).xpToNextLevel);
 		var menu = new GameObject("Menu").AddComponent<MenuControl>();
@@ -279,6 +284,8 @@ public class MenuTests : GameTest
 	[Fact]
 	public void PanesRunTheirLifecycleThroughTheHistory()
 	{
+		Boot();
+		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
 		var log = new List<string>();
 		var menu = new GameObject("Menu").AddComponent<MenuControl>();
 		RecordingPane Make(string name)
