@@ -7,31 +7,12 @@ using UnityEngine;
 
 namespace GoogleMobileAds
 {
-    /// <summary>The plugin's hidden object that raises the ads' events on the game thread, in a later frame.</summary>
-    class MobileAdsEventExecutor : MonoBehaviour
+    /// <summary>The plugin's executor that raises the ads' events on the game thread, in a later frame.</summary>
+    static class MobileAdsEventExecutor
     {
-        static MobileAdsEventExecutor runner;
-        readonly List<Action> queue = new List<Action>();
-
         public static void ExecuteInUpdate(Action action)
         {
-            if (!runner)
-            {
-                var go = new GameObject("MobileAdsMainThreadExecuter");
-                DontDestroyOnLoad(go);
-                runner = go.AddComponent<MobileAdsEventExecutor>();
-            }
-            runner.queue.Add(action);
-        }
-
-        void Update()
-        {
-            for (int due = queue.Count; due > 0; due--)
-            {
-                Action action = queue[0];
-                queue.RemoveAt(0);
-                action();
-            }
+            Engine.Later(action);
         }
     }
 }
@@ -170,7 +151,6 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
 
@@ -204,7 +184,6 @@ namespace GoogleMobileAds.Api
             loaded = false;
             AdsStandIn.RewardedVideosShown++;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdStarted?.Invoke(this, EventArgs.Empty);
             AdsStandIn.Later(() =>
             {
                 OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 });

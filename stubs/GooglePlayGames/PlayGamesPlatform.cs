@@ -73,7 +73,7 @@ namespace GooglePlayGames
         public void Authenticate(Action<bool, string> callback, bool silent)
         {
             string player = PlayGamesStandIn.PlayerName;
-            PlayGamesHelperObject.RunOnGameThread(() =>
+            Engine.Later(() =>
             {
                 if (player != null && !user.authenticated)
                 {
@@ -97,7 +97,7 @@ namespace GooglePlayGames
             {
                 PlayGamesStandIn.scores[board] = score;
             }
-            PlayGamesHelperObject.RunOnGameThread(() => callback?.Invoke(ok));
+            Engine.Later(() => callback?.Invoke(ok));
         }
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
@@ -108,7 +108,7 @@ namespace GooglePlayGames
                 PlayGamesStandIn.achievements.TryGetValue(achievementID, out double before);
                 PlayGamesStandIn.achievements[achievementID] = Math.Max(before, progress);
             }
-            PlayGamesHelperObject.RunOnGameThread(() => callback?.Invoke(ok));
+            Engine.Later(() => callback?.Invoke(ok));
         }
 
         public void ShowAchievementsUI()
@@ -119,33 +119,6 @@ namespace GooglePlayGames
         public void ShowLeaderboardUI()
         {
             PlayGamesStandIn.LeaderboardUIShown++;
-        }
-    }
-
-    /// <summary>The plugin's hidden object that runs the service's answers on the game thread, in a later frame.</summary>
-    class PlayGamesHelperObject : MonoBehaviour
-    {
-        static PlayGamesHelperObject runner;
-        readonly List<(float due, Action action)> queue = new List<(float, Action)>();
-
-        public static void RunOnGameThread(Action action, float delaySeconds = 0f)
-        {
-            if (!runner)
-            {
-                var go = new GameObject("PlayGamesHelperObject");
-                DontDestroyOnLoad(go);
-                runner = go.AddComponent<PlayGamesHelperObject>();
-            }
-            runner.queue.Add((Time.unscaledTime + delaySeconds, action));
-        }
-
-        void Update()
-        {
-            foreach (var item in queue.Where(item => item.due <= Time.unscaledTime).ToList())
-            {
-                queue.Remove(item);
-                item.action();
-            }
         }
     }
 }

@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -99,7 +100,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             {
                 File.Delete(conflict);
             }
-            PlayGamesHelperObject.RunOnGameThread(() => completed(SavedGameRequestStatus.Success, new SavedGameMetadata(filename, true)));
+            Engine.Later(() => completed(SavedGameRequestStatus.Success, new SavedGameMetadata(filename, true)));
         }
     }
 
@@ -116,7 +117,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
         static void Answer<T>(Action<SavedGameRequestStatus, T> callback, SavedGameRequestStatus status, T value)
         {
-            PlayGamesHelperObject.RunOnGameThread(() => callback(status, value));
+            Engine.Later(() => callback(status, value));
         }
 
         public void FetchAllSavedGames(DataSource source, Action<SavedGameRequestStatus, List<ISavedGameMetadata>> callback)
@@ -172,7 +173,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 {
                     var original = new SavedGameMetadata(filename, false);
                     var unmerged = new SavedGameMetadata(filename, false, true);
-                    PlayGamesHelperObject.RunOnGameThread(() => onConflict(new ConflictResolver(filename, callback), original, unmerged));
+                    Engine.Later(() => onConflict(new ConflictResolver(filename, callback), original, unmerged));
                     return;
                 }
                 Answer(callback, SavedGameRequestStatus.Success, (ISavedGameMetadata)new SavedGameMetadata(filename, true));

@@ -81,14 +81,14 @@ public static class iCloudBinding
         Write(iCloudStandIn.DevicePath, cloud);
         if (changed.Count > 0)
         {
-            iCloudManager.Later(() => iCloudEvents.RaiseChangedKeys(changed.ToJsonString()));
+            Engine.Later(() => iCloudEvents.RaiseChangedKeys(changed.ToJsonString()));
         }
     }
 
     public static void UseICloudPrompt()
     {
         bool answer = iCloudStandIn.AllowICloud;
-        iCloudManager.Later(() => iCloudEvents.RaiseUseICloudResponse(answer));
+        Engine.Later(() => iCloudEvents.RaiseUseICloudResponse(answer));
     }
 
     public static void SetInt(string key, int value)
@@ -124,34 +124,6 @@ public static class iCloudBinding
     public static void DeleteAll()
     {
         Change(store => store.Clear());
-    }
-}
-
-/// <summary>The plug-in's hidden object that receives its native messages and raises them as events in a later frame.</summary>
-class iCloudManager : MonoBehaviour
-{
-    static iCloudManager runner;
-    readonly List<Action> queue = new List<Action>();
-
-    public static void Later(Action action)
-    {
-        if (!runner)
-        {
-            var go = new GameObject("iCloudManager");
-            DontDestroyOnLoad(go);
-            runner = go.AddComponent<iCloudManager>();
-        }
-        runner.queue.Add(action);
-    }
-
-    void Update()
-    {
-        for (int due = queue.Count; due > 0; due--)
-        {
-            Action action = queue[0];
-            queue.RemoveAt(0);
-            action();
-        }
     }
 }
 

@@ -111,11 +111,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, (IEnumerator)Engine.CallMessage(this, methodName));
         }
 
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.ScheduleInvoke(this, methodName, time, -1f);

@@ -185,7 +185,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         /// <summary>The state that Play last started, and the triggers set since.</summary>
         public string currentState { get; private set; }

@@ -22,6 +22,7 @@ namespace UnityEngine
         static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
         static readonly List<Exception> errors = new List<Exception>();
+        static readonly List<(float due, int frame, Action action)> later = new List<(float, int, Action)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static bool inFrame;
         static string pendingScene;
@@ -57,6 +58,7 @@ namespace UnityEngine
             invocations.Clear();
             operations.Clear();
             errors.Clear();
+            later.Clear();
             OpenedUrls.Clear();
             pendingScene = null;
             mouseTarget = null;
@@ -105,6 +107,11 @@ namespace UnityEngine
                 }
                 Physics.Step();
                 MouseMessages();
+                foreach (var item in later.Where(item => item.due <= Time.unscaledTime && item.frame < Time.frameCount).ToList())
+                {
+                    later.Remove(item);
+                    item.action();
+                }
                 RunInvocations();
                 RunRoutines();
                 foreach (MonoBehaviour mb in behaviours.ToList())
@@ -127,6 +134,15 @@ namespace UnityEngine
             ThrowErrors();
         }
 
+        /// <summary>
+        /// For the plug-in stand-ins: runs the action on the game thread in a later frame, after delaySeconds of
+        /// real time, as a plug-in's hidden object does with its native callbacks.
+        /// </summary>
+        internal static void Later(Action action, float delaySeconds = 0f)
+        {
+            later.Add((Time.unscaledTime + delaySeconds, Time.frameCount, action));
+        }
+
         /// <summary>Runs frames of deltaTime until the condition holds; false if it did not within maxFrames.</summary>
         public static bool RunUntil(Func<bool> condition, float deltaTime, int maxFrames)
         {
@@ -140,6 +156,12 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool pressed)
         {
             Input.SetKey(key, pressed);
+        }
+
+        /// <summary>Characters typed on the keyboard, seen in Input.inputString in the next frame.</summary>
+        public static void TypeText(string characters)
+        {
+            Input.Type(characters);
         }
 
         /// <summary>The mouse (a single touch) at a screen position, pressed or not.</summary>
@@ -674,7 +696,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
                     {
                         yield return f;
                     }
@@ -706,7 +728,7 @@ namespace UnityEngine
                     f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                 }
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)
-                    || ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft != typeof(string)
+                    || ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft != typeof(string)
                         && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
                 {
                     object value = Activator.CreateInstance(ft);

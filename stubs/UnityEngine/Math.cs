@@ -23,10 +23,8 @@ namespace UnityEngine
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
-        public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 
         public static float Clamp(float value, float min, float max)
         {
@@ -309,17 +307,12 @@ namespace UnityEngine
 
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 
-        public Vector3 extents { get { return size * 0.5f; } }
     }
 
     public sealed class Random
     {
         static System.Random generator = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            generator = new System.Random(seed);
-        }
 
         public static float value
         {

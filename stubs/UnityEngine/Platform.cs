@@ -148,48 +148,10 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48,
-        Alpha1 = 49,
-        Alpha2 = 50,
-        Alpha3 = 51,
-        Alpha4 = 52,
-        Alpha5 = 53,
-        Alpha6 = 54,
-        Alpha7 = 55,
-        Alpha8 = 56,
-        Alpha9 = 57,
-        A = 97,
         B = 98,
-        C = 99,
-        D = 100,
-        E = 101,
-        F = 102,
-        G = 103,
-        H = 104,
-        I = 105,
-        J = 106,
-        K = 107,
-        L = 108,
-        M = 109,
         N = 110,
-        O = 111,
-        P = 112,
-        Q = 113,
-        R = 114,
-        S = 115,
-        T = 116,
-        U = 117,
-        V = 118,
-        W = 119,
-        X = 120,
-        Y = 121,
-        Z = 122,
-        LeftShift = 304
+        V = 118
     }
 
     public enum TouchPhase
@@ -219,7 +181,12 @@ namespace UnityEngine
         static readonly Dictionary<int, Vector2> fingersLastFrame = new Dictionary<int, Vector2>();
         static readonly List<Touch> frameTouches = new List<Touch>();
 
+        static string typed = "";
+
         public static Vector3 mousePosition { get; internal set; }
+
+        /// <summary>The characters typed this frame; a backspace is '\b' and a return '\n'.</summary>
+        public static string inputString { get; private set; } = "";
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -232,6 +199,11 @@ namespace UnityEngine
         internal static void SetKey(KeyCode key, bool pressed)
         {
             if (pressed) held.Add(key); else held.Remove(key);
+        }
+
+        internal static void Type(string characters)
+        {
+            typed += characters;
         }
 
         internal static void SetMouse(Vector2 position, bool pressed)
@@ -247,6 +219,8 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
+            inputString = typed;
+            typed = "";
             down.Clear();
             down.UnionWith(held.Except(heldLastFrame));
             heldLastFrame.Clear();
@@ -279,6 +253,7 @@ namespace UnityEngine
             down.Clear();
             mouseHeld = mouseHeldLastFrame = mouseDown = mouseUp = false;
             mousePosition = Vector3.zero;
+            inputString = typed = "";
             fingers.Clear();
             fingersLastFrame.Clear();
             frameTouches.Clear();

@@ -139,11 +139,8 @@ public class MenuTests : GameTest
 		window.Invoke("NameAction", 0f);
 		RunFrames(1);
 		Assert.Equal("", window.nameField.text);
-		Press(KeyCode.LeftShift, KeyCode.A);
-		Press(KeyCode.N);
-		Press(KeyCode.N);
-		Press(KeyCode.Alpha2);
-		Press(KeyCode.Backspace);
+		Engine.TypeText("Ann2\b");
+		RunFrames(1);
 		Assert.Equal("Ann", window.nameField.text);
 		window.Invoke("ConfirmAction", 0f);
 		RunFrames(1);
@@ -170,18 +167,18 @@ public class MenuTests : GameTest
 		field.AddDoneCallback(onDone);
 		field.SetText("ab");
 
-		Press(KeyCode.C);
+		Engine.TypeText("c");
+		RunFrames(1);
 		field.ToggleKeyboard(true);
-		Press(KeyCode.Space);
-		Press(KeyCode.D);
-		Press(KeyCode.Return);
-		Press(KeyCode.E);
+		Engine.TypeText(" d\ne");
+		RunFrames(1);
 		Assert.Equal("ab d", field.label.text);
 		Assert.Equal(1, done);
 
 		field.RemoveDoneCallback(onDone);
 		field.ToggleKeyboard(true);
-		Press(KeyCode.Return);
+		Engine.TypeText("\n");
+		RunFrames(1);
 		Assert.Equal(1, done);
 	}
 
