@@ -38,10 +38,7 @@ public class AdManager : AdManagerBase<AdManager>
 
 	public static void ShowEntryInterstitial()
 	{
-		if (Instance.AdsEnabled)
-		{
-			Instance.TryShowEntryInterstitial();
-		}
+		Instance.TryShowEntryInterstitial();
 	}
 
 	public static bool IsRewardedVideoReady()

@@ -97,8 +97,9 @@ public class CarManager : MonoBehaviour
 	/// </summary>
 	public void DebugSetPlayerCar()
 	{
-		BuyCar(GameData.instance.cars[0].id, true);
-		CurrentPlayerCarId = cars[0].carId;
+		string carId = GameData.instance.cars[0].id;
+		BuyCar(carId, true);
+		CurrentPlayerCarId = carId;
 	}
 
 	public CarColorPreset GetColor(int colorId)

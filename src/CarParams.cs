@@ -59,12 +59,12 @@ public class CarParams
 	}
 
 	/// <summary>
-	/// The car's quarter-mile time in milliseconds, stock or with its upgrades, boosted by the
-	/// mechanic or not.
+	/// The car's quarter-mile time in milliseconds with its upgrades as fitted (none when stock),
+	/// boosted by the mechanic or not; the difficulty of a race is rated from it.
 	/// </summary>
-	public int GetSimTime(bool withUpgrades = true, bool isPlayerBoosted = false)
+	public int GetSimTime(bool stock = false, bool isPlayerBoosted = false)
 	{
-		UpgradeLevels levels = withUpgrades ? upgradeLevels : default(UpgradeLevels);
+		UpgradeLevels levels = stock ? default(UpgradeLevels) : upgradeLevels;
 		return Car.SimulateTime(GetStats(levels), GameData.instance.GetCar(id).GetEngineProfile(levels.engine),
 			isPlayerBoosted ? GameData.instance.mechanic.helpPowerMultiplier : 1f, levels.nitro, RaceDistance.Quarter);
 	}

@@ -14,24 +14,27 @@ public class DailyPane : Pane
 	DailyListItem[] items;
 	bool animateBusted;
 
+	public override void Init()
+	{
+		base.Init();
+
+		DailyRaceData[] races = GameData.instance.dailyRaces;
+		items = new DailyListItem[races.Length];
+		for (int i = 0; i < races.Length; i++)
+		{
+			items[i] = DailyListItem.CreateDaily();
+			items[i].transform.SetParent(listParent, false);
+			items[i].transform.localPosition = new Vector3(0f, -i * rowSpacing, 0f);
+			items[i].SetAction(ItemPressed);
+			items[i].SetDaily(races[i], RaceManager.Instance.GetDailyState(races[i].day));
+		}
+	}
+
 	public override void Refresh()
 	{
 		base.Refresh();
 
 		DailyRaceData[] races = GameData.instance.dailyRaces;
-		if (items == null)
-		{
-			items = new DailyListItem[races.Length];
-			for (int i = 0; i < races.Length; i++)
-			{
-				items[i] = DailyListItem.CreateDaily();
-				items[i].transform.SetParent(listParent, false);
-				items[i].transform.localPosition = new Vector3(0f, -i * rowSpacing, 0f);
-				items[i].SetAction(ItemPressed);
-				items[i].SetDaily(races[i], RaceManager.Instance.GetDailyState(races[i].day));
-			}
-		}
-
 		int today = RaceManager.Instance.GetCurrentDailyDay();
 		for (int i = 0; i < races.Length; i++)
 		{

@@ -10,8 +10,10 @@ using UnityEngine;
 /// </summary>
 public class FreeFuelTimer : MonoBehaviour
 {
-	private const int ReloadSeconds = 600;
+	public const int ReloadSeconds = 600;
 	private const string StartDateKey = "FreeFuelStart";
+
+	private static FreeFuelTimer instance;
 
 	private DateTime syncedNow;
 	private float syncedTime;
@@ -23,8 +25,21 @@ public class FreeFuelTimer : MonoBehaviour
 		CreationHelper.SpawnScriptInstance<FreeFuelTimer>(PersistentAnchor.Get());
 	}
 
+	/// <summary>
+	/// The time left until the next unit; a whole interval while none is running yet.
+	/// </summary>
+	public static int SecondsToNextFuel
+	{
+		get
+		{
+			DateTime? start = DateTimeStore.Get(StartDateKey);
+			return start.HasValue ? Mathf.Max(0, Mathf.CeilToInt((float)(start.Value.AddSeconds(ReloadSeconds) - instance.Now).TotalSeconds)) : ReloadSeconds;
+		}
+	}
+
 	void Awake()
 	{
+		instance = this;
 		SyncClock();
 		AppStateEventDispatcher.WillPause += ReportTimeToFull;
 		AppStateEventDispatcher.WillQuit += ReportTimeToFull;

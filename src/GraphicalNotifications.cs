@@ -88,6 +88,7 @@ public static class GraphicalNotifications
     public static void CancelAllTimers()
     {
         WidgetBinding.ClearTimers();
+        graphicalNotifs.Clear();
     }
 
     public static void SetWatch(int maxFuel, DateTime startTime, double reloadDuration, int tier, string tierLabel)

@@ -4,17 +4,14 @@ using UnityEngine;
 /// <summary>
 /// Multi-touch input through one camera. While active, each finger that lands on a collider carrying
 /// a MultiTouchable sends it OnTouchDown, and the same object gets OnTouchUp when that finger lifts,
-/// wherever it is then. With no finger on the screen the mouse acts as one more finger (the editor's
-/// stand-in for touches). Turning input off lifts every finger that is down.
+/// wherever it is then. Turning input off lifts every finger that is down.
 /// </summary>
 public class MTouchSCamController : MonoBehaviour
 {
-	const int MouseFingerId = -1;
-
 	public Camera cam;
 
 	bool active = true;
-	readonly Dictionary<int, EditorMultiTouch> downTouches = new Dictionary<int, EditorMultiTouch>();
+	readonly Dictionary<int, Touch> downTouches = new Dictionary<int, Touch>();
 	readonly Dictionary<int, MultiTouchable> touched = new Dictionary<int, MultiTouchable>();
 
 	public bool IsActive()
@@ -27,7 +24,7 @@ public class MTouchSCamController : MonoBehaviour
 		this.active = active;
 		if (!active)
 		{
-			foreach (EditorMultiTouch touch in new List<EditorMultiTouch>(downTouches.Values))
+			foreach (Touch touch in new List<Touch>(downTouches.Values))
 			{
 				Up(touch);
 			}
@@ -40,8 +37,9 @@ public class MTouchSCamController : MonoBehaviour
 		{
 			return;
 		}
-		foreach (EditorMultiTouch touch in GetTouches())
+		for (int i = 0; i < Input.touchCount; i++)
 		{
+			Touch touch = Input.GetTouch(i);
 			if (touch.phase == TouchPhase.Began)
 			{
 				Down(touch);
@@ -53,23 +51,7 @@ public class MTouchSCamController : MonoBehaviour
 		}
 	}
 
-	List<EditorMultiTouch> GetTouches()
-	{
-		var touches = new List<EditorMultiTouch>();
-		for (int i = 0; i < Input.touchCount; i++)
-		{
-			Touch touch = Input.GetTouch(i);
-			touches.Add(new EditorMultiTouch { fingerId = touch.fingerId, position = touch.position, phase = touch.phase });
-		}
-		if (touches.Count == 0 && (Input.GetMouseButtonDown(0) || Input.GetMouseButtonUp(0)))
-		{
-			TouchPhase phase = Input.GetMouseButtonDown(0) ? TouchPhase.Began : TouchPhase.Ended;
-			touches.Add(new EditorMultiTouch { fingerId = MouseFingerId, position = Input.mousePosition, phase = phase });
-		}
-		return touches;
-	}
-
-	void Down(EditorMultiTouch touch)
+	void Down(Touch touch)
 	{
 		RaycastHit hit;
 		if (Physics.Raycast(cam.ScreenPointToRay(touch.position), out hit, float.PositiveInfinity))
@@ -84,7 +66,7 @@ public class MTouchSCamController : MonoBehaviour
 		}
 	}
 
-	void Up(EditorMultiTouch touch)
+	void Up(Touch touch)
 	{
 		MultiTouchable target;
 		if (touched.TryGetValue(touch.fingerId, out target))

@@ -147,10 +147,6 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 	public void ShowPane(PaneType type, bool force)
 	{
 		Pane pane = panes[type];
-		if(type == PaneType.Mechanic)
-		{
-			TutorialManager.Instance.TutorialEventCompleted(TutorialEvent.MechanicVisited);
-		}
 		if(pane == shown)
 		{
 			pane.Refresh();
@@ -265,10 +261,16 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 
 	/// <summary>
 	/// Input stays off while the new pane comes in; the pane may suppress it again when it has
-	/// finished showing.
+	/// finished showing. The mechanic's pane counts as visited for the tutorial however it is
+	/// reached.
 	/// </summary>
 	void Display(Pane pane)
 	{
+		if(pane.type == PaneType.Mechanic)
+		{
+			TutorialManager.Instance.TutorialEventCompleted(TutorialEvent.MechanicVisited);
+		}
+
 		if(IsInvoking("TransitionDone"))
 		{
 			CancelInvoke("TransitionDone");
@@ -293,13 +295,15 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 	}
 
 	/// <summary>
-	/// Awards one pending level and shows it; closing the popup awards and shows the next.
+	/// Awards one pending level, saves it (AwardLevel does not) and shows it; closing the popup
+	/// awards and shows the next.
 	/// </summary>
 	public void AwardPendingLevels()
 	{
 		if(PlayerData.IsLevelPending())
 		{
 			PlayerLevelData levelData = PlayerData.AwardLevel();
+			PlayerData.Save();
 			Popup popup = PopupManager.GetCleanPopup();
 			popup.Init(AwardPendingLevels);
 			popup.SetLabel("popup_level_up_label");
@@ -334,11 +338,7 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 
 		if(!PlayerData.TrySpendingFuel(raceData.fuelCost))
 		{
-			Popup popup = PopupManager.GetCleanPopup();
-			popup.Init();
-			popup.SetLabel("popup_no_fuel_label");
-			popup.SetBody("popup_no_fuel");
-			popup.SetButtons(new PopupButtonParams(PopupButton.Variant.Green, null, true, "popup_ok"));
+			PopupManager.CreateNoFuelPopup();
 			return;
 		}
 

@@ -68,6 +68,11 @@ public static class PopupManager
 		CreateMessage("popup_no_net_label", "popup_no_net");
 	}
 
+	public static void CreateNoFuelPopup()
+	{
+		CreateMessage("popup_no_fuel_label", "popup_no_fuel");
+	}
+
 	public static void CreateNoVideoPopup()
 	{
 		CreateMessage("popup_no_video_label", "popup_no_video");

@@ -3,17 +3,16 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The start lights: the steps but the last are shown in turn over the countdown's duration (never
-/// under MinDuration, which RaceUI counts on), then the last (the go light) shows as the callback
-/// starts the race, and goes out one step later. Runs in scaled time, so a pause holds it.
+/// The start lights: the steps but the last are shown in turn over Duration (RaceUI counts on at
+/// least 2.5 s), then the last (the go light) shows as the callback starts the race, and goes out
+/// one step later. Runs in scaled time, so a pause holds it.
 /// </summary>
 public class RaceCountdown : MonoBehaviour
 {
-	const float MinDuration = 2.5f;
+	const float Duration = 3f;
 
 	public SpriteRenderer display;
 	public Sprite[] steps;
-	public float duration = 3f;
 	public ImprovedAudioSource beep;
 
 	bool playing;
@@ -31,7 +30,7 @@ public class RaceCountdown : MonoBehaviour
 
 	IEnumerator Count(Action onFinished)
 	{
-		float step = Mathf.Max(duration, MinDuration) / Mathf.Max(steps.Length - 1, 1);
+		float step = Duration / Mathf.Max(steps.Length - 1, 1);
 		display.gameObject.SetActive(true);
 		for (int i = 0; i < steps.Length; i++)
 		{

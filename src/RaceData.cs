@@ -1,9 +1,8 @@
 using System.Xml.Serialization;
 
 /// <summary>
-/// One race of the game data. Races listed in a tier take that tier's number; the subclasses for
-/// street, boss and daily races fix their variant, the others read it from the data (ranking by
-/// default).
+/// One race of the game data: a ranking race unless a subclass gives another variant. Races listed
+/// in a tier take that tier's number.
 /// </summary>
 public class RaceData
 {
@@ -15,9 +14,6 @@ public class RaceData
 
 	[XmlAttribute("tier")]
 	public int Tier;
-
-	[XmlAttribute("variant")]
-	public RaceVariant variant;
 
 	[XmlAttribute]
 	public RaceDistance distance;
@@ -59,7 +55,7 @@ public class RaceData
 	public RaceData() {}
 
 	public virtual RaceVariant Variant {
-		get { return variant; }
+		get { return RaceVariant.Influence; }
 	}
 
 	public Opponent GetOpponent()

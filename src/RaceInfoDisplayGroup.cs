@@ -16,6 +16,6 @@ public class RaceInfoDisplayGroup : MonoBehaviour
 		RaceDifficulty difficulty = RaceManager.Instance.CalcRelativeDifficultyByTime(raceData.Tier, raceData.targetTime, simTime);
 		difficultyPic.sprite = MenuSprites.Instance.GetDifficultySprite(difficulty);
 		fuelDisplay.text = raceData.fuelCost.ToString();
-		rewardDisplay.text = raceData.winReward.Cash.ToString("N0", FormatHelper.numberFormatter);
+		rewardDisplay.text = raceData.winReward.Cash.ToString("n0", FormatHelper.numberFormatter);
 	}
 }

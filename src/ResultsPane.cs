@@ -131,7 +131,8 @@ public class ResultsPane : Pane  {
 		{
 			string playerCarId = CarManager.Instance.CurrentPlayerCarId;
 			isPlayerBest = ProfileData.RaceCompleted(race.raceData.distance, race.playerResult.timeMillis, race.raceData.Tier, playerCarId);
-			ProfileData.RaceWonWithCar(playerCarId);
+			if (race.HasPlayerWon())
+				ProfileData.RaceWonWithCar(playerCarId);
 		}
 		newBest.SetActive(false);
 

@@ -5,47 +5,20 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace GoogleMobileAds
-{
-    /// <summary>The plugin's executor that raises the ads' events on the game thread, in a later frame.</summary>
-    static class MobileAdsEventExecutor
-    {
-        public static void ExecuteInUpdate(Action action)
-        {
-            Engine.Later(action);
-        }
-    }
-}
-
 namespace GoogleMobileAds.Api
 {
     /// <summary>Control surface for the host and the tests: fill and the count of ads shown per kind. ADS_NO_FILL=1 sets NoFill.</summary>
     public static class AdsStandIn
     {
-        static AdsStandIn()
-        {
-            Reset();
-        }
-
-        public static bool NoFill { get; set; }
-        public static string InitializedAppId { get; internal set; }
+        public static bool NoFill { get; set; } = Environment.GetEnvironmentVariable("ADS_NO_FILL") == "1";
         public static int InterstitialsShown { get; internal set; }
         public static int RewardedVideosShown { get; internal set; }
-        public static int BannersShown { get; internal set; }
-        public static int NativeImpressions { get; internal set; }
 
-        public static void Reset()
-        {
-            NoFill = Environment.GetEnvironmentVariable("ADS_NO_FILL") == "1";
-            InitializedAppId = null;
-            InterstitialsShown = RewardedVideosShown = BannersShown = NativeImpressions = 0;
-        }
-
-        /// <summary>Answers a request on the next frame: loaded, or failed with "No fill".</summary>
+        /// <summary>Answers a request on a later frame, as the plug-in's event executor does: loaded, or failed with "No fill".</summary>
         internal static void Fill(Action loaded, Action<AdFailedToLoadEventArgs> failed)
         {
             bool noFill = NoFill;
-            GoogleMobileAds.MobileAdsEventExecutor.ExecuteInUpdate(() =>
+            Engine.Later(() =>
             {
                 if (noFill)
                 {
@@ -57,19 +30,11 @@ namespace GoogleMobileAds.Api
                 }
             });
         }
-
-        internal static void Later(Action action)
-        {
-            GoogleMobileAds.MobileAdsEventExecutor.ExecuteInUpdate(action);
-        }
     }
 
     public class MobileAds
     {
-        public static void Initialize(string appId)
-        {
-            AdsStandIn.InitializedAppId = appId;
-        }
+        public static void Initialize(string appId) { }
     }
 
     public class AdRequest
@@ -134,7 +99,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             AdsStandIn.InterstitialsShown++;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
-            AdsStandIn.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
+            Engine.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
         }
 
         public void Destroy()
@@ -184,7 +149,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             AdsStandIn.RewardedVideosShown++;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
-            AdsStandIn.Later(() =>
+            Engine.Later(() =>
             {
                 OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 });
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
@@ -200,21 +165,11 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public AdSize(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public int Width { get; }
-        public int Height { get; }
+        public AdSize(int width, int height) { }
     }
 
     public class BannerView
     {
-        bool loaded;
-        bool hidden;
-
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
@@ -222,30 +177,12 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            AdsStandIn.Fill(() =>
-            {
-                loaded = true;
-                if (!hidden)
-                {
-                    AdsStandIn.BannersShown++;
-                }
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            }, e => OnAdFailedToLoad?.Invoke(this, e));
+            AdsStandIn.Fill(() => OnAdLoaded?.Invoke(this, EventArgs.Empty), e => OnAdFailedToLoad?.Invoke(this, e));
         }
 
-        public void Show()
-        {
-            if (hidden && loaded)
-            {
-                AdsStandIn.BannersShown++;
-            }
-            hidden = false;
-        }
+        public void Show() { }
 
-        public void Hide()
-        {
-            hidden = true;
-        }
+        public void Hide() { }
     }
 
     public class CustomNativeEventArgs : EventArgs
@@ -272,10 +209,7 @@ namespace GoogleMobileAds.Api
             return texture;
         }
 
-        public void RecordImpression()
-        {
-            AdsStandIn.NativeImpressions++;
-        }
+        public void RecordImpression() { }
     }
 
     public class AdLoader

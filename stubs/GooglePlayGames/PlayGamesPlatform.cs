@@ -48,11 +48,6 @@ namespace GooglePlayGames
             return instance;
         }
 
-        internal static void SignOutForStandIn()
-        {
-            instance?.SignOut();
-        }
-
         public ILocalUser localUser
         {
             get { return user; }
@@ -111,10 +106,7 @@ namespace GooglePlayGames
             Engine.Later(() => callback?.Invoke(ok));
         }
 
-        public void ShowAchievementsUI()
-        {
-            PlayGamesStandIn.AchievementsUIShown++;
-        }
+        public void ShowAchievementsUI() { }
 
         public void ShowLeaderboardUI()
         {

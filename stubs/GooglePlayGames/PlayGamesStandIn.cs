@@ -12,13 +12,9 @@ namespace GooglePlayGames
         internal static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
         internal static readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
 
-        static PlayGamesStandIn()
-        {
-            Reset();
-        }
-
         /// <summary>The name that sign-in answers with; null when sign-in is refused.</summary>
-        public static string PlayerName { get; private set; }
+        public static string PlayerName { get; private set; } = Environment.GetEnvironmentVariable("PLAY_GAMES_REFUSE") == "1" ? null
+            : Environment.GetEnvironmentVariable("PLAY_GAMES_PLAYER") is string name && name != "" ? name : "Player";
 
         /// <summary>The last score sent to each leaderboard id.</summary>
         public static IReadOnlyDictionary<string, long> Scores
@@ -32,7 +28,6 @@ namespace GooglePlayGames
             get { return achievements; }
         }
 
-        public static int AchievementsUIShown { get; internal set; }
         public static int LeaderboardUIShown { get; internal set; }
 
         public static string SavedGamesFolder
@@ -77,19 +72,6 @@ namespace GooglePlayGames
         public static void RefuseSignIn()
         {
             PlayerName = null;
-        }
-
-        /// <summary>Signs the player out, forgets what was reported and takes the sign-in setting from the environment.</summary>
-        public static void Reset()
-        {
-            string name = Environment.GetEnvironmentVariable("PLAY_GAMES_PLAYER");
-            PlayerName = Environment.GetEnvironmentVariable("PLAY_GAMES_REFUSE") == "1" ? null
-                : string.IsNullOrEmpty(name) ? "Player" : name;
-            scores.Clear();
-            achievements.Clear();
-            AchievementsUIShown = 0;
-            LeaderboardUIShown = 0;
-            PlayGamesPlatform.SignOutForStandIn();
         }
     }
 }

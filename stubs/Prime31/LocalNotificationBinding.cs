@@ -9,37 +9,13 @@ using UnityEngine;
 
 public static class LocalNotificationBinding
 {
-    public class Channel
-    {
-        public string Name { get; internal set; }
-        public string Description { get; internal set; }
-        public int Importance { get; internal set; }
-        public bool Vibrate { get; internal set; }
-        public bool Sound { get; internal set; }
-    }
-
-    public class LocalNotification
-    {
-        public string ChannelId { get; internal set; }
-        public DateTime FireTime { get; internal set; }
-        public string Title { get; internal set; }
-        public string Text { get; internal set; }
-        public string Subtitle { get; internal set; }
-        public string SmallIcon { get; internal set; }
-    }
-
-    static readonly Dictionary<string, Channel> channels = new Dictionary<string, Channel>();
-    static readonly Dictionary<int, LocalNotification> notifications = new Dictionary<int, LocalNotification>();
+    static readonly HashSet<string> channels = new HashSet<string>();
+    static readonly Dictionary<int, DateTime> notifications = new Dictionary<int, DateTime>();
     static bool logging;
     static int launchId = -1;
 
-    public static IReadOnlyDictionary<string, Channel> Channels
-    {
-        get { return channels; }
-    }
-
-    /// <summary>The notifications scheduled and not cancelled, by id, those already shown included.</summary>
-    public static IReadOnlyDictionary<int, LocalNotification> Notifications
+    /// <summary>The fire times of the notifications scheduled and not cancelled, by id, those already shown included.</summary>
+    public static IReadOnlyDictionary<int, DateTime> Notifications
     {
         get { return notifications; }
     }
@@ -51,21 +27,18 @@ public static class LocalNotificationBinding
 
     public static void CreateChannel(string id, string name, string description, int importance, bool vibrate, bool sound)
     {
-        channels[id] = new Channel { Name = name, Description = description, Importance = importance, Vibrate = vibrate, Sound = sound };
+        channels.Add(id);
     }
 
     /// <summary>As the system does, a notification for a channel that was never created is dropped.</summary>
     public static void Schedule(int id, string channelId, DateTime fireTime, string title, string text, string subtitle, string smallIcon)
     {
-        if (!channels.ContainsKey(channelId))
+        if (!channels.Contains(channelId))
         {
             Debug.LogWarning("[LocalNotifications] no channel \"" + channelId + "\": notification " + id + " dropped");
             return;
         }
-        notifications[id] = new LocalNotification
-        {
-            ChannelId = channelId, FireTime = fireTime, Title = title, Text = text, Subtitle = subtitle, SmallIcon = smallIcon
-        };
+        notifications[id] = fireTime;
         Log("scheduled " + id + " for " + fireTime.ToString("yyyy-MM-dd HH:mm"));
     }
 
@@ -73,7 +46,7 @@ public static class LocalNotificationBinding
     public static void CancelAll(bool clearShown)
     {
         DateTime now = DateTime.Now;
-        foreach (int id in notifications.Where(n => clearShown || n.Value.FireTime > now).Select(n => n.Key).ToList())
+        foreach (int id in notifications.Where(n => clearShown || n.Value > now).Select(n => n.Key).ToList())
         {
             notifications.Remove(id);
             Log("cancelled " + id);

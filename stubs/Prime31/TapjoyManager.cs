@@ -6,11 +6,9 @@ public static class TapjoyManager
 {
     public static event Action actionCanShowOffer;
 
-    public static bool Connected { get; private set; }
-
     public static void Init()
     {
-        Connected = true;
+        UnityEngine.Debug.Log("[Tapjoy] connected");
     }
 
     public static bool CanShowOffers()

@@ -26,13 +26,12 @@ public static class iCloudEvents
     }
 }
 
-/// <summary>Control surface for the host and the tests. ICLOUD_ALLOWED=0 makes the prompt answer no.</summary>
-public static class iCloudStandIn
+/// <summary>The stand-in's setting and files. ICLOUD_ALLOWED=0 makes the prompt answer no.</summary>
+static class iCloudStandIn
 {
-    public static bool AllowICloud { get; set; } = Environment.GetEnvironmentVariable("ICLOUD_ALLOWED") != "0";
+    internal static readonly bool AllowICloud = Environment.GetEnvironmentVariable("ICLOUD_ALLOWED") != "0";
 
-    /// <summary>The cloud store's file, which a test may edit to act as another device.</summary>
-    public static string CloudPath
+    internal static string CloudPath
     {
         get { return Path.Combine(Application.persistentDataPath, "iCloud", "cloud.json"); }
     }

@@ -91,13 +91,10 @@ public class Unibiller
     public static void initiatePurchase(string purchasableId)
     {
         PurchasableItem item = GetPurchasableItemById(purchasableId);
-        if (item == null)
+        if (item == null || !UnibillStandIn.PayPurchases)
         {
-            onPurchaseFailed?.Invoke(new PurchaseFailedEvent(null, "Unknown purchasable: " + purchasableId));
-        }
-        else if (!UnibillStandIn.PayPurchases)
-        {
-            onPurchaseFailed?.Invoke(new PurchaseFailedEvent(item, "Payment declined"));
+            Debug.Log("[Unibill] purchase failed (" + (item == null ? "unknown item" : "unpaid") + "): " + purchasableId);
+            onPurchaseFailed?.Invoke(new PurchaseFailedEvent());
         }
         else
         {
@@ -123,8 +120,7 @@ namespace Unibill
     public enum PurchaseType
     {
         Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
     public enum UnibillError
@@ -135,14 +131,6 @@ namespace Unibill
 
     public class PurchaseFailedEvent
     {
-        public PurchaseFailedEvent(PurchasableItem purchasedItem, string message)
-        {
-            PurchasedItem = purchasedItem;
-            Message = message;
-        }
-
-        public PurchasableItem PurchasedItem { get; }
-        public string Message { get; }
     }
 
     /// <summary>Control surface for the tests: only a test's own call makes purchases paid.</summary>

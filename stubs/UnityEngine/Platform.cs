@@ -190,9 +190,9 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
+        internal static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
+        internal static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
+        internal static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
         public static int touchCount { get { return frameTouches.Count; } }
         public static Touch GetTouch(int index) { return frameTouches[index]; }
 

@@ -80,8 +80,9 @@ public class CarTests : GameTest
 			window.dots[i] = new GameObject("Dot").transform;
 		}
 		window.SetReqRating(rating - 10);
-		window.SetTargetTime(15000, 1);
+		window.SetTargetTime(car.GetParams().GetSimTime() + 600, 1);
 		window.Show();
+		Assert.Equal("difficulty_easy", window.difficultyDisplay.id);
 
 		window.items[UpgradeType.Engine][0].Invoke("ClickAction", 0f);
 		window.items[UpgradeType.Turbo][5].Invoke("ClickAction", 0f);
@@ -90,6 +91,7 @@ public class CarTests : GameTest
 		Assert.Equal(0, changed.upgradeLevels.engine);
 		Assert.Equal(3, changed.upgradeLevels.turbo);
 		Assert.True(changed.Rating < rating);
+		Assert.Equal("difficulty_medium", window.difficultyDisplay.id);
 		Assert.True(Cars.preRacePlayerUpgrades.HasValue);
 
 		window.Hide();

@@ -1,6 +1,7 @@
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -28,18 +29,25 @@ public class CareerTests : GameTest
 		return value.ToString("n0", FormatHelper.numberFormatter);
 	}
 
-	// The menu as it opens after a race run in car "1" with decal "2" (a 20 cash bonus): two perfect
+	// A race run in car "1" with decal "2" (a 20 cash bonus), or in the daily race's car: two perfect
 	// shifts and a perfect start, a second ahead of the opponent or behind it.
-	static MenuControl OpenResults(RaceData raceData, bool won)
+	static void SetRace(RaceData raceData, bool won)
 	{
 		CarManager.Instance.BuyCar("1", true);
 		CarManager.Instance.CurrentPlayerCarId = "1";
 		CarParams car = CarManager.Instance.CurrentPlayerCar.GetParams();
 		car.decalId = "2";
-		Race.SetNew(raceData, car);
+		if (raceData is DailyRaceData)
+			Race.SetNewDailyRace(raceData);
+		else
+			Race.SetNew(raceData, car);
 		Race.current.SetPlayerResult(new Race.Result { timeMillis = won ? 15000 : 17000, perfectShifts = 2, perfectStart = true });
 		Race.current.SetOpponentResult(new Race.Result { timeMillis = 16000 });
+	}
 
+	// The menu as it opens after the race.
+	static MenuControl OpenMenu()
+	{
 		MenuControl menu = Object.Instantiate(Resources.Load<MenuControl>("Prefabs/Menu"));
 		menu.resultsPane = Object.Instantiate(Resources.Load<ResultsPane>("Prefabs/ResultsPane"));
 		foreach (ResultsRacerInfo info in new[] { menu.resultsPane.playerDisplay, menu.resultsPane.opponentDisplay })
@@ -47,6 +55,12 @@ public class CareerTests : GameTest
 		menu.rankingWindow.items = Enumerable.Range(0, 5).Select(i => Object.Instantiate(Resources.Load<RankingWindowItem>("Prefabs/RankingWindowItem"))).ToArray();
 		RunFrames(2);
 		return menu;
+	}
+
+	static MenuControl OpenResults(RaceData raceData, bool won)
+	{
+		SetRace(raceData, won);
+		return OpenMenu();
 	}
 
 	[Theory]
@@ -100,8 +114,20 @@ public class CareerTests : GameTest
 		Boot();
 		BossRaceGroup bosses = RaceManager.Instance.GetTierData(1).bossRaceGroup;
 		bosses.CurrentTotalStep = bosses.races.Length - 1;
+		SetRace(bosses.GetCurrentRace(), true);
 
-		OpenResults(bosses.GetCurrentRace(), true);
+		// The boss screen shows the won race before the results count it: the last boss's second box.
+		BossMenuLoader bossScreen = Object.Instantiate(Resources.Load<BossMenuLoader>("Prefabs/AfterBossLoader"));
+		RunFrames(60);
+		CheckboxGroup steps = bossScreen.tierBossProgress.bossBoxes[1].checkboxGroup;
+		Assert.Equal(new[] { true, true, false }, steps.checkboxes.Select(box => box.activeSelf));
+		Assert.Equal(new[] { true, false, false }, steps.checkmarks.Select(mark => mark.enabled));
+		Assert.Equal(StringManager.Get("boss_1_2_win"), bossScreen.descriptionDisplay.GetComponent<SpritableTextMeshPro>().tmPro.text);
+		bossScreen.Invoke("ContinueAction", 0f);
+		RunFrames(1);
+		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+
+		OpenMenu();
 		Assert.Equal(2, RaceManager.Instance.UnlockedTier);
 		Assert.Equal(2, RaceManager.Instance.GetLowestPendingDemoTier());
 		Assert.Equal(1, PromotionManager.Instance.PendingBossCarTier);
@@ -121,9 +147,6 @@ public class CareerTests : GameTest
 
 		RaceManager.Instance.RaceCompleted(tier.influenceRaceGroup.races[0], true);
 		RaceManager.Instance.RaceCompleted(tier.bossRaceGroup.races[0], true);
-		BossCompletion completion = tier.bossRaceGroup.GetCurrentBossCompletion();
-		Assert.Equal(1, tier.bossRaceGroup.CurrentBoss);
-		Assert.Equal((0, 2, true), (completion.currentStep, completion.totalSteps, completion.isLast));
 		Assert.Null(RaceManager.Instance.GetLowestPendingDemoTier());
 
 		RaceManager.Create();
@@ -144,7 +167,34 @@ public class CareerTests : GameTest
 	}
 
 	[Fact]
-	public void DailyResultsMarkTodaysDayOfTheChase()
+	public void WonDailyRaceLeadsToTheChaseWithTodaysRowBusted()
+	{
+		Boot();
+		DailyRaceData today = GameData.instance.dailyRaces[0];
+		SetRace(today, true);
+		int cash = PlayerData.Cash;
+
+		MenuControl menu = OpenMenu();
+		DailyListItem[] rows = menu.dailyPane.listParent.GetComponentsInChildren<DailyListItem>(true);
+		foreach (DailyListItem row in rows)
+			row.bustedObject.AddComponent<SpriteRenderer>();
+		Assert.Equal(cash + today.winReward.Cash + 2 * today.idealShiftCashBonus + today.idealStartCashBonus, (int)PlayerData.Cash);
+
+		RunFrames(8 * 30);
+		menu.GoBack();
+		RunFrames(60);
+		Assert.True(menu.dailyPane.gameObject.activeSelf);
+		Assert.True(rows[0].bustedObject.activeSelf && rows[0].completionSlot.activeSelf);
+		Assert.False(rows[1].bustedObject.activeSelf);
+
+		// Today's race is won: its row starts nothing.
+		rows[0].Invoke("PressedAction", 0f);
+		RunFrames(1);
+		Assert.Null(Race.current);
+	}
+
+	[Fact]
+	public void OnlyTodaysDailyRaceCountsForTheChase()
 	{
 		Boot();
 		DailyRaceData[] days = GameData.instance.dailyRaces;

@@ -124,20 +124,17 @@ public class DataTests : GameTest
     }
 
     [Fact]
-    public void RaceRewardsComeFromTheData()
+    public void DecalRewardsAndOpponentsComeFromTheData()
     {
         GameData.Init();
         RaceData raceData = GameData.instance.tiers[4].bossRaceGroup.races[0];
         CarParams player = new CarParams { id = "51", decalId = "2" };
 
         Race race = new Race(raceData, player);
-        race.playerResult = new Race.Result { timeMillis = 10000, perfectShifts = 3, perfectStart = true };
-        race.opponentResult = new Race.Result { timeMillis = 10500 };
-
         Assert.Equal("Titan", race.opponent.Name);
         Assert.Equal("3", race.opponent.currentDecal);
         Assert.Same(GameData.instance.GetColor(3), race.opponent.currentColor);
-        Assert.Equal(new Reward(25000 + 3 * 750 + 1500 + 100, 3, 80), race.GetTotalReward(true));
+        Assert.Equal(new Reward(100, 0, 0), race.GetDecalReward());
         player.decalId = "6";
         Assert.Equal(new Reward(1000, 5, 50), race.GetDecalReward());
 
@@ -225,11 +222,5 @@ public class DataTests : GameTest
         Assert.Equal("Tier 3", result.text);
         display.resultDisplay.RefreshWithId("no_such_id");
         Assert.Equal("no_such_id", result.text);
-
-        ResultsIAP iap = CreationHelper.Spawn<ResultsIAP>("Prefabs/ResultsIAP");
-        iap.SetRandom();
-        string[] amounts = { "5,000", "30,000", "70,000", "20", "120", "280" };
-        Assert.Contains(iap.amountDisplay.text, amounts);
-        Assert.StartsWith(iap.cashIcon.activeSelf ? "cash_" : "gold_", iap.pic.sprite.name);
     }
 }

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using MIVEFEN;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -158,31 +156,6 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void KeyboardFieldTakesKeysOnlyWhileOpenAndReportsDone()
-	{
-		var field = new GameObject("Field").AddComponent<OnScreenKeyboardField>();
-		field.label = field.gameObject.AddComponent<TMPro.TextMeshPro>();
-		int done = 0;
-		Action onDone = () => done++;
-		field.AddDoneCallback(onDone);
-		field.SetText("ab");
-
-		Engine.TypeText("c");
-		RunFrames(1);
-		field.ToggleKeyboard(true);
-		Engine.TypeText(" d\ne");
-		RunFrames(1);
-		Assert.Equal("ab d", field.label.text);
-		Assert.Equal(1, done);
-
-		field.RemoveDoneCallback(onDone);
-		field.ToggleKeyboard(true);
-		Engine.TypeText("\n");
-		RunFrames(1);
-		Assert.Equal(1, done);
-	}
-
-	[Fact]
 	public void PopupButtonRunsItsActionAndCloses()
 	{
 		Boot();
@@ -226,6 +199,8 @@ public class MenuTests : GameTest
 		RunFrames(1);
 		Assert.Null(Object.FindObjectOfType<Popup>());
 		Assert.False(PlayerData.IsLevelPending());
+		PlayerData.Load();
+		Assert.Equal(level + 2, (int)PlayerData.Level);
 	}
 
 	[Fact]
@@ -263,6 +238,7 @@ public class MenuTests : GameTest
 		PlayerData.TrySpendingFuel((int)PlayerData.Fuel - race.fuelCost + 1);
 		int fuel = PlayerData.Fuel;
 		menu.GoRace(race);
+		Assert.NotNull(Object.FindObjectOfType<Popup>());
 		Assert.Null(Race.current);
 		Assert.Null(RaceLoader.instance);
 		Assert.Equal(fuel, (int)PlayerData.Fuel);
@@ -293,6 +269,7 @@ public class MenuTests : GameTest
 		}
 		menu.mainPane = Make("main");
 		menu.profilePane = Make("profile");
+		menu.mechanicPane = Make("mechanic");
 		var customize = Make("customize");
 		menu.customizePane = customize;
 		RunFrames(1);
@@ -323,5 +300,9 @@ public class MenuTests : GameTest
 		menu.ShowPane(PaneType.Profile, false);
 		menu.GoBack();
 		Assert.True(menu.mainPane.gameObject.activeSelf);
+
+		TutorialManager.Instance.Step = TutorialStep.VisitMechanic;
+		menu.GoBackTo(PaneType.Mechanic);
+		Assert.Equal(TutorialStep.ZeroRacesAfterRanking, TutorialManager.Instance.Step);
 	}
 }

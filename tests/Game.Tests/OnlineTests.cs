@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
-using MIVEFEN.Connectivity.Internal;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -162,12 +160,17 @@ public class OnlineTests : GameTest
     [Fact]
     public void PausingSchedulesOneReminderAndResumingClearsIt()
     {
+        // Opened from the last run's reminder.
+        LocalNotificationBinding.CreateChannel("defaultChannel", "", "", 2, true, false);
+        LocalNotificationBinding.Schedule(7, "defaultChannel", DateTime.Now, "", "", "", "");
+        LocalNotificationBinding.OpenFrom(7);
         StartGame();
+        Assert.Equal("7", Notifications.LaunchNotifId);
 
         Engine.SendApplicationPause(true);
         var reminder = Assert.Single(LocalNotificationBinding.Notifications);
         Assert.Equal(7, reminder.Key);
-        Assert.Equal(DateTime.Today.AddDays(7).AddHours(17), reminder.Value.FireTime);
+        Assert.Equal(DateTime.Today.AddDays(7).AddHours(17), reminder.Value);
 
         Engine.SendApplicationPause(false);
         Assert.Empty(LocalNotificationBinding.Notifications);
@@ -230,17 +233,17 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
-    public void NetworkStateChangesAreRaisedFromReachability()
+    public void SocialWindowClosesWithTheNoNetPopupWhenTheNetworkGoes()
     {
         StartGame();
-        var states = new List<bool>();
-        ConnectivityBase.onNetworkStateChangeEvent += states.Add;
+        var window = UnityEngine.Object.Instantiate(Resources.Load<SocialPromotionWindow>("Prefabs/SocialPromotionWindow"));
+        window.Show();
+        RunFrames(2);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<Popup>());
 
         Engine.SetInternetReachability(NetworkReachability.NotReachable);
         RunFrames(2);
-        Engine.SetInternetReachability(NetworkReachability.ReachableViaCarrierDataNetwork);
-        RunFrames(2);
-
-        Assert.Equal(new[] { false, true }, states);
+        UnityEngine.Object.FindObjectOfType<Popup>().ButtonAction(0);
+        Assert.False(window.IsActive());
     }
 }

@@ -59,6 +59,7 @@ public class RaceTests : GameTest
 		control.opponent = new RaceControl.Racer { car = Part<Car>(level.transform) };
 
 		ui = Part<RaceUI>(level.transform);
+		Part<RaceTutorialElements>(ui.transform);
 		ui.control.gameObject.SetActive(false);
 		ui.control = control;
 		control.ui = ui;
@@ -76,9 +77,15 @@ public class RaceTests : GameTest
 		level.SetActive(true);
 	}
 
-	// Two intro cameras (the second, with negative depth, ends the intro) and the chase camera.
+	// Two intro cameras (the second, with negative depth, ends the intro), the chase camera, and the
+	// skip button that covers the HUD in front of the other buttons while the intro runs.
 	void AddCameras(Transform level)
 	{
+		var skip = ui.skipIntroCollider.AddComponent<MultiTouchButton>();
+		skip.control = ui;
+		skip.methodToCall = "SkipIntroAction";
+		skip.transform.position = new Vector3(0f, 0f, -1f);
+		skip.gameObject.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 0.1f);
 		RaceCameraControl cameras = control.cameraControl = Add<RaceCameraControl>(level);
 		cameras.control = control;
 		cameras.introCameras = new[] { IntroCamera(level, 0f, 0f), IntroCamera(level, 0.3f, -1f) };
@@ -138,7 +145,6 @@ public class RaceTests : GameTest
 	{
 		LoadLevel(withCameras);
 		Assert.True(Engine.RunUntil(() => ui.input.IsActive(), Frame, 120));
-		RunFrames(1, Frame);
 	}
 
 	// Holds the throttle with the revs kept at the perfect point until the countdown lets the car go.
@@ -338,6 +344,43 @@ public class RaceTests : GameTest
 		Assert.True(Race.current.forfeited);
 		Assert.False(Race.current.HasPlayerWon());
 		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", Frame, 600));
+	}
+
+	// The solo tutorial race: the countdown waits for the revs to reach the perfect point, and the
+	// race holds at the first perfect shift point until the player shifts.
+	[Fact]
+	public void SoloTutorialStartsAtPerfectRevsAndHoldsForTheFirstShift()
+	{
+		NewRace();
+		TutorialManager.Instance.Step = TutorialStep.SoloRace;
+		Race.SetNew(TutorialManager.Instance.GetDueRace(), Race.current.playerCarParams);
+		StartLevel();
+		Car car = control.player.car;
+		Touch(ThrottleFinger, ui.throttle, true);
+		Assert.True(Engine.RunUntil(() => ui.countdown.IsPlaying(), Frame, 600));
+		Assert.Equal(Car.ShiftType.Perfect, car.CurrentPotentialShiftType);
+		Touch(ThrottleFinger, ui.throttle, false);
+
+		Assert.True(Engine.RunUntil(() => Time.timeScale == 0f, Frame, 600));
+		Assert.True(car.GearNum == 1 && car.CurrentPotentialShiftType == Car.ShiftType.Perfect);
+		Tap(ShiftFinger, ui.gearUp);
+		Assert.True(car.GearNum == 2 && Time.timeScale == 1f);
+	}
+
+	// The first touch after the loader hides lands on the skip button, not the throttle: the intro
+	// ends at its last camera and only then can the car be revved.
+	[Fact]
+	public void ATouchDuringTheIntroSkipsItInsteadOfRevving()
+	{
+		NewRace();
+		StartLevel(true);
+		Tap(ThrottleFinger, ui.throttle);
+		RunFrames(1, Frame);
+
+		Assert.Equal(RaceControl.State.NotStarted, control.state);
+		Assert.True(control.CanPause() && !ui.skipIntroCollider.activeSelf);
+		Assert.True(control.cameraControl.introCameras[1].camera.gameObject.activeSelf);
+		Launch();
 	}
 
 	[Fact]

@@ -125,6 +125,10 @@ public class SaveTests : GameTest
         Assert.Single(WidgetBinding.Timers);
         Assert.Equal(10, WatchGlanceBinding.MaxFuel);
         Assert.Equal(600, WatchGlanceBinding.FuelReloadDuration);
+        Engine.SendApplicationPause(false);
+        Assert.Empty(WidgetBinding.Timers);
+        Engine.SendApplicationPause(true);
+        Assert.Single(WidgetBinding.Timers);
     }
 
     [Fact]
@@ -135,10 +139,14 @@ public class SaveTests : GameTest
         Assert.True(PlayerData.TrySpendingFuel(5));
         Global.LateInit();
         DateTimeStore.Set("FreeFuelStart", DateTime.UtcNow.AddMinutes(-25));
+        FuelCountdownDisplay countdown = UnityEngine.Object.Instantiate(Resources.Load<Menu.PlayerInfo.InfoBar>("Prefabs/InfoBar")).fuelCountdown;
+        countdown.display.id = "{0}:{1}";
         RunFrames(1);
         Assert.Equal(7, (int)PlayerData.Fuel);
+        Assert.Equal("5:0", countdown.display.GetComponent<TextMesh>().text);
 
         PlayerData.RefillFuel();
+        Assert.False(countdown.gameObject.activeSelf);
         RunFrames(1);
         Assert.Null(DateTimeStore.Get("FreeFuelStart"));
         Assert.True(PlayerData.TrySpendingFuel(1));
@@ -148,23 +156,15 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void AppMessagesBecomeEventsOutsideTheLoader()
+    public void PauseIsNotPassedOnInTheLoaderButQuitIs()
     {
-        var seen = new List<string>();
-        AppStateEventDispatcher.Create();
-        AppStateEventDispatcher.WillPause += () => seen.Add("pause");
-        AppStateEventDispatcher.WillResume += () => seen.Add("resume");
-        AppStateEventDispatcher.WillQuit += () => seen.Add("quit");
-
         SceneManager.LoadScene("Loader");
+        Global.Init();
+        Global.LateInit();
         Engine.SendApplicationPause(true);
-        Engine.SendApplicationPause(false);
-        Assert.Empty(seen);
+        Assert.Empty(LocalNotificationBinding.Notifications);
 
-        SceneManager.LoadScene("Menu");
-        Engine.SendApplicationPause(true);
-        Engine.SendApplicationPause(false);
         Engine.SendApplicationQuit();
-        Assert.Equal(new[] { "pause", "resume", "quit" }, seen);
+        Assert.Single(LocalNotificationBinding.Notifications);
     }
 }

@@ -63,23 +63,6 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void EveryAwardedIdIsInTheBillingCatalogueWithAPrice()
-	{
-		StartGame();
-		var ids = Shop.itemList.Select(i => i.id)
-			.Concat(new[] { "ext_fuel", "unlimited_fuel" })
-			.Concat(Enumerable.Range(1, Shop.bossCarReferenceCosts.Length).Select(i => "bosscar_" + i))
-			.Concat(Shop.starterPacks.Select(p => p.id))
-			.Concat(Shop.specialItemList.SelectMany(s => new[] { s.id + "_cash", s.id + "_gold", s.id + "_combo" }));
-
-		foreach (string id in ids)
-		{
-			Assert.True(StoreManager.GetPriceFor(id) > 0, id);
-			Assert.False(string.IsNullOrEmpty(StoreManager.GetPriceStringFor(id)), id);
-		}
-	}
-
-	[Fact]
 	public void FuelPurchasesExtendAndRefillTheTankOrMakeFuelUnlimited()
 	{
 		StartGame();

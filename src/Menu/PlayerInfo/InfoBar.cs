@@ -3,9 +3,9 @@ using UnityEngine;
 namespace Menu.PlayerInfo
 {
 	/// <summary>
-	/// The menu's top bar: the player's cash, gold, fuel and level, kept current through
-	/// PlayerData's change event, the current car with its rating, and the back button, whose
-	/// action name the tutorial checks.
+	/// The menu's top bar: the player's cash, gold, fuel (with the countdown to the next free unit
+	/// while the tank is not full) and level, kept current through PlayerData's change event, the
+	/// current car with its rating, and the back button, whose action name the tutorial checks.
 	/// </summary>
 	public class InfoBar : MonoBehaviour
 	{
@@ -14,6 +14,7 @@ namespace Menu.PlayerInfo
 		public TextMesh cashDisplay;
 		public TextMesh premiumDisplay;
 		public TextMesh fuelDisplay;
+		public FuelCountdownDisplay fuelCountdown;
 		public TextMesh levelDisplay;
 		public ProgressBar levelBar;
 		public TextMesh carNameDisplay;
@@ -50,6 +51,12 @@ namespace Menu.PlayerInfo
 			cashDisplay.text = ((int)PlayerData.Cash).ToString();
 			premiumDisplay.text = ((int)PlayerData.PremiumCurrency).ToString();
 			fuelDisplay.text = (int)PlayerData.Fuel + "/" + PlayerData.MaxFuel;
+			bool refilling = !PlayerData.IsFuelFull();
+			fuelCountdown.SetActive(refilling);
+			if(refilling)
+			{
+				fuelCountdown.Set(FreeFuelTimer.SecondsToNextFuel, FreeFuelTimer.ReloadSeconds);
+			}
 			levelDisplay.text = ((int)PlayerData.Level).ToString();
 			levelBar.Set(PlayerData.LevelProgress);
 		}
