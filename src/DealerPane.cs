@@ -4,8 +4,9 @@ using Nightingale.Utilities;
 using UnityEngine;
 
 /// <summary>
-/// The dealer: the cars with a price of the unlocked tiers, one at a time in the showcase with its
-/// name, tier and stock stats, and its price, the countdown of its delivery or the owned mark.
+/// The dealer: the cars with a price of the unlocked tiers, or of the tier its filter buttons choose,
+/// one at a time in the showcase with its name, tier and stock stats, and its price, the countdown of
+/// its delivery or the owned mark.
 /// Buying pays the car and asks in the DeliveryWindow whether to wait for it or to skip the wait.
 /// </summary>
 public class DealerPane : Pane
@@ -19,20 +20,42 @@ public class DealerPane : Pane
 	public GameObject ownedGroup;
 	public GameObject specialPromoGroup;
 	public DeliveryWindow deliveryWindow;
+	public Transform filterParent;
+	public float filterSpacing = 150f;
 
 	string carId;
+	/// <summary>
+	/// The tier the filters chose; 0 for every unlocked tier.
+	/// </summary>
+	int tier;
 
 	List<CarData> Cars {
-		get { return GameData.instance.cars.Where(car => car.price.HasAnyPrice() && car.tier <= RaceManager.Instance.ClampedUnlockedTier).ToList(); }
+		get { return GameData.instance.cars.Where(car => car.price.HasAnyPrice() && car.tier <= RaceManager.Instance.ClampedUnlockedTier && (tier == 0 || car.tier == tier)).ToList(); }
 	}
 
 	CarData Shown {
 		get { return Cars.Find(car => car.id == carId) ?? Cars[0]; }
 	}
 
+	/// <summary>
+	/// One filter button for each unlocked tier, in a row.
+	/// </summary>
 	public override void Init()
 	{
 		deliveryWindow.Init();
+		for (int i = 1; i <= RaceManager.Instance.ClampedUnlockedTier; i++) {
+			ButtonListItem filter = ButtonListItem.CreateFilter();
+			filter.transform.SetParent(filterParent, false);
+			filter.transform.localPosition = new Vector3((i - 1) * filterSpacing, 0f, 0f);
+			filter.SetTier(i.ToString());
+			filter.SetAction(FilterPressed);
+		}
+	}
+
+	void FilterPressed(ButtonListItem.Type type, string itemId)
+	{
+		tier = int.Parse(itemId.Substring(1));
+		MoveBy(0);
 	}
 
 	protected override void WillShow()
@@ -87,8 +110,10 @@ public class DealerPane : Pane
 	public void SetForBestPromoForce()
 	{
 		CarData best = PromotionManager.Instance.GetBestNormalPromoCar();
-		if (best != null)
+		if (best != null) {
 			carId = best.id;
+			tier = 0;
+		}
 		Refresh();
 	}
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
@@ -7,16 +8,19 @@ namespace Nightingale.Utilities
 	/// <summary>
 	/// A row of elements spaced evenly along x, dragged like a HorizontalRoller between the list's
 	/// starting point (first element there) and the last element there. The element at the starting
-	/// point is the current one, drawn at currentScale.
+	/// point is the current one, drawn at currentScale. onCurrentChanged hears of each new current
+	/// element that the player's move brings, not of those a focus glides past.
 	/// </summary>
 	public class HorizontalScrollList : HorizontalRoller
 	{
 		public float spacing = 100;
 		public float currentScale = 1.2f;
 		public float focusDuration = 0.3f;
+		public Action<int> onCurrentChanged;
 
 		readonly List<Transform> elements = new List<Transform>();
 		int current = -1;
+		Tweener focus;
 
 		public void AddElement(Transform element)
 		{
@@ -57,7 +61,7 @@ namespace Nightingale.Utilities
 		{
 			DOTween.Kill(this);
 			speed = 0;
-			DOTween.To(() => currentCoord, x => currentCoord = x, end - spacing * index, focusDuration).SetId(this);
+			focus = DOTween.To(() => currentCoord, x => currentCoord = x, end - spacing * index, focusDuration).SetId(this);
 		}
 
 		public void ForceCurrentElement(int index)
@@ -80,7 +84,10 @@ namespace Nightingale.Utilities
 		protected override void ApplyMove()
 		{
 			base.ApplyMove();
+			int previous = current;
 			ForceCurrentElement(Mathf.RoundToInt((end - currentCoord) / spacing));
+			if (current != previous && !focus.IsActive() && onCurrentChanged != null)
+				onCurrentChanged(current);
 		}
 	}
 }

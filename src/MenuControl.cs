@@ -22,22 +22,25 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 	private const float TransitionTime = 0.3f;
 
 	public Pane mainPane;
-	public Pane profilePane;
+	public ProfilePane profilePane;
+	public OptionsPane optionsPane;
 	public DealerPane dealerPane;
 	public UpgradePane upgradePane;
-	public Pane customizePane;
-	public Pane garagePane;
+	public CustomizePane customizePane;
+	public GaragePane garagePane;
+	public MapPane mapPane;
 	public ShopPane shopPane;
-	public Pane mechanicPane;
+	public MechanicPane mechanicPane;
 	public ResultsPane resultsPane;
 	public DailyPane dailyPane;
-	public Pane bossCarPane;
+	public BossCarPane bossCarPane;
 
 	public NotificationsPromptWindow notifPromptWindow;
 	public RankingWindow rankingWindow;
 	public RaterWindow raterWindow;
 	public QuickUpgradesWindow quickUpgradesWindow;
 	public InitialNameWindow initialNameWindow;
+	public StarterPackWindow starterPackWindow;
 
 	/// <summary>
 	/// Where the next GoBack leads instead of the previous pane; used once.
@@ -50,6 +53,11 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 	private RaceData pendingRace;
 	private bool raceLoading;
 
+	/// <summary>
+	/// The starter pack opens by itself on the first menu of a session only.
+	/// </summary>
+	private static bool starterPackOffered;
+
 	void Awake()
 	{
 		instance = this;
@@ -61,17 +69,19 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 		panes = new Dictionary<PaneType, Pane>();
 		AddPane(PaneType.Main, mainPane);
 		AddPane(PaneType.Profile, profilePane);
+		AddPane(PaneType.Options, optionsPane);
 		AddPane(PaneType.CarShop, dealerPane);
 		AddPane(PaneType.Upgrades, upgradePane);
 		AddPane(PaneType.Customize, customizePane);
 		AddPane(PaneType.Garage, garagePane);
+		AddPane(PaneType.Map, mapPane);
 		AddPane(PaneType.Shop, shopPane);
 		AddPane(PaneType.Mechanic, mechanicPane);
 		AddPane(PaneType.Results, resultsPane);
 		AddPane(PaneType.Daily, dailyPane);
 		AddPane(PaneType.BossCar, bossCarPane);
 
-		foreach(Window window in new Window[] { notifPromptWindow, rankingWindow, raterWindow, quickUpgradesWindow, initialNameWindow })
+		foreach(Window window in new Window[] { notifPromptWindow, rankingWindow, raterWindow, quickUpgradesWindow, initialNameWindow, starterPackWindow })
 		{
 			if(window != null)
 			{
@@ -94,6 +104,12 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 		{
 			initialNameWindow.Show();
 		}
+		else if(PromotionManager.Instance.HasStarterPackActive() && !starterPackOffered)
+		{
+			starterPackOffered = true;
+			starterPackWindow.ShowForCurrent();
+		}
+		starterPackWindow.mainButton.SetActive(PromotionManager.Instance.HasStarterPackActive());
 	}
 
 	/// <summary>
@@ -213,6 +229,21 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 		history.Remove(panes[type]);
 	}
 
+	public void ShowMap()
+	{
+		ShowPane(PaneType.Map, false);
+	}
+
+	public void ShowDealer()
+	{
+		ShowPane(PaneType.CarShop, false);
+	}
+
+	public void ShowGarage()
+	{
+		ShowPane(PaneType.Garage, false);
+	}
+
 	public void ShowCustomize()
 	{
 		ShowPane(PaneType.Customize, false);
@@ -233,13 +264,48 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 		ShowPane(PaneType.Upgrades, true);
 	}
 
+	public void ShowMechanic()
+	{
+		ShowPane(PaneType.Mechanic, false);
+	}
+
+	public void ShowProfile()
+	{
+		ShowPane(PaneType.Profile, false);
+	}
+
+	public void ShowOptions()
+	{
+		ShowPane(PaneType.Options, false);
+	}
+
+	public void ShowDaily()
+	{
+		ShowPane(PaneType.Daily, false);
+	}
+
 	/// <summary>
-	/// Shows the boss car offer, which clears it.
+	/// Shows the boss car offer of the pending tier, which clears it.
 	/// </summary>
 	public void ShowPendingBossCar()
 	{
+		bossCarPane.SetTier(PromotionManager.Instance.PendingBossCarTier.Value);
 		PromotionManager.Instance.PendingBossCarTier = null;
 		ShowPane(PaneType.BossCar, false);
+	}
+
+	/// <summary>
+	/// The main pane's starter pack button; a pack bought from here counts as entered by hand.
+	/// </summary>
+	public void ShowStarterPack()
+	{
+		GameSessionInfo.manuallyEnteredIntoStarter = true;
+		starterPackWindow.ShowForCurrent();
+	}
+
+	public void ShowShop()
+	{
+		ShowPane(PaneType.Shop, false);
 	}
 
 	public void ShowShop(CurrencyType currencyType)

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// A car the player owns: its colour, decal and decal colour, its upgrades, its best times and,
-/// while it is on its way from the dealer, the end of its delivery. CarManager saves it as one
-/// comma-separated string.
+/// A car the player owns: its colour, decal and decal colour, the decals bought for it, its upgrades,
+/// its best times and, while it is on its way from the dealer, the end of its delivery. CarManager
+/// saves it as one comma-separated string.
 /// </summary>
 public class PlayerCar
 {
@@ -24,7 +24,8 @@ public class PlayerCar
 	public DateTime? deliveryEnd;
 
 	string currentDecalId;
-	BestTimePair bestTimes = new BestTimePair();
+	readonly List<string> boughtDecalIds = new List<string>();
+	public BestTimePair bestTimes = new BestTimePair();
 
 	/// <summary>
 	/// A stock car in its first colour with its first, plain decal.
@@ -40,7 +41,7 @@ public class PlayerCar
 
 	/// <summary>
 	/// Reads what ToSaveString writes: colour, decal, decal colour, prompt counter, best times,
-	/// delivery end, then the upgrade types in order.
+	/// delivery end, the upgrade types in order, then the bought decals.
 	/// </summary>
 	public PlayerCar(string carId, string savedString) : this(carId)
 	{
@@ -53,6 +54,7 @@ public class PlayerCar
 		deliveryEnd = CarManager.ParseDate(parts[5]);
 		foreach (UpgradeType type in UpgradeTypes)
 			upgradeStatuses[type] = new CarUpgradeStatus(parts[6 + (int)type]);
+		boughtDecalIds.AddRange(parts[6 + UpgradeTypes.Length].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
 	}
 
 	public CarData Data {
@@ -62,12 +64,44 @@ public class PlayerCar
 	public string ToSaveString()
 	{
 		return string.Join(",", new[] { currentColorId.ToString(), currentDecalId, currentDecalColorId.ToString(), decalPromptCounter.ToString(),
-			bestTimes.ToSaveString(), CarManager.DateToString(deliveryEnd) }.Concat(UpgradeTypes.Select(type => upgradeStatuses[type].ToSaveString())));
+			bestTimes.ToSaveString(), CarManager.DateToString(deliveryEnd) }.Concat(UpgradeTypes.Select(type => upgradeStatuses[type].ToSaveString()))
+			.Concat(new[] { string.Join(" ", boughtDecalIds) }));
 	}
 
 	public string GetCurrentDecalId()
 	{
 		return currentDecalId;
+	}
+
+	/// <summary>
+	/// A decal without a price comes with the car.
+	/// </summary>
+	public bool OwnsDecal(string decalId)
+	{
+		return !Data.GetDecal(decalId).price.HasAnyPrice() || boughtDecalIds.Contains(decalId);
+	}
+
+	/// <summary>
+	/// Puts on a decal that the car owns.
+	/// </summary>
+	public void SetDecal(string decalId)
+	{
+		currentDecalId = decalId;
+		CarManager.Instance.Save();
+	}
+
+	/// <summary>
+	/// Pays for a decal the car does not own yet and puts it on; false when it is owned or cannot be
+	/// paid.
+	/// </summary>
+	public bool TryBuyDecal(string decalId)
+	{
+		if (OwnsDecal(decalId) || !PlayerData.TrySpendingResources(Data.GetDecal(decalId).price))
+			return false;
+
+		boughtDecalIds.Add(decalId);
+		SetDecal(decalId);
+		return true;
 	}
 
 	/// <summary>

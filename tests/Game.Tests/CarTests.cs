@@ -1,4 +1,5 @@
 using System;
+using Nightingale.Utilities;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,6 +21,23 @@ public class CarTests : GameTest
 	static T Spawn<T>(string path) where T : Component
 	{
 		return Object.Instantiate(Resources.Load<T>(path));
+	}
+
+	// The menu as the scene holds it, past the tutorial, with car "1" as the current car.
+	static MenuControl OpenMenu()
+	{
+		Boot();
+		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
+		Cars.BuyCar("1", true);
+		MenuControl menu = Spawn<MenuControl>("Prefabs/Menu");
+		RunFrames(2);
+		return menu;
+	}
+
+	static void Press(ButtonListItem item)
+	{
+		item.Invoke("PressedAction", 0f);
+		RunFrames(1);
 	}
 
 	static void Unlock(PlayerCar car, int level)
@@ -215,5 +233,90 @@ public class CarTests : GameTest
 		picker.LoadColors(new[] { Color.white }, 0);
 		RunFrames(20);
 		Assert.Equal(0f, list.localPosition.x, 3);
+	}
+
+	[Fact]
+	public void CustomizingPaintsTheCarAndBuysADecalOnce()
+	{
+		MenuControl menu = OpenMenu();
+		PlayerCar car = Cars.CurrentPlayerCar;
+		Assert.True(car.NeedsCustomization());
+		menu.ShowCustomize();
+		RunFrames(20);
+
+		HorizontalScrollList colors = menu.customizePane.colorPicker.scrollList;
+		colors.Pressed(Vector2.zero);
+		colors.Dragged(new Vector2(-Screen.width * colors.spacing, 0f));
+		RunFrames(30);
+		colors.Released();
+		Assert.Equal(car.Data.colorIds[2], car.currentColorId);
+
+		ButtonListItem[] decals = menu.customizePane.decalList.GetComponentsInChildren<ButtonListItem>();
+		Assert.Equal(car.Data.decals.Length, decals.Length);
+		PlayerData.DebugSet(600, 0);
+		Press(decals[1]);
+		Assert.True(car.NeedsCustomization());
+		Assert.True(menu.customizePane.buyButton.gameObject.activeSelf);
+		menu.customizePane.Invoke("BuyAction", 0f);
+		RunFrames(1);
+		Assert.Equal("2", car.GetCurrentDecalId());
+		Assert.Equal(100, (int)PlayerData.Cash);
+		Assert.False(menu.customizePane.buyButton.gameObject.activeSelf);
+		Press(decals[0]);
+		Press(decals[1]);
+		Assert.Equal(100, (int)PlayerData.Cash);
+
+		Press(decals[2]);
+		menu.customizePane.Invoke("BuyAction", 0f);
+		RunFrames(1);
+		Assert.NotNull(Object.FindObjectOfType<CharacterPopup>());
+		Assert.Equal("2", car.GetCurrentDecalId());
+
+		Global.ForceReload(true);
+		PlayerCar loaded = Cars.CurrentPlayerCar;
+		Assert.Equal(car.Data.colorIds[2], loaded.currentColorId);
+		Assert.Equal("2", loaded.GetCurrentDecalId());
+		Assert.True(loaded.OwnsDecal("2"));
+		Assert.False(loaded.OwnsDecal("3"));
+		Assert.False(loaded.NeedsCustomization());
+	}
+
+	[Fact]
+	public void GarageListsTheCarsThereAndSwitchesTheCurrentOne()
+	{
+		MenuControl menu = OpenMenu();
+		Cars.BuyCar("2", true);
+		PlayerData.DebugSet(18000, 0);
+		Cars.BuyCar("11", false);
+		menu.ShowPane(PaneType.Garage, false);
+
+		ButtonListItem[] cars = menu.garagePane.carList.GetComponentsInChildren<ButtonListItem>();
+		Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(cars, item => item.itemId));
+		Press(cars[1]);
+		Assert.Equal("2", Cars.CurrentPlayerCarId);
+	}
+
+	[Fact]
+	public void MechanicSellsBoostedRacesForPremiumOnly()
+	{
+		MenuControl menu = OpenMenu();
+		menu.ShowPane(PaneType.Mechanic, false);
+		Assert.Equal("FREE", menu.mechanicPane.helpButtons[0].costDisplay.text);
+		Assert.Equal("10", menu.mechanicPane.helpButtons[1].costDisplay.text);
+
+		menu.mechanicPane.Invoke("SecondHelpAction", 0f);
+		RunFrames(1);
+		Assert.NotNull(Object.FindObjectOfType<CharacterPopup>());
+		Assert.Equal(5, (int)PlayerData.PremiumCurrency);
+		Assert.Equal(0, (int)PlayerData.MechanicRaces);
+
+		PlayerData.AddPremium(5);
+		menu.mechanicPane.Invoke("SecondHelpAction", 0f);
+		RunFrames(1);
+		Assert.Equal(0, (int)PlayerData.PremiumCurrency);
+		Assert.Equal(3, (int)PlayerData.MechanicRaces);
+		menu.GoRace(RaceManager.Instance.GetTierData(1).zoneRaceGroup.GetRace(ZoneRaceData.Rank.Amateur));
+		Assert.True(Race.current.isPlayerBoosted);
+		Assert.Equal(2, (int)PlayerData.MechanicRaces);
 	}
 }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Unibill;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -40,6 +42,17 @@ public class MenuTests : GameTest
 	static T Spawn<T>(string path) where T : Component
 	{
 		return Object.Instantiate(Resources.Load<T>(path));
+	}
+
+	// The menu after the tutorial, with a car to race.
+	static MenuControl OpenMenu()
+	{
+		Boot();
+		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
+		CarManager.Instance.BuyCar("1", true);
+		var menu = Spawn<MenuControl>("Prefabs/Menu");
+		RunFrames(2);
+		return menu;
 	}
 
 	// A camera looking at the origin, and the pointer over it: pressed, moved by offset, held for frames, released.
@@ -186,8 +199,7 @@ public class MenuTests : GameTest
 		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
 		int level = (int)PlayerData.Level;
 		PlayerData.AddExp(PlayerData.NextLevelXP() + GameData.instance.GetLevelData(level + 1).xpToNextLevel);
-		var menu = new GameObject("Menu").AddComponent<MenuControl>();
-		menu.mainPane = new GameObject("Main").AddComponent<Pane>();
+		var menu = Spawn<MenuControl>("Prefabs/Menu");
 
 		menu.AwardPendingLevels();
 		Assert.Equal(level + 1, (int)PlayerData.Level);
@@ -260,49 +272,144 @@ public class MenuTests : GameTest
 		Boot();
 		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
 		var log = new List<string>();
-		var menu = new GameObject("Menu").AddComponent<MenuControl>();
-		RecordingPane Make(string name)
-		{
-			var pane = new GameObject(name).AddComponent<RecordingPane>();
-			pane.log = log;
-			return pane;
-		}
-		menu.mainPane = Make("main");
-		menu.profilePane = Make("profile");
-		menu.mechanicPane = Make("mechanic");
-		var customize = Make("customize");
-		menu.customizePane = customize;
+		var menu = Spawn<MenuControl>("Prefabs/Menu");
+		var main = new GameObject("main").AddComponent<RecordingPane>();
+		main.log = log;
+		menu.mainPane = main;
 		RunFrames(1);
 		Assert.False(MenuControl.InputEnabled);
 		RunFrames(10);
 		Assert.True(MenuControl.InputEnabled);
 		Assert.Equal(new[] { "main WillShow", "main StartShow", "main ShowFinished" }, log);
-		Assert.Equal(PaneType.Customize, customize.type);
+		Assert.Equal(PaneType.Options, menu.optionsPane.type);
 
 		log.Clear();
+		main.refuseHide = true;
 		menu.ShowPane(PaneType.Profile, false);
-		menu.ShowPane(PaneType.Customize, false);
+		Assert.Equal(new[] { "main PrepareToHide" }, log);
+		menu.ShowPane(PaneType.Profile, false);
+		menu.ShowPane(PaneType.Options, false);
+		Assert.Equal(new[] { "main PrepareToHide", "main WillHide" }, log);
 		Assert.False(menu.profilePane.gameObject.activeSelf);
-		Assert.Equal(new[] { "main WillHide", "profile WillShow", "profile StartShow", "profile ShowFinished",
-			"profile WillHide", "customize WillShow", "customize StartShow" }, log);
-
-		log.Clear();
-		customize.refuseHide = true;
-		menu.GoBack();
-		Assert.Equal(new[] { "customize PrepareToHide" }, log);
 		menu.GoBack();
 		Assert.True(menu.profilePane.gameObject.activeSelf);
 
-		menu.forceNextPane = PaneType.Customize;
+		menu.forceNextPane = PaneType.Options;
 		menu.GoBack();
-		Assert.True(customize.gameObject.activeSelf);
-		menu.RemovePane(PaneType.Customize);
+		Assert.True(menu.optionsPane.gameObject.activeSelf);
+		menu.RemovePane(PaneType.Options);
 		menu.ShowPane(PaneType.Profile, false);
 		menu.GoBack();
-		Assert.True(menu.mainPane.gameObject.activeSelf);
+		Assert.True(main.gameObject.activeSelf);
 
 		TutorialManager.Instance.Step = TutorialStep.VisitMechanic;
 		menu.GoBackTo(PaneType.Mechanic);
 		Assert.Equal(TutorialStep.ZeroRacesAfterRanking, TutorialManager.Instance.Step);
+	}
+
+	[Fact]
+	public void MapStartsAStreetRaceOfTheTier()
+	{
+		MenuControl menu = OpenMenu();
+		menu.ShowMap();
+		menu.mapPane.Invoke("RookieAction", 0f);
+		RunFrames(1);
+		RaceData race = RaceManager.Instance.GetTierData(1).zoneRaceGroup.GetRace(ZoneRaceData.Rank.Rookie);
+		Assert.Same(race, Race.current.raceData);
+		Assert.Equal(PlayerData.MaxFuel - race.fuelCost, (int)PlayerData.Fuel);
+		Assert.NotNull(RaceLoader.instance);
+	}
+
+	[Fact]
+	public void RankingWindowFromTheMapStartsTheTiersNextRankingRace()
+	{
+		MenuControl menu = OpenMenu();
+		RankingWindow window = menu.rankingWindow;
+		window.items = Enumerable.Range(0, 5).Select(i => Object.Instantiate(window.items[0])).ToArray();
+		RaceManager.Instance.SetStep(RaceVariant.Influence, 1, 2);
+		RaceData next = RaceManager.Instance.GetTierData(1).influenceRaceGroup.races[2];
+		menu.ShowMap();
+		menu.mapPane.Invoke("RankingAction", 0f);
+		RunFrames(1);
+		Assert.True(window.IsActive());
+		Assert.Equal(next.opponent.Name, window.items[2].nameDisplay.text);
+		Assert.Equal(PlayerData.Name, window.items[3].nameDisplay.text);
+
+		window.Invoke("ButtonAction", 0f);
+		RunFrames(1);
+		Assert.False(window.IsActive());
+		Assert.Same(next, Race.current.raceData);
+	}
+
+	[Fact]
+	public void ProfileShowsTheRecordedBestTimes()
+	{
+		MenuControl menu = OpenMenu();
+		ProfileData.RaceCompleted(RaceDistance.Quarter, 12345, 2, "1");
+		menu.ShowProfile();
+		ProfilePane profile = menu.profilePane;
+		Assert.Equal("12.345s", profile.tierItems[1].quarterTimeDisplay.text);
+		Assert.Equal("-", profile.tierItems[1].halfTimeDisplay.text);
+		Assert.Equal("0.25", profile.distanceDisplay.text);
+		ProfileCarItem row = Assert.Single(profile.carList.GetComponentsInChildren<ProfileCarItem>());
+		Assert.Equal("Rookie Hatch", row.nameDisplay.text);
+		Assert.Equal("12.345s", row.bestTimeDisplay.text);
+	}
+
+	[Fact]
+	public void OptionsToggleFlipsTheOptionAndSavesIt()
+	{
+		MenuControl menu = OpenMenu();
+		menu.ShowOptions();
+		ToggleMenuButton music = menu.optionsPane.musicButtons[0];
+		Assert.False(music.onIfEnabled.activeSelf);
+
+		menu.optionsPane.Invoke("MusicAction", 0f);
+		RunFrames(1);
+		Assert.False(Options.MusicEnabled);
+		Assert.True(Options.SoundEnabled);
+		Assert.True(music.onIfEnabled.activeSelf);
+		Options.Reset();
+		Options.Load();
+		Assert.False(Options.MusicEnabled);
+	}
+
+	[Fact]
+	public void BossCarPaneSellsTheBossCarOnlyWhenPaid()
+	{
+		MenuControl menu = OpenMenu();
+		PromotionManager.Instance.PendingBossCarTier = 1;
+		menu.ShowPendingBossCar();
+		Assert.Null(PromotionManager.Instance.PendingBossCarTier);
+		Assert.Equal("Night Runner", menu.bossCarPane.nameDisplay.text);
+
+		menu.bossCarPane.Invoke("BuyAction", 0f);
+		RunFrames(1);
+		Assert.Null(CarManager.Instance.GetPlayerCar("66"));
+		UnibillStandIn.PayPurchases = true;
+		menu.bossCarPane.Invoke("BuyAction", 0f);
+		RunFrames(1);
+		Assert.Equal("66", CarManager.Instance.CurrentPlayerCarId);
+		Assert.True(menu.garagePane.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void StarterPackOpensOnTheFirstMenuAndFromItsButton()
+	{
+		Boot();
+		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
+		PromotionManager.Create();
+		var menu = Spawn<MenuControl>("Prefabs/Menu");
+		RunFrames(1);
+		StarterPackWindow window = menu.starterPackWindow;
+		Assert.True(window.IsActive());
+		Assert.Equal(StoreManager.GetPriceStringFor(GameData.instance.shopData.starterPacks[0].id), window.priceDisplay.text);
+
+		window.HideAction();
+		Assert.False(window.IsActive());
+		Assert.True(window.mainButton.activeSelf);
+		menu.ShowStarterPack();
+		Assert.True(window.IsActive());
+		Assert.True(GameSessionInfo.manuallyEnteredIntoStarter);
 	}
 }
