@@ -34,6 +34,8 @@ public class CarManager : MonoBehaviour
 		DontDestroyOnLoad(go);
 		Instance = go.AddComponent<CarManager>();
 		Instance.Load();
+		AppStateEventDispatcher.WillPause += ReportDeliveries;
+		AppStateEventDispatcher.WillQuit += ReportDeliveries;
 	}
 
 	/// <summary>
@@ -234,6 +236,31 @@ public class CarManager : MonoBehaviour
 					{ "seconds_left", SecondsLeft(car.deliveryEnd) }
 				});
 			}
+		}
+	}
+
+	/// <summary>
+	/// Each car and upgrade on its way gets a widget timer and a notification at its end. The
+	/// notifications keep one per kind, so the latest go first and the earliest of each kind stays.
+	/// </summary>
+	static void ReportDeliveries()
+	{
+		List<KeyValuePair<string, DateTime>> deliveries = new List<KeyValuePair<string, DateTime>>();
+		foreach (PlayerCar car in Instance.cars) {
+			if (car.deliveryEnd.HasValue)
+				deliveries.Add(new KeyValuePair<string, DateTime>("carnotif" + car.carId, car.deliveryEnd.Value));
+			foreach (UpgradeType type in PlayerCar.UpgradeTypes) {
+				DateTime? end = car.upgradeStatuses[type].deliveryEnd;
+				if (end.HasValue)
+					deliveries.Add(new KeyValuePair<string, DateTime>("upgnotif" + car.carId + type, end.Value));
+			}
+		}
+		deliveries.Sort((a, b) => b.Value.CompareTo(a.Value));
+		foreach (KeyValuePair<string, DateTime> delivery in deliveries) {
+			bool isCar = delivery.Key.StartsWith("carnotif");
+			GraphicalNotifications.SetTimer(delivery.Key, isCar ? "New car" : "Upgrade", isCar ? "Car delivered" : "Upgrade ready", SecondsLeft(delivery.Value));
+			if (Options.NotificationsEnabled)
+				Notifications.Instance.CreateNotification(delivery.Key, delivery.Value.ToLocalTime(), isCar ? "Your new car has arrived" : "Your upgrade is ready", "Start your Engine and Race!");
 		}
 	}
 

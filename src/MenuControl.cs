@@ -41,6 +41,9 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 	public QuickUpgradesWindow quickUpgradesWindow;
 	public InitialNameWindow initialNameWindow;
 	public StarterPackWindow starterPackWindow;
+	public AgentWindow agentWindow;
+	public CreditsWindow creditsWindow;
+	public SocialPromotionWindow socialWindow;
 
 	/// <summary>
 	/// Where the next GoBack leads instead of the previous pane; used once.
@@ -81,13 +84,14 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 		AddPane(PaneType.Daily, dailyPane);
 		AddPane(PaneType.BossCar, bossCarPane);
 
-		foreach(Window window in new Window[] { notifPromptWindow, rankingWindow, raterWindow, quickUpgradesWindow, initialNameWindow, starterPackWindow })
+		foreach(Window window in new Window[] { notifPromptWindow, rankingWindow, raterWindow, quickUpgradesWindow, initialNameWindow, starterPackWindow, creditsWindow })
 		{
 			if(window != null)
 			{
 				window.gameObject.SetActive(false);
 			}
 		}
+		agentWindow.Init();
 
 		history.Add(mainPane);
 		if(Race.current != null)
@@ -303,6 +307,16 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 		starterPackWindow.ShowForCurrent();
 	}
 
+	public void ShowCredits()
+	{
+		creditsWindow.Show();
+	}
+
+	public void ShowSocial()
+	{
+		socialWindow.Show();
+	}
+
 	public void ShowShop()
 	{
 		ShowPane(PaneType.Shop, false);
@@ -328,7 +342,7 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 	/// <summary>
 	/// Input stays off while the new pane comes in; the pane may suppress it again when it has
 	/// finished showing. The mechanic's pane counts as visited for the tutorial however it is
-	/// reached.
+	/// reached. On the main pane and the map the agent explains the tutorial step's task.
 	/// </summary>
 	void Display(Pane pane)
 	{
@@ -352,6 +366,27 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 		InputSuppressed = true;
 		pane.Show();
 		Invoke("TransitionDone", TransitionTime);
+
+		if(pane == mainPane || pane == mapPane)
+		{
+			ExplainTutorialStep();
+		}
+	}
+
+	/// <summary>
+	/// The agent's button moves the step on to its explained sub-step, so each task is explained
+	/// until the player has read it.
+	/// </summary>
+	void ExplainTutorialStep()
+	{
+		TutorialStep step = TutorialManager.Instance.Step;
+		TutorialStep? explained = TutorialManager.ExplainedStep(step);
+		if(explained.HasValue)
+		{
+			agentWindow.SetText("tutorial_agent_label", "tutorial_agent_" + step.ToString().ToLowerInvariant());
+			agentWindow.SetButton("popup_ok", () => TutorialManager.Instance.Step = explained.Value);
+			agentWindow.Show();
+		}
 	}
 
 	void TransitionDone()

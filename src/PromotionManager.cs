@@ -15,6 +15,7 @@ public class PromotionManager
 	const int PackHours = 48;
 	const int PackIntervalHours = 24;
 	const int SpecialPromoInterval = 5;
+	const int PackReminderHours = 1;
 
 	public static PromotionManager Instance { get; private set; }
 
@@ -31,6 +32,8 @@ public class PromotionManager
 	{
 		Instance = new PromotionManager();
 		Instance.Load();
+		AppStateEventDispatcher.WillPause += ReportPackEnd;
+		AppStateEventDispatcher.WillQuit += ReportPackEnd;
 	}
 
 	/// <summary>
@@ -104,6 +107,21 @@ public class PromotionManager
 	public bool IsEligibleForSpecialPromo()
 	{
 		return GameSessionInfo.totalGameCount % SpecialPromoInterval == 0 && GetBestNormalPromoCar() != null;
+	}
+
+	/// <summary>
+	/// The widget counts down to the starter pack's end; the notification comes PackReminderHours
+	/// before it, none when less is left.
+	/// </summary>
+	static void ReportPackEnd()
+	{
+		if (!Instance.HasStarterPackActive() || Instance.SecondsUntilCurrentPackEnd <= 0)
+			return;
+
+		GraphicalNotifications.SetTimer("starterpack", "Starter pack", "Offer ended", Instance.SecondsUntilCurrentPackEnd);
+		DateTime reminder = Instance.packEnd.AddHours(-PackReminderHours);
+		if (Options.NotificationsEnabled && reminder > DateTime.UtcNow)
+			Notifications.Instance.CreateNotification("starterpack", reminder.ToLocalTime(), "Your starter pack ends soon", "Get it before the offer is gone!");
 	}
 
 	void Save()

@@ -41,6 +41,8 @@ public class RaceManager
 	{
 		Instance = new RaceManager();
 		Instance.Load();
+		AppStateEventDispatcher.WillPause += ReportNextDailyRace;
+		AppStateEventDispatcher.WillQuit += ReportNextDailyRace;
 	}
 
 	int TierCount {
@@ -214,6 +216,21 @@ public class RaceManager
 	public int GetCurrentDailyDay()
 	{
 		return RefreshDailyChase();
+	}
+
+	/// <summary>
+	/// Once the daily chase has started, the next day's race comes at local midnight: a reminder then
+	/// and the widget's countdown to it.
+	/// </summary>
+	static void ReportNextDailyRace()
+	{
+		if (Instance.dailyStart == 0)
+			return;
+
+		DateTime next = DateTime.Today.AddDays(1);
+		GraphicalNotifications.SetTimer("daily", "Daily race", "New daily race", Mathf.CeilToInt((float)(next - DateTime.Now).TotalSeconds));
+		if (Options.NotificationsEnabled)
+			Notifications.Instance.CreateNotification("dailyreminder", next, "A new daily race is waiting", "Start your Engine and Race!");
 	}
 
 	void Save()

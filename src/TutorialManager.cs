@@ -46,6 +46,19 @@ public class TutorialManager
 		{ PaneType.Daily.ToString(), TutorialStep.DailyRace },
 	};
 
+	/// <summary>
+	/// The steps whose task the menu's agent explains, each with the sub-step that the explanation
+	/// moves it on to.
+	/// </summary>
+	static readonly Dictionary<TutorialStep, TutorialStep> ExplainedSteps = new Dictionary<TutorialStep, TutorialStep> {
+		{ TutorialStep.BuyCar, TutorialStep.BuyCarReceivedMoney },
+		{ TutorialStep.ZoneRace, TutorialStep.ZoneRaceExplained },
+		{ TutorialStep.InfluenceRace, TutorialStep.InfluenceRaceExplained },
+		{ TutorialStep.BossRace, TutorialStep.BossRaceExplained },
+		{ TutorialStep.VisitMechanic, TutorialStep.VisitMechanicExplained },
+		{ TutorialStep.DailyRace, TutorialStep.DailyRaceExplained },
+	};
+
 	public static TutorialManager Instance { get; private set; }
 
 	TutorialStep step;
@@ -89,6 +102,16 @@ public class TutorialManager
 	{
 		TutorialStep allowedFrom;
 		return !string.IsNullOrEmpty(actionName) && ActionSteps.TryGetValue(actionName, out allowedFrom) && step < allowedFrom;
+	}
+
+	/// <summary>
+	/// The sub-step that the step moves on to once the agent has explained it; none when the step
+	/// has no explanation.
+	/// </summary>
+	public static TutorialStep? ExplainedStep(TutorialStep tutorialStep)
+	{
+		TutorialStep explained;
+		return ExplainedSteps.TryGetValue(tutorialStep, out explained) ? explained : (TutorialStep?)null;
 	}
 
 	/// <summary>

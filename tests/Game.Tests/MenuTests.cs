@@ -412,4 +412,45 @@ public class MenuTests : GameTest
 		Assert.True(window.IsActive());
 		Assert.True(GameSessionInfo.manuallyEnteredIntoStarter);
 	}
+
+	[Fact]
+	public void AgentExplainsTheStreetRaceStepAndItsButtonMovesTheTutorialOn()
+	{
+		Boot();
+		TutorialManager.Instance.Step = TutorialStep.ZoneRace;
+		CarManager.Instance.BuyCar("1", true);
+		var menu = Spawn<MenuControl>("Prefabs/Menu");
+		RunFrames(2);
+		AgentWindow agent = AgentWindow.instance;
+		Assert.Same(menu.agentWindow, agent);
+		Assert.True(agent.IsActive());
+		Assert.Equal(StringManager.Get("tutorial_agent_zonerace"), agent.bodyDisplay.GetComponent<SpritableTextMeshPro>().tmPro.text);
+
+		agent.Invoke("ButtonPressed", 0f);
+		RunFrames(1);
+		Assert.False(agent.IsActive());
+		Assert.Equal(TutorialStep.ZoneRaceExplained, TutorialManager.Instance.Step);
+		menu.ShowMap();
+		Assert.False(agent.IsActive());
+		TutorialManager.Instance.PlayerWonRace(RaceVariant.Zone);
+		Assert.Equal(TutorialStep.InfluenceRace, TutorialManager.Instance.Step);
+	}
+
+	[Fact]
+	public void CreditsOpenFromTheirButtonTargetAndCloseWithTheBackKey()
+	{
+		MenuControl menu = OpenMenu();
+		CreditsWindow credits = menu.creditsWindow;
+		Assert.False(credits.IsActive());
+
+		menu.Invoke("ShowCredits", 0f);
+		RunFrames(5);
+		Assert.True(credits.IsActive());
+		Assert.Equal(GameData.instance.creditsJoined, credits.label.text);
+		Assert.True(credits.roller.end > 0f);
+
+		Press(KeyCode.Escape);
+		Assert.False(credits.IsActive());
+		Assert.True(menu.mainPane.gameObject.activeSelf);
+	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
@@ -176,6 +177,28 @@ public class OnlineTests : GameTest
         Assert.Empty(LocalNotificationBinding.Notifications);
     }
 
+    [Fact]
+    public void PausingSchedulesTheDeliveryStarterPackAndDailyRaceAndResumingClearsThem()
+    {
+        StartGame();
+        PlayerData.AddCash(18000);
+        CarManager.Instance.BuyCar("11", false);
+        TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
+        PromotionManager.Create();
+        RaceManager.Instance.GetCurrentDailyDay();
+
+        Engine.SendApplicationPause(true);
+        var notifications = LocalNotificationBinding.Notifications;
+        Assert.Equal(CarManager.Instance.GetPlayerCar("11").deliveryEnd.Value.ToLocalTime(), notifications[6]);
+        Assert.InRange(notifications[4], DateTime.Now.AddHours(46.9), DateTime.Now.AddHours(47));
+        Assert.Equal(DateTime.Today.AddDays(1), notifications[2]);
+        Assert.Equal(new[] { "Daily race", "New car", "Starter pack" }, WidgetBinding.Timers.Values.Select(t => t.DisplayName).OrderBy(n => n));
+
+        Engine.SendApplicationPause(false);
+        Assert.Empty(notifications);
+        Assert.Empty(WidgetBinding.Timers);
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -217,9 +240,11 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
-    public void PendingEventIsSentOnceWithAllItsParameters()
+    public void FirstSessionEndSendsItsPendingEventsOnceWithAllTheirParameters()
     {
         Analytics.AddPendingEvent("1st_session_end", new Dictionary<string, object> { { "tierpack_popup", 1 } });
+        Analytics.AddPendingEvent("1st_session_1tut", new Dictionary<string, object> { { "tut_race1_start", 1 } });
+        Analytics.AddPendingEvent("1st_session_1tut", new Dictionary<string, object> { { "tut_race1_finish", 1 } });
         new GameObject("Timer").AddComponent<FirstSessionAnalyticsTimer>();
         RunFrames(60);
 
@@ -229,7 +254,9 @@ public class OnlineTests : GameTest
         Assert.Empty(analytics);
 
         Analytics.Init();
-        Assert.Equal(new[] { "[Analytics/events] 1st_session_end {tierpack_popup=1, session_length=2}" }, analytics);
+        Assert.Equal(new[] {
+            "[Analytics/events] 1st_session_end {tierpack_popup=1, session_length=2}",
+            "[Analytics/events] 1st_session_1tut {tut_race1_start=1, tut_race1_finish=1}" }, analytics);
     }
 
     [Fact]
