@@ -89,7 +89,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
+        internal bool isActiveAndEnabled
         {
             get { return isEnabled && !destroyed && owner.activeInHierarchy; }
         }

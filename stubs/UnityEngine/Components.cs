@@ -229,7 +229,7 @@ namespace UnityEngine
         public float depth { get; set; }
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
+        internal float orthographicSize { get; set; } = 5f;
 
         public Ray ScreenPointToRay(Vector3 position)
         {
@@ -264,19 +264,19 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
+        internal bool isTrigger { get; set; }
     }
 
     public sealed class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
+        internal Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
     }
 
     public sealed class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
+        internal int particleCount { get; private set; }
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }

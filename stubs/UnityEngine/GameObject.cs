@@ -45,7 +45,7 @@ namespace UnityEngine
             get { return selfActive; }
         }
 
-        public bool activeInHierarchy
+        internal bool activeInHierarchy
         {
             get
             {

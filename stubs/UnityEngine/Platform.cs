@@ -17,7 +17,7 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal static void Reset()
         {
@@ -75,7 +75,7 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get; internal set; }
 
         /// <summary>Where saves go: UNITY_PERSISTENT_DATA_PATH, else the folder "saves" under the working folder.</summary>
-        public static string persistentDataPath
+        internal static string persistentDataPath
         {
             get
             {
@@ -397,7 +397,7 @@ namespace UnityEngine
             Application.Log(message?.ToString(), Environment.StackTrace, LogType.Log);
         }
 
-        public static void LogWarning(object message)
+        internal static void LogWarning(object message)
         {
             Application.Log(message?.ToString(), Environment.StackTrace, LogType.Warning);
         }
@@ -407,7 +407,7 @@ namespace UnityEngine
             Application.Log(message?.ToString(), Environment.StackTrace, LogType.Error);
         }
 
-        public static void LogException(Exception exception)
+        internal static void LogException(Exception exception)
         {
             Application.Log(exception.Message, exception.StackTrace, LogType.Exception);
         }

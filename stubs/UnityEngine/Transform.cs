@@ -125,7 +125,7 @@ namespace UnityEngine
             set { localRot = Quaternion.Euler(value); }
         }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get
             {
@@ -156,14 +156,14 @@ namespace UnityEngine
             set { localPos = (object)parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 scaled = new Vector3(p.x * localScl.x, p.y * localScl.y, p.z * localScl.z);
             Vector3 local = localRot * scaled + localPos;
             return (object)parentTransform == null ? local : parentTransform.TransformPoint(local);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 inParent = (object)parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
             Vector3 unrotated = Quaternion.Inverse(localRot) * (inParent - localPos);
