@@ -16,7 +16,7 @@ namespace GooglePlayGames.BasicApi
 
     public struct PlayGamesClientConfiguration
     {
-        public bool IsEnableSavedGames { get; private set; }
+        internal bool IsEnableSavedGames { get; private set; }
 
         public class Builder
         {

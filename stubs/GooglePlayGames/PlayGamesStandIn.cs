@@ -30,7 +30,7 @@ namespace GooglePlayGames
 
         public static int LeaderboardUIShown { get; internal set; }
 
-        public static string SavedGamesFolder
+        internal static string SavedGamesFolder
         {
             get { return Path.Combine(Application.persistentDataPath, "PlayGamesSavedGames"); }
         }
