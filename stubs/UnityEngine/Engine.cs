@@ -894,25 +894,33 @@ namespace UnityEngine
                     Array array = Array.CreateInstance(ft.GetElementType(), 3);
                     for (int i = 0; i < array.Length; i++)
                     {
-                        array.SetValue(Placeholder(ft.GetElementType(), c, f.Name + i, holders), i);
+                        array.SetValue(Placeholder(ft.GetElementType(), c, f, f.Name + i, holders), i);
                     }
                     f.SetValue(c, array);
                 }
                 else if (typeof(Object).IsAssignableFrom(ft) && f.GetValue(c) == null)
                 {
-                    f.SetValue(c, holders.LastOrDefault(ft.IsInstanceOfType) ?? Placeholder(ft, c, f.Name, holders));
+                    f.SetValue(c, holders.LastOrDefault(ft.IsInstanceOfType) ?? Placeholder(ft, c, f, f.Name, holders));
                 }
             }
             holders.Remove(c);
         }
 
-        static Object Placeholder(Type type, Component holder, string name, List<Component> holders)
+        // The objects that the game's prefabs hold as sprites, by holder type and field: they carry a SpriteRenderer.
+        static readonly HashSet<string> spriteObjects = new HashSet<string> { "DailyListItem.bustedObject", "TierBossProgressIndicator.lockpads" };
+
+        static Object Placeholder(Type type, Component holder, FieldInfo field, string name, List<Component> holders)
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var child = new GameObject(name);
                 child.transform.SetParentSilently(holder.transform);
-                BlankModel(child, type);
+                bool sprite = spriteObjects.Contains(holder.GetType().Name + "." + field.Name);
+                BlankModel(child, sprite ? typeof(SpriteRenderer) : type);
+                if (sprite)
+                {
+                    child.AddComponent<SpriteRenderer>();
+                }
                 if (type == typeof(GameObject) || type == typeof(Transform))
                 {
                     return type == typeof(GameObject) ? (Object)child : child.transform;

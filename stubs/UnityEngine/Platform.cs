@@ -333,10 +333,37 @@ namespace UnityEngine
                 : null;
         }
 
+        // The component that the game's prefab at a path holds where it is a subclass of the type asked for.
+        static readonly Dictionary<string, string> prefabComponents = new Dictionary<string, string>
+        {
+            { "Prefabs/RaceLoaders/RaceLoader", "NormalRaceLoader" }
+        };
+
+        // As the engine, one asset per path: a prefab, or an art object of each type asked for.
+        static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
+
+        static Object Cached(string path, Type type, Func<Object> load)
+        {
+            if (!loaded.TryGetValue((path, type), out Object asset) || asset == null)
+            {
+                loaded[(path, type)] = asset = load();
+            }
+            return asset;
+        }
+
+        static GameObject Prefab(string path, Type componentType)
+        {
+            if (componentType != null && prefabComponents.TryGetValue(path, out string held))
+            {
+                componentType = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(held)).FirstOrDefault(t => t != null && componentType.IsAssignableFrom(t)) ?? componentType;
+            }
+            return (GameObject)Cached(path, typeof(GameObject), () => Engine.PlaceholderPrefab(path, componentType));
+        }
+
         public static Object Load(string path)
         {
             string file = Shipped(path);
-            return file != null ? FromFile(file, extensions[Path.GetExtension(file)]) : Engine.PlaceholderPrefab(path, null);
+            return file != null ? Cached(path, typeof(Object), () => FromFile(file, extensions[Path.GetExtension(file)])) : Prefab(path, null);
         }
 
         public static T Load<T>(string path) where T : Object
@@ -344,7 +371,7 @@ namespace UnityEngine
             string file = Shipped(path);
             if (file != null && typeof(T).IsAssignableFrom(extensions[Path.GetExtension(file)]))
             {
-                return (T)FromFile(file, typeof(T));
+                return (T)Cached(path, typeof(T), () => FromFile(file, typeof(T)));
             }
             if (typeof(T) == typeof(TextAsset))
             {
@@ -352,13 +379,13 @@ namespace UnityEngine
             }
             if (typeof(T) == typeof(GameObject))
             {
-                return (T)(Object)Engine.PlaceholderPrefab(path, null);
+                return (T)(Object)Prefab(path, null);
             }
             if (typeof(Component).IsAssignableFrom(typeof(T)))
             {
-                return Engine.PlaceholderPrefab(path, typeof(T)).GetComponent<T>();
+                return Prefab(path, typeof(T)).GetComponent<T>();
             }
-            return (T)Blank(typeof(T), Path.GetFileName(path));
+            return (T)Cached(path, typeof(T), () => Blank(typeof(T), Path.GetFileName(path)));
         }
 
         static Object FromFile(string file, Type type)

@@ -176,8 +176,6 @@ public class CareerTests : GameTest
 
 		MenuControl menu = OpenMenu();
 		DailyListItem[] rows = menu.dailyPane.listParent.GetComponentsInChildren<DailyListItem>(true);
-		foreach (DailyListItem row in rows)
-			row.bustedObject.AddComponent<SpriteRenderer>();
 		Assert.Equal(cash + today.winReward.Cash + 2 * today.idealShiftCashBonus + today.idealStartCashBonus, (int)PlayerData.Cash);
 
 		RunFrames(8 * 30);

@@ -45,7 +45,7 @@ public class MenuTests : GameTest
 	}
 
 	// The menu after the tutorial, with a car to race.
-	static MenuControl OpenMenu()
+	internal static MenuControl OpenMenu()
 	{
 		Boot();
 		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
@@ -305,19 +305,6 @@ public class MenuTests : GameTest
 		TutorialManager.Instance.Step = TutorialStep.VisitMechanic;
 		menu.GoBackTo(PaneType.Mechanic);
 		Assert.Equal(TutorialStep.ZeroRacesAfterRanking, TutorialManager.Instance.Step);
-	}
-
-	[Fact]
-	public void MapStartsAStreetRaceOfTheTier()
-	{
-		MenuControl menu = OpenMenu();
-		menu.ShowMap();
-		menu.mapPane.Invoke("RookieAction", 0f);
-		RunFrames(1);
-		RaceData race = RaceManager.Instance.GetTierData(1).zoneRaceGroup.GetRace(ZoneRaceData.Rank.Rookie);
-		Assert.Same(race, Race.current.raceData);
-		Assert.Equal(PlayerData.MaxFuel - race.fuelCost, (int)PlayerData.Fuel);
-		Assert.NotNull(RaceLoader.instance);
 	}
 
 	[Fact]

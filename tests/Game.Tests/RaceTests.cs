@@ -325,11 +325,32 @@ public class RaceTests : GameTest
 		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "level_01", Frame, 120));
 		Assert.True(RaceLoader.instance && !control);
 		LoadLevel();
-		Assert.True(Engine.RunUntil(() => RaceLoader.instance.isLoaded, Frame, 120));
+		Assert.True(Engine.RunUntil(() => ui.input.IsActive() && !RaceLoader.instance, Frame, 120));
+	}
+
+	// The map's street race: its loader tells the race and a tip, hides itself once the level has
+	// loaded, and the race takes the throttle with no key pressed.
+	[Fact]
+	public void StreetRaceFromTheMapShowsItsLoaderThenRaces()
+	{
+		MenuControl menu = MenuTests.OpenMenu();
+		menu.ShowMap();
+		menu.mapPane.Invoke("RookieAction", 0f);
+		RunFrames(2);
+		RaceData race = RaceManager.Instance.GetTierData(1).zoneRaceGroup.GetRace(ZoneRaceData.Rank.Rookie);
+		Assert.Same(race, Race.current.raceData);
+		Assert.Equal(PlayerData.MaxFuel - race.fuelCost, (int)PlayerData.Fuel);
+		var loader = Assert.IsType<NormalRaceLoader>(RaceLoader.instance);
+		Assert.Equal(StringManager.Get(race.NameId), loader.raceNameDisplayNew.tmPro.text);
+		Assert.Equal(StringManager.Get(race.DescriptionId), loader.descriptionDisplayNew.tmPro.text);
+		Assert.StartsWith("hint_", loader.tipDisplay.id);
+		Assert.Equal(StringManager.Get(loader.tipDisplay.id), loader.tipDisplay.GetComponent<TextMesh>().text);
+
+		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "level_01", Frame, 120));
+		LoadLevel();
 		Assert.False(ui.input.IsActive());
-		ui.EscapeButtonAction();
-		RunFrames(1, Frame);
-		Assert.True(ui.input.IsActive() && !RaceLoader.instance);
+		Assert.True(Engine.RunUntil(() => ui.input.IsActive() && !RaceLoader.instance, Frame, 120));
+		Launch();
 	}
 
 	[Fact]
