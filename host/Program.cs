@@ -1,11 +1,14 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The start: does the engine's part for the first scene, Loader. It makes the scene active, creates its
 /// root object with the Loader, ProgressBar and TextMesh as the scene holds them, and runs frames until the
-/// Menu scene is active and the Loader has destroyed itself, printing each loading tip as it appears.
+/// Menu scene is active and the Loader has destroyed itself, printing each loading tip as it appears. It then
+/// creates what the Menu scene holds, the menu audio, the info bar and the menu, and runs frames until the menu
+/// has shown its first screen.
 /// </summary>
 public static class Program
 {
@@ -16,6 +19,8 @@ public static class Program
             Boot(Console.WriteLine);
             Console.WriteLine("cash " + PlayerData.Cash + ", gold " + PlayerData.PremiumCurrency + ", fuel " + PlayerData.Fuel
                 + " of " + PlayerData.MaxFuel + ", level " + PlayerData.Level + ", session " + GameSessionInfo.sessionNumber);
+            Console.WriteLine("menu opened on " + (MenuControl.instance.initialNameWindow.IsActive() ? "the name window"
+                : "the " + Object.FindObjectOfType<Pane>().type + " pane"));
             Engine.SendApplicationQuit();
             return 0;
         }
@@ -26,7 +31,7 @@ public static class Program
         }
     }
 
-    /// <summary>Runs the Loader scene until the menu, telling each new tip to onTip.</summary>
+    /// <summary>Runs the Loader scene until the menu, telling each new tip to onTip, then the menu until its first screen.</summary>
     public static void Boot(Action<string> onTip)
     {
         Engine.Reset();
@@ -54,6 +59,14 @@ public static class Program
         finally
         {
             Engine.TextSet -= tipShown;
+        }
+
+        Object.Instantiate(Resources.Load<MenuAudio>("Prefabs/MenuAudio"));
+        Object.Instantiate(Resources.Load<Menu.PlayerInfo.InfoBar>("Prefabs/InfoBar"));
+        Object.Instantiate(Resources.Load<MenuControl>("Prefabs/Menu"));
+        if (!Engine.RunUntil(() => Object.FindObjectOfType<Pane>() != null && MenuControl.InputEnabled, 1f / 30f, 300))
+        {
+            throw new TimeoutException("the menu showed no screen in 10 seconds of frames");
         }
     }
 }

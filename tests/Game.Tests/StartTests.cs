@@ -6,7 +6,7 @@ using Xunit;
 public class StartTests : GameTest
 {
     [Fact]
-    public void BootShowsSixTipsAndReachesTheMenuWithSavesAndInputBack()
+    public void BootShowsSixTipsAndOpensTheMenuWithSavesAndInputBack()
     {
         var tips = new List<string>();
         Program.Boot(tips.Add);
@@ -19,9 +19,12 @@ public class StartTests : GameTest
         Assert.False(MenuControl.InputSuppressedByLoader);
         Assert.Equal(1, GameSessionInfo.sessionNumber);
         Assert.Equal(10, (int)PlayerData.Fuel);
+        Assert.True(MenuControl.instance.initialNameWindow.IsActive());
+        Assert.NotNull(Menu.PlayerInfo.InfoBar.instance);
 
         Restart();
         Program.Boot(tips.Add);
         Assert.Equal(2, GameSessionInfo.sessionNumber);
+        Assert.NotNull(MenuControl.instance);
     }
 }
