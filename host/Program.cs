@@ -64,7 +64,8 @@ public static class Program
         Object.Instantiate(Resources.Load<MenuAudio>("Prefabs/MenuAudio"));
         Object.Instantiate(Resources.Load<Menu.PlayerInfo.InfoBar>("Prefabs/InfoBar"));
         Object.Instantiate(Resources.Load<MenuControl>("Prefabs/Menu"));
-        if (!Engine.RunUntil(() => Object.FindObjectOfType<Pane>() != null && MenuControl.InputEnabled, 1f / 30f, 300))
+        Engine.RunFrame(1f / 30f);
+        if (!Engine.RunUntil(() => MenuControl.InputEnabled, 1f / 30f, 300))
         {
             throw new TimeoutException("the menu showed no screen in 10 seconds of frames");
         }

@@ -171,8 +171,14 @@ public class CarManager : MonoBehaviour
 		window.Show();
 	}
 
+	/// <summary>
+	/// Deliveries wait for the menu's DeliveryWindow, which shows each one delivered.
+	/// </summary>
 	void Update()
 	{
+		if (DeliveryWindow.instance == null)
+			return;
+
 		DateTime now = DateTime.UtcNow;
 		foreach (PlayerCar car in cars) {
 			if (car.deliveryEnd <= now)

@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The menu scene's controller: its panes (one field per pane, as the scene holds them) shown one
 /// at a time with a history for going back, its windows, the input flags that MenuButton and the
-/// popups read, the level-up popups and the start of a race. Back on the menu after a race it
-/// opens the results.
+/// popups read, the level-up popups and the start of a race, where the ambient sound gives way to
+/// the carrier. Back on the menu after a race it opens the results.
 /// </summary>
 public class MenuControl : MonoBehaviour, IEscapeBackable
 {
@@ -92,6 +92,7 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 			}
 		}
 		agentWindow.Init();
+		AmbientAudio.Instance.Play();
 
 		history.Add(mainPane);
 		if(Race.current != null)
@@ -457,6 +458,7 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 		Race.current.isPlayerBoosted = PlayerData.MechanicRaces > 0;
 		PlayerData.SpendMechanicRace();
 		raceLoading = true;
+		AmbientAudio.Instance.SetForCarrier();
 		RaceLoader.LoadMap();
 	}
 }

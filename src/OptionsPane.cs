@@ -1,7 +1,8 @@
 /// <summary>
 /// Music, sound and notifications on or off. Each option has its toggle buttons, as a pair whose
 /// "on" button is marked invertEnabled: only the button that changes the option is enabled, and
-/// each calls the option's action, which flips and saves it.
+/// each calls the option's action, which flips and saves it. Its restore button restores the
+/// purchases of the player's store account.
 /// </summary>
 public class OptionsPane : Pane
 {
@@ -38,5 +39,10 @@ public class OptionsPane : Pane
 	{
 		Options.NotificationsEnabled = !Options.NotificationsEnabled;
 		Refresh();
+	}
+
+	void RestoreAction()
+	{
+		StoreManager.RestorePurchases();
 	}
 }

@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The player's statistics from ProfileData, the best quarter and half mile times overall and in
 /// each tier, and a row for each owned car with its rating and best quarter mile time, the rows
-/// placed rowSpacing apart down from carList.
+/// placed rowSpacing apart down from carList. Its buttons open the game services' leaderboards and
+/// achievements, signing in first when needed.
 /// </summary>
 public class ProfilePane : Pane
 {
@@ -52,6 +53,16 @@ public class ProfilePane : Pane
 			item.Set(car.displayName, owned.GetParams().Rating.ToString(), FormatTime(owned.bestTimes.BestQuarterTime));
 			carItems.Add(item);
 		}
+	}
+
+	void LeaderboardsAction()
+	{
+		GameServices.ShowLeaderboards();
+	}
+
+	void AchievementsAction()
+	{
+		GameServices.ShowAchievements();
 	}
 
 	static string Format(long total)

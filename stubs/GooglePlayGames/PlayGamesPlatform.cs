@@ -106,7 +106,10 @@ namespace GooglePlayGames
             Engine.Later(() => callback?.Invoke(ok));
         }
 
-        public void ShowAchievementsUI() { }
+        public void ShowAchievementsUI()
+        {
+            PlayGamesStandIn.AchievementsUIShown++;
+        }
 
         public void ShowLeaderboardUI()
         {

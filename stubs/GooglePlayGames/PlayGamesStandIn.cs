@@ -30,6 +30,8 @@ namespace GooglePlayGames
 
         public static int LeaderboardUIShown { get; internal set; }
 
+        public static int AchievementsUIShown { get; internal set; }
+
         internal static string SavedGamesFolder
         {
             get { return Path.Combine(Application.persistentDataPath, "PlayGamesSavedGames"); }

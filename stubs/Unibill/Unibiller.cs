@@ -1,9 +1,11 @@
 // Stand-in for the Unibill in-app billing plugin. The catalogue is the TextAsset "UnibillInventory"
 // (src/Resources/UnibillInventory.json): a JSON list of items with id, name, price, isoCurrencySymbol,
 // localizedPriceString and purchaseType. Purchases are unpaid (onPurchaseFailed) unless a test sets
-// UnibillStandIn.PayPurchases; restoring restores nothing. Events are raised within the call.
+// UnibillStandIn.PayPurchases. The store account keeps the non-consumable items bought, in a file of its own
+// under the save folder, and restoring reports each of them again. Events are raised within the call.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -45,6 +47,12 @@ public class Unibiller
     public static event Action<PurchasableItem> onPurchaseComplete;
     public static event Action<PurchaseFailedEvent> onPurchaseFailed;
     public static event Action<bool> onTransactionsRestored;
+
+    // The store account, which outlives an install: the ids of the non-consumable items bought.
+    static string AccountPath
+    {
+        get { return Path.Combine(Application.persistentDataPath, "UnibillAccount.txt"); }
+    }
 
     public static UnibillError[] Errors
     {
@@ -105,12 +113,21 @@ public class Unibiller
                 purchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
                 purchaseState = 0
             });
+            if (item.PurchaseType == PurchaseType.NonConsumable)
+            {
+                File.AppendAllLines(AccountPath, new[] { item.Id });
+            }
             onPurchaseComplete?.Invoke(item);
         }
     }
 
     public static void restoreTransactions()
     {
+        string[] bought = File.Exists(AccountPath) ? File.ReadAllLines(AccountPath) : new string[0];
+        foreach (PurchasableItem item in bought.Distinct().Select(GetPurchasableItemById).Where(i => i != null))
+        {
+            onPurchaseComplete?.Invoke(item);
+        }
         onTransactionsRestored?.Invoke(true);
     }
 }

@@ -52,9 +52,8 @@ public class CarTests : GameTest
 	[Fact]
 	public void CarUpgradesAndBestTimesSurviveASaveAndReload()
 	{
-		Boot();
+		OpenMenu();
 		PlayerData.AddCash(1000);
-		Cars.BuyCar("1", true);
 		PlayerCar car = Cars.CurrentPlayerCar;
 		Assert.True(car.TryBuyUpgrade(UpgradeType.Engine));
 		RunFrames(1);
@@ -153,6 +152,25 @@ public class CarTests : GameTest
 		Assert.NotNull(car.upgradeStatuses[UpgradeType.Nitro].deliveryEnd);
 	}
 
+	// A delivery that ends while the game is closed waits for the next run's menu, which shows it delivered.
+	[Fact]
+	public void CarDeliveredWhileClosedIsShownWhenTheMenuOpens()
+	{
+		Boot();
+		PlayerData.AddCash(18000);
+		Cars.BuyCar("11", false);
+		Cars.GetPlayerCar("11").deliveryEnd = DateTime.UtcNow;
+		Cars.Save();
+		RunFrames(5);
+		Assert.NotNull(Cars.GetPlayerCar("11").deliveryEnd);
+		Engine.SendApplicationQuit();
+		Restart();
+
+		Program.Boot(tip => { });
+		Assert.Null(Cars.GetPlayerCar("11").deliveryEnd);
+		Assert.True(DeliveryWindow.instance.IsActive() && DeliveryWindow.instance.deliveredGroup.activeSelf);
+	}
+
 	[Fact]
 	public void BossCarPurchaseGivesTheCarOnce()
 	{
@@ -189,8 +207,7 @@ public class CarTests : GameTest
 	[Fact]
 	public void DeliveredUpgradesAreFittedUnlessSuppressed()
 	{
-		Boot();
-		Cars.BuyCar("1", true);
+		OpenMenu();
 		PlayerCar car = Cars.CurrentPlayerCar;
 		PlayerData.AddCash(100000);
 		Assert.True(car.TryBuyUpgrade(UpgradeType.Tires));

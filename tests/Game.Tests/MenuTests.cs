@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using GooglePlayGames;
 using Unibill;
 using UnityEngine;
 using Xunit;
@@ -341,6 +342,26 @@ public class MenuTests : GameTest
 		ProfileCarItem row = Assert.Single(profile.carList.GetComponentsInChildren<ProfileCarItem>());
 		Assert.Equal("Rookie Hatch", row.nameDisplay.text);
 		Assert.Equal("12.345s", row.bestTimeDisplay.text);
+	}
+
+	// After a refused sign-in, the profile's buttons sign in first, then show the services' screens.
+	[Fact]
+	public void ProfileButtonsSignInAgainThenShowAchievementsAndLeaderboards()
+	{
+		PlayGamesStandIn.RefuseSignIn();
+		MenuControl menu = OpenMenu();
+		RunFrames(30);
+		Assert.False(GameServices.IsPlayerAuthenticated());
+		menu.ShowProfile();
+
+		PlayGamesStandIn.SignInAs("Ann");
+		menu.profilePane.Invoke("AchievementsAction", 0f);
+		RunFrames(30);
+		Assert.True(GameServices.IsPlayerAuthenticated() && GameServices.CanAutoAuth);
+		Assert.Equal(1, PlayGamesStandIn.AchievementsUIShown);
+		menu.profilePane.Invoke("LeaderboardsAction", 0f);
+		RunFrames(1);
+		Assert.Equal(1, PlayGamesStandIn.LeaderboardUIShown);
 	}
 
 	[Fact]

@@ -92,21 +92,6 @@ public class OnlineTests : GameTest
         Assert.DoesNotContain(TotalCashBoard, PlayerPrefs.GetString("SavedReportScoreData"));
     }
 
-    [Fact]
-    public void LeaderboardsAskedForAfterLogOutOpenOnceSignedInAgain()
-    {
-        StartGame();
-        GameServices.LogOut();
-        Assert.False(GameServices.IsPlayerAuthenticated());
-        Assert.False(GameServices.CanAutoAuth);
-
-        GameServices.ShowLeaderboards();
-        RunFrames(30);
-
-        Assert.Equal(1, PlayGamesStandIn.LeaderboardUIShown);
-        Assert.True(GameServices.CanAutoAuth);
-    }
-
     [Theory]
     [InlineData(false, 1)]
     [InlineData(true, 0)]

@@ -329,11 +329,14 @@ public class RaceTests : GameTest
 	}
 
 	// The map's street race: its loader tells the race and a tip, hides itself once the level has
-	// loaded, and the race takes the throttle with no key pressed.
+	// loaded, and the race takes the throttle with no key pressed. The menu's ambient sound gives way
+	// to the carrier for the race and comes back after it.
 	[Fact]
 	public void StreetRaceFromTheMapShowsItsLoaderThenRaces()
 	{
 		MenuControl menu = MenuTests.OpenMenu();
+		AmbientAudio ambient = AmbientAudio.Instance;
+		Assert.True(ambient.ambientSource.GetComponent<AudioSource>().isPlaying);
 		menu.ShowMap();
 		menu.mapPane.Invoke("RookieAction", 0f);
 		RunFrames(2);
@@ -351,6 +354,11 @@ public class RaceTests : GameTest
 		Assert.False(ui.input.IsActive());
 		Assert.True(Engine.RunUntil(() => ui.input.IsActive() && !RaceLoader.instance, Frame, 120));
 		Launch();
+		Assert.True(ambient.carrierSource.Volume == 1f && !ambient.ambientSource.GetComponent<AudioSource>().isPlaying);
+		RunRace();
+		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", Frame, 600));
+		RunFrames(120, Frame);
+		Assert.True(ambient.ambientSource.Volume == 1f && !ambient.carrierSource.GetComponent<AudioSource>().isPlaying);
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Unibill;
 using UnityEngine;
@@ -129,23 +130,37 @@ public class ShopTests : GameTest
 		Assert.Equal(special.referenceCost, StoreManager.totalPurchasedCost);
 	}
 
+	// The store account outlives the saves: restoring from the options gives back its unlimited fuel,
+	// not a consumable, counts no new purchase, and later purchases still count.
 	[Fact]
-	public void RestoringPurchasesRestoresNothingAndLaterPurchasesStillCount()
+	public void RestoreFromTheOptionsGivesBackTheAccountsUnlimitedFuel()
 	{
-		StartGame();
+		MenuControl menu = MenuTests.OpenMenu();
+		menu.ShowOptions();
+		menu.optionsPane.Invoke("RestoreAction", 0f);
+		RunFrames(1);
+		Assert.False(PlayerData.UnlimitedFuel || PlayerData.PremiumMode);
+
 		UnibillStandIn.PayPurchases = true;
+		StoreManager.PurchaseItem("unlimited_fuel");
+		StoreManager.PurchaseItem("cash_1");
+		Engine.SendApplicationQuit();
+		foreach (string path in Directory.GetFileSystemEntries(dataPath).Where(p => Path.GetFileName(p) != "UnibillAccount.txt"))
+			if (File.Exists(path)) File.Delete(path); else Directory.Delete(path, true);
+		Restart();
+
+		menu = MenuTests.OpenMenu();
 		int cash = PlayerData.Cash;
-
-		StoreManager.RestorePurchases();
-
-		Assert.Equal(cash, (int)PlayerData.Cash);
-		Assert.False(PlayerData.FuelTankExtension);
 		Assert.False(PlayerData.UnlimitedFuel);
-		Assert.False(PlayerData.PremiumMode);
+		menu.ShowOptions();
+		menu.optionsPane.Invoke("RestoreAction", 0f);
+		RunFrames(1);
+		Assert.True(PlayerData.UnlimitedFuel);
+		Assert.Equal(cash, (int)PlayerData.Cash);
 		Assert.Equal(0, GameSessionInfo.iapsBought);
 
+		UnibillStandIn.PayPurchases = true;
 		StoreManager.PurchaseItem("cash_1");
-
 		Assert.Equal(1, GameSessionInfo.iapsBought);
 		Assert.Equal(Shop.items["cash_1"].referenceCost, StoreManager.totalPurchasedCost);
 	}

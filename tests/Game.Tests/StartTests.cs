@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class StartTests : GameTest
 {
@@ -22,9 +23,12 @@ public class StartTests : GameTest
         Assert.True(MenuControl.instance.initialNameWindow.IsActive());
         Assert.NotNull(Menu.PlayerInfo.InfoBar.instance);
 
+        TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
+        Engine.SendApplicationQuit();
         Restart();
         Program.Boot(tips.Add);
         Assert.Equal(2, GameSessionInfo.sessionNumber);
-        Assert.NotNull(MenuControl.instance);
+        Assert.False(MenuControl.instance.initialNameWindow.IsActive());
+        Assert.Equal(PaneType.Main, Object.FindObjectOfType<Pane>().type);
     }
 }
