@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The career map of one unlocked tier, the highest at first: its street races by rank, its ranking
-/// ladder in the RankingWindow, whose button runs the tier's next ranking race, and its current boss
-/// in the boss box. Every race starts through MenuControl.GoRace.
+/// The career map of one unlocked tier, the highest at first: its street races by rank, its modified
+/// race, its ranking ladder in the RankingWindow, whose button runs the tier's next ranking race, and
+/// its current boss in the boss box. Every race starts through MenuControl.GoRace.
 /// </summary>
 public class MapPane : Pane
 {
@@ -71,6 +71,11 @@ public class MapPane : Pane
 	void RookieAction()
 	{
 		MenuControl.instance.GoRace(Data.zoneRaceGroup.GetRace(ZoneRaceData.Rank.Rookie));
+	}
+
+	void ModifiedAction()
+	{
+		MenuControl.instance.GoRace(Data.modifiedRace);
 	}
 
 	/// <summary>

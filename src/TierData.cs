@@ -1,8 +1,8 @@
 using System.Xml.Serialization;
 
 /// <summary>
-/// One of the five tiers: its street, ranking and boss races and the time margins that rate a
-/// car's difficulty there.
+/// One of the five tiers: its street, modified, ranking and boss races and the time margins that
+/// rate a car's difficulty there.
 /// </summary>
 public class TierData
 {
@@ -15,6 +15,9 @@ public class TierData
 
 	[XmlElement("zone")]
 	public ZoneRaceGroup zoneRaceGroup;
+
+	[XmlElement("modified")]
+	public ModifiedRaceData modifiedRace;
 
 	[XmlElement("ranking")]
 	public InfluenceRaceGroup influenceRaceGroup;
@@ -30,6 +33,7 @@ public class TierData
 		zoneRaceGroup.Tier = influenceRaceGroup.Tier = bossRaceGroup.Tier = tier;
 		foreach (RaceData race in zoneRaceGroup.races)
 			race.Tier = tier;
+		modifiedRace.Tier = tier;
 
 		for (int i = 0; i < influenceRaceGroup.races.Length; i++)
 		{

@@ -48,6 +48,7 @@ public class CareerTests : GameTest
 	// The menu as it opens after the race.
 	static MenuControl OpenMenu()
 	{
+		Object.Instantiate(Resources.Load<Menu.PlayerInfo.InfoBar>("Prefabs/InfoBar"));
 		MenuControl menu = Object.Instantiate(Resources.Load<MenuControl>("Prefabs/Menu"));
 		menu.resultsPane = Object.Instantiate(Resources.Load<ResultsPane>("Prefabs/ResultsPane"));
 		foreach (ResultsRacerInfo info in new[] { menu.resultsPane.playerDisplay, menu.resultsPane.opponentDisplay })
@@ -92,6 +93,55 @@ public class CareerTests : GameTest
 		RunFrames(2);
 		Assert.Equal(cash + paid, (int)PlayerData.Cash);
 		Assert.Equal(1, RaceManager.Instance.TotalStreetRacesCompleted);
+	}
+
+	// A car rated over the modified race's limit is fitted down in the quick upgrades window, races on
+	// those levels, and has its own upgrades back once the race, counted as modified, is over.
+	[Fact]
+	public void ModifiedRaceFromTheMapRacesOnQuickUpgradesThenRestoresTheCar()
+	{
+		Boot();
+		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
+		CarManager.Instance.BuyCar("1", true);
+		PlayerCar car = CarManager.Instance.CurrentPlayerCar;
+		foreach (UpgradeType type in PlayerCar.UpgradeTypes)
+		{
+			car.upgradeStatuses[type].UnlockedLevel = 3;
+			car.SetUsedUpgradeStage(type, 3);
+		}
+		MenuControl menu = Object.Instantiate(Resources.Load<MenuControl>("Prefabs/Menu"));
+		QuickUpgradesWindow window = menu.quickUpgradesWindow;
+		window.slots = Enumerable.Range(0, 7).Select(i => new GameObject("Slot").transform).ToArray();
+		window.dots = Enumerable.Range(0, 7).Select(i => new GameObject("Dot").transform).ToArray();
+		RunFrames(2);
+		RaceData race = RaceManager.Instance.GetTierData(1).modifiedRace;
+		Assert.True(car.GetParams().Rating > race.opponent.rating);
+
+		menu.ShowMap();
+		menu.mapPane.Invoke("ModifiedAction", 0f);
+		RunFrames(1);
+		Assert.True(window.IsActive() && Race.current == null);
+		Assert.Equal(0f, window.raceButton.animator.speed);
+		foreach (UpgradeType type in PlayerCar.UpgradeTypes)
+			window.items[type][0].Invoke("ClickAction", 0f);
+		RunFrames(1);
+		Assert.Equal(1f, window.raceButton.animator.speed);
+
+		window.Invoke("RaceAction", 0f);
+		RunFrames(1);
+		Assert.Same(race, Race.current.raceData);
+		Assert.True(Race.current.playerCarParams.Rating <= race.opponent.rating);
+		Assert.NotNull(RaceLoader.instance);
+
+		Race.current.SetPlayerResult(new Race.Result { timeMillis = 15000 });
+		Race.current.SetOpponentResult(new Race.Result { timeMillis = 16000 });
+		SceneManager.LoadScene("Menu");
+		menu = OpenMenu();
+		Assert.Equal(1, RaceManager.Instance.TotalModifiedRacesCompleted);
+		Assert.Equal(0, car.GetParams().upgradeLevels.engine);
+		menu.resultsPane.PrepareToHide();
+		menu.GoBack();
+		Assert.Equal(3, car.GetParams().upgradeLevels.engine);
 	}
 
 	[Fact]

@@ -68,7 +68,7 @@ public class DataTests : GameTest
                 Assert.NotNull(car.GetEngineProfile(level));
         }
 
-        var races = data.tiers.SelectMany(t => t.zoneRaceGroup.races.Concat(t.influenceRaceGroup.races).Concat(t.bossRaceGroup.races))
+        var races = data.tiers.SelectMany(t => t.zoneRaceGroup.races.Concat(t.influenceRaceGroup.races).Concat(t.bossRaceGroup.races).Append(t.modifiedRace))
             .Concat(data.dailyRaces).Concat(data.tutorialRaces);
         foreach (RaceData race in races.Where(r => r.opponent != null))
             Assert.NotNull(data.GetCar(race.opponent.carParams.id));

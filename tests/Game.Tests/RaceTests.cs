@@ -396,6 +396,36 @@ public class RaceTests : GameTest
 		Assert.True(car.GearNum == 2 && Time.timeScale == 1f);
 	}
 
+	// The tutorial's opponent race, in the car that it gives: at third gear the nitro prompt holds the
+	// race, shifting too, until the nitro is fired.
+	[Fact]
+	public void TutorialOpponentRaceHoldsAtThirdGearUntilTheNitroIsFired()
+	{
+		NewRace();
+		TutorialManager.Instance.Step = TutorialStep.InitialOpponentRace;
+		RaceData tutorial = TutorialManager.Instance.GetDueRace();
+		Race.SetNew(tutorial, tutorial.playerCar);
+		StartLevel();
+		Launch();
+		Car car = control.player.car;
+		for (int frame = 0; car.GearNum < 3; frame++)
+		{
+			Assert.True(frame < 3000);
+			float lastAngle = ArrowAngle();
+			Engine.RunFrame(Frame);
+			if (lastAngle > PerfectAngle() && ArrowAngle() <= PerfectAngle())
+				Tap(ShiftFinger, ui.gearUp);
+		}
+		Assert.True(ui.GetComponentInChildren<RaceTutorialElements>().nitro.activeSelf && Time.timeScale == 0f);
+		Tap(ShiftFinger, ui.gearUp);
+		Assert.Equal(3, car.GearNum);
+
+		Tap(NitroFinger, ui.nitroButton);
+		Assert.True(car.NitroOn && Time.timeScale == 1f && !ui.GetComponentInChildren<RaceTutorialElements>().nitro.activeSelf);
+		RunFrames(60, Frame);
+		Assert.True(car.ShiftUp());
+	}
+
 	// The first touch after the loader hides lands on the skip button, not the throttle: the intro
 	// ends at its last camera and only then can the car be revved.
 	[Fact]
