@@ -196,13 +196,16 @@ public class Car : MonoBehaviour
 		drive.StartNitro();
 	}
 
+	// The gear and nitro as the last tick in gear left them; the launch into first is no shift.
+	int lastGear = 1;
+	bool lastNitro;
+
 	/// <summary>
-	/// A race tick: the engine, then the model, sounds and effects for what changed in it.
+	/// A race tick: the engine, then the model, sounds and effects for what changed since the last
+	/// tick, the driver's shifts and nitro between ticks among it.
 	/// </summary>
 	public void Tick(float deltaTime, float raceTime)
 	{
-		int lastGear = GearNum;
-		bool lastNitro = NitroOn;
 		Tick(deltaTime);
 
 		if (GearNum == 0)
@@ -233,6 +236,8 @@ public class Car : MonoBehaviour
 			model.NitroDisabled();
 			nitroSound.Stop();
 		}
+		lastGear = GearNum;
+		lastNitro = NitroOn;
 	}
 
 	/// <summary>

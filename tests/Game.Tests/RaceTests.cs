@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -191,7 +194,20 @@ public class RaceTests : GameTest
 		Launch();
 		Assert.Equal(Car.ShiftType.Perfect, car.GetStartShiftType());
 
-		RunRace();
+		// The model and sounds follow the shifts and the nitro made between the car's ticks.
+		CarModel model = car.GetComponentInChildren<CarModel>();
+		var slots = (List<float>)typeof(CarModelAnimation)
+			.GetField("vals", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(model.animData);
+		ParticleSystem[] flames = model.GetComponentsInChildren<ParticleSystem>();
+		AudioSource nitroSound = car.nitroSound.GetComponent<AudioSource>();
+		bool flamed = false, stopped = false;
+		RunRace(() => {
+			flamed |= flames.All(f => f.isPlaying) && nitroSound.isPlaying;
+			stopped |= flamed && !car.NitroOn && !nitroSound.isPlaying && !flames.Any(f => f.isPlaying);
+		});
+		// The rev slot, then one animation slot for the start, each shift and the nitro.
+		Assert.Equal(1 + 1 + (car.GearNum - 1) + 1, slots.Count);
+		Assert.True(flamed && stopped && car.shiftSound.GetComponent<AudioSource>().isPlaying);
 
 		Race race = Race.current;
 		Race.Result player = race.playerResult, opponent = race.opponentResult;
