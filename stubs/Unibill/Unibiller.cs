@@ -124,7 +124,7 @@ public class Unibiller
     public static void restoreTransactions()
     {
         string[] bought = File.Exists(AccountPath) ? File.ReadAllLines(AccountPath) : new string[0];
-        foreach (PurchasableItem item in bought.Distinct().Select(GetPurchasableItemById).Where(i => i != null))
+        foreach (PurchasableItem item in bought.Distinct().Select(GetPurchasableItemById))
         {
             onPurchaseComplete?.Invoke(item);
         }
