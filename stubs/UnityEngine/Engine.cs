@@ -854,8 +854,8 @@ namespace UnityEngine
 
         /// <summary>
         /// The blank stand-in for a prefab that is not shipped: an asset object carrying the component, whose
-        /// serialized fields that reference objects hold blank placeholders of their types (a few for an array),
-        /// or the object above them that has that type. Its objects are blank imported models: each carries a
+        /// serialized fields that reference objects hold blank placeholders of their types (a few for an array,
+        /// or as many as the prefab holds), or the object above them that has that type. Its objects are blank imported models: each carries a
         /// MeshFilter with a blank mesh, a MeshRenderer (unless it holds another renderer) and an Animator.
         /// </summary>
         internal static GameObject PlaceholderPrefab(string path, Type componentType)
@@ -889,14 +889,21 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(c.GetType()))
             {
                 Type ft = f.FieldType;
+                string key = c.GetType().Name + "." + f.Name;
                 if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                 {
-                    Array array = Array.CreateInstance(ft.GetElementType(), 3);
+                    Array array = Array.CreateInstance(ft.GetElementType(), arraySizes.TryGetValue(key, out int size) ? size : 3);
                     for (int i = 0; i < array.Length; i++)
                     {
                         array.SetValue(Placeholder(ft.GetElementType(), c, f, f.Name + i, holders), i);
                     }
                     f.SetValue(c, array);
+                }
+                else if (sharedObjects.Contains(key))
+                {
+                    Transform shared = holders[0].transform.Find(f.Name);
+                    f.SetValue(c, shared != null ? shared.gameObject.GetComponent(ft) : Placeholder(ft, holders[0], f, f.Name, holders));
+                    holders[0].transform.Find(f.Name).gameObject.SetActiveSilently(false);
                 }
                 else if (typeof(Object).IsAssignableFrom(ft) && f.GetValue(c) == null)
                 {
@@ -905,6 +912,17 @@ namespace UnityEngine
             }
             holders.Remove(c);
         }
+
+        // The arrays of the game's prefabs that hold more than three entries, by holder type and field.
+        static readonly Dictionary<string, int> arraySizes = new Dictionary<string, int>
+        {
+            { "QuickUpgradesWindow.slots", 7 }, { "QuickUpgradesWindow.dots", 7 }, { "RankingWindow.items", 5 },
+            { "ShiftButton.pressedSprites", 4 }, { "ShiftButton.releasedSprites", 4 }, { "ShiftButton.glowSprites", 4 }
+        };
+
+        // Fields of the game's prefabs that name one object of the prefab, by holder type and field: it sits under
+        // the prefab's root and is inactive until something shows it.
+        static readonly HashSet<string> sharedObjects = new HashSet<string> { "DealerPane.deliveryWindow", "UpgradePane.deliveryWindow" };
 
         // The objects that the game's prefabs hold as sprites, by holder type and field: they carry a SpriteRenderer.
         static readonly HashSet<string> spriteObjects = new HashSet<string> { "DailyListItem.bustedObject", "TierBossProgressIndicator.lockpads" };

@@ -89,13 +89,6 @@ public class CarTests : GameTest
 		Unlock(car, 3);
 		int rating = car.GetParams().Rating;
 		var window = Spawn<QuickUpgradesWindow>("Prefabs/QuickUpgradesWindow");
-		window.slots = new Transform[7];
-		window.dots = new Transform[7];
-		for (int i = 0; i < 7; i++)
-		{
-			window.slots[i] = new GameObject("Slot").transform;
-			window.dots[i] = new GameObject("Dot").transform;
-		}
 		window.SetReqRating(rating - 10);
 		window.SetTargetTime(car.GetParams().GetSimTime() + 600, 1);
 		window.Show();
@@ -152,6 +145,33 @@ public class CarTests : GameTest
 		Assert.NotNull(car.upgradeStatuses[UpgradeType.Nitro].deliveryEnd);
 	}
 
+	// The dealer and the upgrades pane share the menu's one delivery window, closed until a car bought
+	// at the dealer asks about its delivery over the dealer.
+	[Fact]
+	public void BuyingATierTwoCarAsksAboutItsDeliveryOverTheDealer()
+	{
+		Boot();
+		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
+		Cars.BuyCar("1", true);
+		BossRaceGroup bosses = RaceManager.Instance.GetTierData(1).bossRaceGroup;
+		bosses.CurrentTotalStep = bosses.races.Length - 1;
+		RaceManager.Instance.RaceCompleted(bosses.GetCurrentRace(), true);
+		MenuControl menu = Spawn<MenuControl>("Prefabs/Menu");
+		RunFrames(2);
+		Assert.Same(menu.dealerPane.deliveryWindow, DeliveryWindow.instance);
+		Assert.False(DeliveryWindow.instance.IsActive());
+
+		PlayerData.AddCash(18000);
+		menu.ShowPane(PaneType.CarShop, false);
+		RunFrames(10);
+		Press(menu.dealerPane.filterParent.GetComponentsInChildren<ButtonListItem>()[1]);
+		menu.dealerPane.Invoke("BuyAction", 0f);
+		RunFrames(1);
+		Assert.NotNull(Cars.GetPlayerCar("11").deliveryEnd);
+		Assert.Same(DeliveryWindow.instance, Object.FindObjectOfType<DeliveryWindow>());
+		Assert.True(DeliveryWindow.instance.confirmationGroup.activeSelf);
+	}
+
 	// A delivery that ends while the game is closed waits for the next run's menu, which shows it delivered.
 	[Fact]
 	public void CarDeliveredWhileClosedIsShownWhenTheMenuOpens()
@@ -168,7 +188,8 @@ public class CarTests : GameTest
 
 		Program.Boot(tip => { });
 		Assert.Null(Cars.GetPlayerCar("11").deliveryEnd);
-		Assert.True(DeliveryWindow.instance.IsActive() && DeliveryWindow.instance.deliveredGroup.activeSelf);
+		Assert.Same(DeliveryWindow.instance, Object.FindObjectOfType<DeliveryWindow>());
+		Assert.True(DeliveryWindow.instance.deliveredGroup.activeSelf);
 	}
 
 	[Fact]

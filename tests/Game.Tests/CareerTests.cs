@@ -50,10 +50,6 @@ public class CareerTests : GameTest
 	{
 		Object.Instantiate(Resources.Load<Menu.PlayerInfo.InfoBar>("Prefabs/InfoBar"));
 		MenuControl menu = Object.Instantiate(Resources.Load<MenuControl>("Prefabs/Menu"));
-		menu.resultsPane = Object.Instantiate(Resources.Load<ResultsPane>("Prefabs/ResultsPane"));
-		foreach (ResultsRacerInfo info in new[] { menu.resultsPane.playerDisplay, menu.resultsPane.opponentDisplay })
-			info.divider.gameObject.AddComponent<MeshRenderer>();
-		menu.rankingWindow.items = Enumerable.Range(0, 5).Select(i => Object.Instantiate(Resources.Load<RankingWindowItem>("Prefabs/RankingWindowItem"))).ToArray();
 		RunFrames(2);
 		return menu;
 	}
@@ -111,8 +107,6 @@ public class CareerTests : GameTest
 		}
 		MenuControl menu = Object.Instantiate(Resources.Load<MenuControl>("Prefabs/Menu"));
 		QuickUpgradesWindow window = menu.quickUpgradesWindow;
-		window.slots = Enumerable.Range(0, 7).Select(i => new GameObject("Slot").transform).ToArray();
-		window.dots = Enumerable.Range(0, 7).Select(i => new GameObject("Dot").transform).ToArray();
 		RunFrames(2);
 		RaceData race = RaceManager.Instance.GetTierData(1).modifiedRace;
 		Assert.True(car.GetParams().Rating > race.opponent.rating);

@@ -313,7 +313,6 @@ public class MenuTests : GameTest
 	{
 		MenuControl menu = OpenMenu();
 		RankingWindow window = menu.rankingWindow;
-		window.items = Enumerable.Range(0, 5).Select(i => Object.Instantiate(window.items[0])).ToArray();
 		RaceManager.Instance.SetStep(RaceVariant.Influence, 1, 2);
 		RaceData next = RaceManager.Instance.GetTierData(1).influenceRaceGroup.races[2];
 		menu.ShowMap();

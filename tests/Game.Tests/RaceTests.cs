@@ -68,7 +68,6 @@ public class RaceTests : GameTest
 		control.ui = ui;
 		ui.input.cam.orthographic = true;
 		ui.input.cam.transform.position = new Vector3(0f, 0f, -10f);
-		ui.gearUp.pressedSprites = ui.gearUp.releasedSprites = ui.gearUp.glowSprites = new Sprite[4];
 		ui.pauseWindow.SetActive(false);
 		Button(ui.throttle, -6f);
 		Button(ui.gearUp, 6f, ui, "GearUpAction");
