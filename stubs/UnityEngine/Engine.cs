@@ -855,8 +855,9 @@ namespace UnityEngine
         /// <summary>
         /// The blank stand-in for a prefab that is not shipped: an asset object carrying the component, whose
         /// serialized fields that reference objects hold blank placeholders of their types (a few for an array,
-        /// or as many as the prefab holds), or the object above them that has that type. Its objects are blank imported models: each carries a
-        /// MeshFilter with a blank mesh, a MeshRenderer (unless it holds another renderer) and an Animator.
+        /// or as many as the prefab holds), or the object above them that has that type. Its objects are blank
+        /// imported models: each carries a MeshFilter with a blank mesh, a MeshRenderer (unless it holds another
+        /// renderer) and an Animator.
         /// </summary>
         internal static GameObject PlaceholderPrefab(string path, Type componentType)
         {
