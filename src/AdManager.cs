@@ -13,8 +13,6 @@ public class AdManager : AdManagerBase<AdManager>
 	const string RewardedVideoId = "ca-app-pub-3940256099942544/5224354917";
 	const string NativeAdId = "/21775744923/example/native";
 
-	bool rewardPending;
-
 	public void Init()
 	{
 		RewardedVideoClosedEvent += RewardedVideoFinished;
@@ -48,7 +46,7 @@ public class AdManager : AdManagerBase<AdManager>
 
 	public static void ShowRewardedVideo()
 	{
-		Instance.rewardPending = Instance.TryShowRewardedVideo();
+		Instance.TryShowRewardedVideo();
 	}
 
 	/// <summary>
@@ -60,12 +58,10 @@ public class AdManager : AdManagerBase<AdManager>
 		return AdsEnabled && TryShowGameInterstitial();
 	}
 
-	// The base raises this for the reward and again for the close, so the refill is paid once per video shown.
 	void RewardedVideoFinished(bool rewardEarned)
 	{
-		if (rewardEarned && rewardPending)
+		if (rewardEarned)
 		{
-			rewardPending = false;
 			PlayerData.RefillFuel();
 		}
 	}

@@ -285,9 +285,8 @@ public class CarModel : MonoBehaviour {
         }
       }
 
-      // Scrolls the reflection using fixedDeltaTime scaled by timeScale rather than deltaTime; the
-      // rate is envSpeed / 15 per second in the opposite direction.
-      envTimer += Time.fixedDeltaTime * -envSpeed * Time.timeScale / 15;
+      // Scrolls the reflection at envSpeed / 15 per second in the opposite direction.
+      envTimer += Time.deltaTime * -envSpeed / 15;
       Quaternion q = Quaternion.Euler(envTimer * 5, 180, 0);
       Matrix4x4 tempEnv = new Matrix4x4(); //predefine Trans & Rotate Matrix for each frame
       tempEnv.SetTRS(Vector3.zero, q, new Vector3(1f, 1f, 1f));
@@ -437,8 +436,8 @@ public class CarModel : MonoBehaviour {
 
 #region Editor
   /// <summary>
-  /// Editor setup: collects Body_ renderers, finds the wheels, and moves every child without
-  /// "Wheel" in its name under a "car" body group.
+  /// Editor setup: collects Body_ renderers, finds the wheels, and moves every other child without
+  /// "wheel" in its name, in any case, under a "car" body group.
   /// </summary>
   void Reset() {
     colorableRenderers = GetComponentsInChildren<Renderer>(true).Where(r => r.name.Contains("Body_")).ToArray();
@@ -456,7 +455,7 @@ public class CarModel : MonoBehaviour {
     }
 
     foreach (var child in transform.Cast<Transform>().ToArray()) {
-      if (!child.name.Contains("Wheel")) {
+      if (child != bodyGroup && !child.name.ToLower().Contains("wheel")) {
         child.parent = bodyGroup;
       }
     }

@@ -241,8 +241,8 @@ public class CarShowcase : MonoBehaviour
         var frontWheelLAnimator = carModel.frontWheelL.gameObject.GetComponent<Animator>();
         frontWheelLAnimator.enabled = false;
 
-        carModel.frontWheelR.rotation = Quaternion.Euler(new Vector3(0, -20, 0));
-        carModel.frontWheelL.rotation = Quaternion.Euler(new Vector3(0, -20, 0));
+        carModel.frontWheelR.localRotation = Quaternion.Euler(new Vector3(0, -20, 0));
+        carModel.frontWheelL.localRotation = Quaternion.Euler(new Vector3(0, -20, 0));
     }
 
     public void ShowCurrentPlayerCar()

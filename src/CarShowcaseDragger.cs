@@ -44,8 +44,8 @@ public class CarShowcaseDragger : Touchable
 
         Vector2 delta = (Vector2)Input.mousePosition - lastTouchPos;
 
-        delta.x /= normalizationFactor.x;
-        delta.y /= normalizationFactor.y;
+        delta.x *= normalizationFactor.x;
+        delta.y *= normalizationFactor.y;
 
         carShowcase.Dragged(delta);
 

@@ -326,7 +326,8 @@ public static class GameServices {
     }
 
     public static void TryReportTimeAndDistance(int time, int tier, string carId, RaceDistance distance, float totalDistance, bool overallBest) {
-        // Tiers outside 1 to 5 or non-quarter races report to the placeholder leaderboard.
+        // Tiers outside 1 to 5 or non-quarter races have no time leaderboard, so their time is
+        // not reported.
         var leaderboardID = LeaderboardID.empty_id;
 
         if (distance == RaceDistance.Quarter) {
@@ -337,7 +338,7 @@ public static class GameServices {
             if (tier == 5) { leaderboardID = LeaderboardID.Tier_5_BestTimeQuarterMile; }
         }
 
-        ReportScore(leaderboardID, time, true);
+        if (leaderboardID != LeaderboardID.empty_id) { ReportScore(leaderboardID, time, true); }
         // Distance is stored in hundredths, e.g. 12.34 becomes 1234; Convert.ToInt32 rounds, and
         // very large distances overflow and throw.
         ReportScore(LeaderboardID.TotalDistance, Convert.ToInt32(totalDistance * 100), false);

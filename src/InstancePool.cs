@@ -18,7 +18,7 @@ public class InstancePool : Pool
         if (anchor == null)
             anchor = this.transform;
 
-        poolItems.Capacity = size;
+        poolItems.Capacity = Mathf.Max(size, poolItems.Count);
         prefabCount = prefabs.Length;
         // Only tops up from the current count, so existing items are kept and a size below the
         // count adds nothing.

@@ -397,15 +397,13 @@ public class MenuControl : MonoBehaviour, IEscapeBackable
 	}
 
 	/// <summary>
-	/// Awards one pending level, saves it (AwardLevel does not) and shows it; closing the popup
-	/// awards and shows the next.
+	/// Awards one pending level and shows it; closing the popup awards and shows the next.
 	/// </summary>
 	public void AwardPendingLevels()
 	{
 		if(PlayerData.IsLevelPending())
 		{
 			PlayerLevelData levelData = PlayerData.AwardLevel();
-			PlayerData.Save();
 			Popup popup = PopupManager.GetCleanPopup();
 			popup.Init(AwardPendingLevels);
 			popup.SetLabel("popup_level_up_label");

@@ -457,8 +457,9 @@ public static class PlayerData
             if (data.refillFuel)
                 RefillFuel();
 
-            // Nothing is saved here; persistence relies on the next Save call.
+            // Saved with the new level, as a refill above saved the reduced XP.
             Level++;
+            Save();
             EventExtensions.EventExtensions.Fire(ChangedEvent);
 
             return data;

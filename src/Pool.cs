@@ -26,8 +26,8 @@ public class Pool : MonoBehaviour
 
     public virtual void Init(int size)
     {
-        // List capacity below the current count throws ArgumentOutOfRangeException.
-        poolItems.Capacity = size;
+        // Capacity never goes below the current count, which List would refuse.
+        poolItems.Capacity = Mathf.Max(size, poolItems.Count);
         Init();
     }
     //Method for initializing the pooled items

@@ -62,10 +62,11 @@ public class Race
     public static void SetRestart()
     {
         // Rebuilds from the same data and car, so results, forfeit and boost flags are reset to
-        // defaults.
+        // defaults; the rating override is kept.
         Race tempRace = current;
 
         SetNew(tempRace.raceData, tempRace.playerCarParams);
+        current.playerRatingOverride = tempRace.playerRatingOverride;
     }
 
     public void SetState(RaceState state)

@@ -70,13 +70,14 @@ public class RaceCameraTweens : MonoBehaviour
 		public void StartAnim(float time, AnimationCurve curve, float factor = 1.0f)
 		{
 			// Each shift adds a new pulse instead of restarting one, so quick shifts stack; the
-			// pulse stays in the list since no completion handler is attached.
+			// pulse leaves the list when its tween completes.
 			var valPair = new ValPair();
 			valPair.factor = factor;
+			valPair.Setup(RemoveCompleted);
 
 			this.vals.Add(valPair);
 
-			DOTween.To(valPair.Anim, 0.0f, 1.0f, time).SetEase(curve).SetUpdate(UpdateType.Late);
+			DOTween.To(valPair.Anim, 0.0f, 1.0f, time).SetEase(curve).SetUpdate(UpdateType.Late).OnComplete(valPair.Completed);
 		}
 
 		public void Tick()
@@ -187,6 +188,11 @@ public class RaceCameraTweens : MonoBehaviour
 		closeFactorRegainTween.Pause();
 
 		closeFactorRegainTween.SetAutoKill(false);
+	}
+
+	private void OnDestroy()
+	{
+		closeFactorRegainTween.Kill();
 	}
 
 	public float nitroFactor = 1.0f;

@@ -60,8 +60,8 @@ public class RaceEndCamera : MonoBehaviour {
 
 	void Animate() {
 		if(!target) {
-			// Chosen once and then fixed; the car with the lower z is picked.
-			target = playerOnly ? player : (player.position.z < opponent.position.z ? player : opponent);
+			// Chosen once and then fixed; the lead car, with the higher z, is picked.
+			target = playerOnly ? player : (player.position.z > opponent.position.z ? player : opponent);
 		}
 		float distance = GetDistance(target);
         // Clamped distance maps to 0..1: -minDistance gives 0, at the end point 0.5, and

@@ -689,6 +689,7 @@ public class RaceUI : MonoBehaviour, IEscapeBackable
     void OnDestroy()
     {
         EscapeButtonHandler.Deregister(this);
+        flashTween.Kill();
     }
 
     void SkipIntroAction()

@@ -33,7 +33,7 @@ public class RacerInfoBadge : MonoBehaviour {
 	}
 
 	public void SetForCriminal(int index) {
-		tierPic.sprite = MenuSprites.Instance.policeBadge;
+		tierPic.sprite = MenuSprites.Instance.dailyCharacters[index];
 	}
 
 	public void SetForBoss(Sprite sprite) {

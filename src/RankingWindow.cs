@@ -58,6 +58,7 @@ public class RankingWindow : Window, IEscapeBackable
         other.trophyDisplay.sprite = tempTrophy;
 
         other.underlay.sprite = inactiveBG;
+        other.underlay.color = inactiveBGColor;
 
         items[playerItemIndex - 1] = player;
         items[playerItemIndex] = other;

@@ -65,7 +65,7 @@ public class ResultsButtonGroup : MonoBehaviour {
 				ShowIAP();
 			}
 		} else if (!playerWon) {
-			if (playerMillis / opponentMillis > 0.95f || playerCarIsFullyUpgraded) {
+			if ((float)opponentMillis / playerMillis > 0.95f || playerCarIsFullyUpgraded) {
 				// Boost is offered only when no mechanic races remain; the return keeps the
 				// upgrade offer from replacing it.
 				if (variant != RaceVariant.Daily && PlayerData.MechanicRaces <= 0) {

@@ -116,9 +116,8 @@ public class ResultsCarAnim : MonoBehaviour {
 					opponentAnimatorBWR.Play("drive_winlose_wheel_Back_R");
 				}
 			}
-			// After 6 s the opponent box moves down 20 units over 1 s; the target comes from world
-			// y but is applied as local y.
-			opponentBox.transform.DOLocalMoveY(opponentBox.transform.position.y - 20, 1).SetDelay(6);
+			// After 6 s the opponent box moves down 20 units over 1 s.
+			opponentBox.transform.DOLocalMoveY(opponentBox.transform.localPosition.y - 20, 1).SetDelay(6);
 			
 		} else {
 			SetActive(false);

@@ -62,7 +62,7 @@ public class ResultsPane : Pane  {
 
 		// If the skip collider is still up, the animation is still running and input stays
 		// suppressed; otherwise input opens again.
-		MenuControl.InputSuppressed = !skipCollider.activeSelf;
+		MenuControl.InputSuppressed = skipCollider.activeSelf;
 	}
 
 	protected override void WillHide()

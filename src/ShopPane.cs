@@ -35,16 +35,23 @@ public class ShopPane : Pane {
 		cashPage.InitItems(shopData.GetItemsByType(CurrencyType.Cash));
 		premiumPage.InitItems(shopData.GetItemsByType(CurrencyType.Premium));
 
-		// The lambda is never removed, so the handler lasts as long as TapjoyManager holds it.
-		TapjoyManager.actionCanShowOffer += () => {
-			freeGoldWindow.SetActive(TapjoyManager.CanShowOffers());
-		};
+		TapjoyManager.actionCanShowOffer += CanShowOfferChanged;
 
 		mainWindow.SetActive(false);
 		cashWindow.SetActive(false);
 		premiumWindow.SetActive(false);
 	}
 	
+	void CanShowOfferChanged()
+	{
+		freeGoldWindow.SetActive(TapjoyManager.CanShowOffers());
+	}
+
+	void OnDestroy()
+	{
+		TapjoyManager.actionCanShowOffer -= CanShowOfferChanged;
+	}
+
 	public void ForceWindow(CurrencyType currencyType)
 	{
 		if (currencyType == CurrencyType.Cash)

@@ -16,8 +16,8 @@ public class TouchRotator : MonoBehaviour {
 
     private void Update() {
         if (autoOn) {
-            // Applied per frame, not per second, so the spin speed follows the frame rate.
-            ChangeRotBy(autoSpeed);
+            // autoSpeed is in degrees per second.
+            ChangeRotBy(autoSpeed * Time.deltaTime);
         }
     }
 

@@ -332,6 +332,17 @@ public class CarTests : GameTest
 		Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(cars, item => item.itemId));
 		Press(cars[1]);
 		Assert.Equal("2", Cars.CurrentPlayerCarId);
+
+		// A drag across the 1280 pixel screen counts as scaled to the 1024 pixel reference.
+		CarShowcase showcase = menu.garagePane.showcase;
+		var dragger = new GameObject("Dragger").AddComponent<CarShowcaseDragger>();
+		dragger.carShowcase = showcase;
+		Engine.SetMouse(new Vector2(600f, 300f), true);
+		dragger.OnTouchDown();
+		Engine.SetMouse(new Vector2(700f, 300f), true);
+		float speed = showcase.rotationSpeed.x;
+		dragger.OnTouchDrag();
+		Assert.Equal(80f * showcase.rotationSpeedFactor * Time.deltaTime, showcase.rotationSpeed.x - speed, 3);
 	}
 
 	[Fact]

@@ -71,8 +71,16 @@ public class CareerTests : GameTest
 		int baseCash = won ? street.winReward.Cash : street.loseReward.Cash;
 		int paid = baseCash + 2 * street.idealShiftCashBonus + street.idealStartCashBonus + (won ? 20 : 0);
 
-		MenuControl menu = OpenResults(street, won);
+		// The results show past the tutorial, with the dream car as the current car.
+		TutorialManager.Instance.Step = TutorialStep.TutorialFinished;
+		SetRace(street, won);
+		CarManager.Instance.BuyCar("51", true);
+		CarManager.Instance.CurrentPlayerCarId = "51";
+		MenuControl menu = OpenMenu();
 		Assert.Equal(cash + paid, (int)PlayerData.Cash);
+		Assert.Equal(won, AchievementManager.Instance.achievements[AchievID.CarOfYourDreams].unlocked);
+		// A loss by over five percent offers upgrades rather than the mechanic's boost.
+		Assert.Equal(!won, menu.resultsPane.buttons.upgradeIcon.activeSelf);
 		Assert.Equal(won ? 15000 : 17000, ProfileData.tierBestTimes[0].BestQuarterTime);
 		Assert.Equal(won ? 1 : 0, RaceManager.Instance.GetTierData(1).zoneRaceGroup.CurrentStep);
 		Assert.Equal(1, RaceManager.Instance.TotalStreetRacesCompleted);
@@ -81,6 +89,8 @@ public class CareerTests : GameTest
 		// The counters roll up; skipping shows their totals at once.
 		ResultsRewards rewards = menu.resultsPane.rewardDisplays;
 		Assert.NotEqual(Cash(baseCash), rewards.baseCashDisplay.text);
+		RunFrames(15);
+		Assert.True(MenuControl.InputSuppressed);
 		menu.resultsPane.PrepareToHide();
 		Assert.Equal(Cash(baseCash), rewards.baseCashDisplay.text);
 		Assert.Equal(Cash(won ? 20 : 0), rewards.decalCashDisplay.text);
@@ -221,6 +231,8 @@ public class CareerTests : GameTest
 		MenuControl menu = OpenMenu();
 		DailyListItem[] rows = menu.dailyPane.listParent.GetComponentsInChildren<DailyListItem>(true);
 		Assert.Equal(cash + today.winReward.Cash + 2 * today.idealShiftCashBonus + today.idealStartCashBonus, (int)PlayerData.Cash);
+		Assert.Same(MenuSprites.Instance.policeBadge, menu.resultsPane.playerDisplay.infoBadge.tierPic.sprite);
+		Assert.Same(MenuSprites.Instance.dailyCharacters[today.criminalPicIndex], menu.resultsPane.opponentDisplay.infoBadge.tierPic.sprite);
 
 		RunFrames(8 * 30);
 		menu.GoBack();

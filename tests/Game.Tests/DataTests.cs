@@ -145,6 +145,20 @@ public class DataTests : GameTest
     }
 
     [Fact]
+    public void InstancePoolTopsUpToItsSizeAndKeepsWhatItHolds()
+    {
+        var prefab = new GameObject("Item");
+        prefab.AddComponent<PoolItem>();
+        var pool = new GameObject("Pool").AddComponent<InstancePool>();
+        pool.prefabs = new[] { prefab };
+
+        pool.Init(3);
+        Assert.Equal(3, pool.Size);
+        pool.Init(1);
+        Assert.Equal(3, pool.Size);
+    }
+
+    [Fact]
     public void PriceSaveRoundTrips()
     {
         GameData.Init();

@@ -122,12 +122,18 @@ public class OnlineTests : GameTest
         StartGame();
         PlayerData.TrySpendingFuel(8);
         var results = new GameObject("ResultsPane").AddComponent<ResultsPane>();
+        int closes = 0;
+        var responses = new List<bool>();
+        AdManager.Instance.RewardedVideoClosedEvent += rewarded => closes++;
+        AdManager.Instance.RewardedResponseEvent += responses.Add;
 
         results.Invoke("FreeFuelAction", 0f);
         RunFrames(5);
 
         Assert.Equal(1, AdsStandIn.RewardedVideosShown);
         Assert.Equal(PlayerData.MaxFuel, (int)PlayerData.Fuel);
+        Assert.Equal(1, closes);
+        Assert.Equal(new[] { true }, responses);
     }
 
     [Fact]

@@ -221,9 +221,8 @@ namespace MIVEFEN.Ads
         /// <param name="rewardEarned">If set to <c>true</c> the reward was earned.</param>
         private void RewardResponse(bool rewardEarned)
         {
-            // Routes the reward through the close path, so it also schedules a reload. Listeners
-            // may get RewardedVideoClosedEvent from both the close and the reward callback.
-            RewardedVideoClosed(string.Empty, rewardEarned);
+            // The close callback reports the reward again and schedules the reload.
+            RewardedResponseEvent.Invoke(rewardEarned);
         }
         #endregion
         #region Callbacks Banner
